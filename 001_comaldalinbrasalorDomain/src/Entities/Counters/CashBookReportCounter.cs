@@ -1,0 +1,8 @@
+namespace com.aldalin.brasalor.Domain.Entities.Counters {
+	/// <summary>
+	/// Счетчик кассовой книги
+	/// </summary>
+	public class CashBookReportCounter : CounterWithKKMContext {
+
+	}
+}

@@ -1,0 +1,8 @@
+namespace com.aldalin.brasalor.Domain.Entities.Counters {
+	/// <summary>
+	/// Счетчик консолидированного отчета кассовой книги
+	/// </summary>
+	public class ConsolidatedCashBookReportCounter : CounterWithTaxPayerContext {
+
+	}
+}

@@ -1,0 +1,8 @@
+namespace com.aldalin.brasalor.Domain.Entities.Counters {
+	/// <summary>
+	/// Счетчик номера документа
+	/// </summary>
+	public class DocumentNumberCounter : CounterWithKKMContext {
+
+	}
+}

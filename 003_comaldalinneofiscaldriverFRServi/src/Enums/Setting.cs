@@ -1,0 +1,24 @@
+namespace com.aldalin.neofiscaldriver.FRServiceContracts.Classes.Enums
+{
+    public enum Setting
+    {
+        KKMNumber,
+        WithdrawalOnWorkSessionClose,
+        AdvertasingEnabled,
+        OpenMoneyBoxOnCashPayment,
+        CutOnEnd,
+        MoneyBoxOpenState,
+        MoneyBoxTTLState,
+        MoneyBoxOpenImpulsePeriod,
+        MoneyBoxOpenImpulsePausePeriod,
+        MoneyBoxTurnOnImpulseCount,
+        TaxOnTicket,
+        HeaderAtTheEnd,
+        PrintSingleQuantity,
+        FeedBeforeCut,
+        AllowCutOnOpenTicket,
+        DenyZeroTicket,
+        ShortZXReport,
+        ClicheEnabled
+    }
+}

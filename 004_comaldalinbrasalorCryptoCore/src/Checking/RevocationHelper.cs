@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Security.Cryptography.X509Certificates;
+using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
+using com.aldalin.brasalor.Commons.Helpers.Objects;
+using com.aldalin.brasalor.CryptoCore.Helpers;
+using com.aldalin.brasalor.CryptoCore.Helpers.Extensions;
+using Org.BouncyCastle.X509;
+
+namespace com.aldalin.brasalor.CryptoCore.Checking
+{
+    public class RevocationHelper
+    {
+        private static readonly IDictionary<string, X509Crl> CrlFileRepository = new Dictionary<string, X509Crl>();
+        private Org.BouncyCastle.X509.X509Certificate RevocationCheckCertificate { get; set; }
+
+        public RevocationHelper(X509Certificate2 certificate)
+        {
+            RevocationCheckCertificate = Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(certificate);
+        }
+
+        public X509ChainStatusFlags CheckCertificateRevocation()
+        {
+            var distributionPoints = RevocationCheckCertificate.GetCrlDistributionPoints();
+            if (distributionPoints.IsEmpty())
+            {
+                return X509ChainStatusFlags.RevocationStatusUnknown;
+            }
+
+            foreach (var distributionPoint in distributionPoints)
+            {
+                var crl = CrlFileRepository.ContainsKey(distributionPoint) ? CrlFileRepository[distributionPoint] : null;
+                if (crl.IsNull() || DateTimeExtensions.IsBetween(System.DateTime.Now, crl.ThisUpdate.ToLocalTime(), crl.NextUpdate.Value.ToLocalTime()) == false)
+                {
+                    if (FileDownloader.CheckUrl(distributionPoint))
+                    {
+                        var crlData = FileDownloader.DownloadFile(distributionPoint);
+                        if (crlData.IsNotEmpty())
+                        {
+                            crl = new X509CrlParser().ReadCrl(crlData);
+                            CrlFileRepository[distributionPoint] = crl;
+                        }
+                    }
+                }
+                if(crl.IsNotNull())
+                {
+                    return crl.IsRevoked(RevocationCheckCertificate) ? X509ChainStatusFlags.Revoked : X509ChainStatusFlags.NoError;
+                }
+            }
+            return X509ChainStatusFlags.RevocationStatusUnknown;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace com.aldalin.brasalor.CryptoCore.EDocument.Checker
+{
+    public interface IAcceptableMessageCodesProvider
+    {
+        int[] GetAcceptableCodes();
+    }
+}

@@ -1,0 +1,7 @@
+namespace com.aldalin.brasalor.CryptoCore.Keys {
+    public enum KeyVerificationResult {
+        OK,
+        WrongSignature,
+        WrongCertificate
+    }
+}

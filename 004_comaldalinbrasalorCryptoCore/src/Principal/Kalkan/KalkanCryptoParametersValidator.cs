@@ -1,0 +1,26 @@
+using System;
+using com.aldalin.brasalor.Commons.Helpers.Objects;
+
+namespace com.aldalin.brasalor.CryptoCore.Principal.Kalkan
+{
+	public class KalkanCryptoParametersValidator : ICryptoParametersValidator
+	{
+		//*************************************************************************
+		// Публичные методы
+		//*************************************************************************
+		public void Validate(Parameters.CryptoParameters parameters)
+		{
+			if (parameters.KeystorePath.IsEmpty())
+				throw new Exception(message: "В настройках системы не указан путь к хранилищу ключевых контейнеров.");
+
+			if (parameters.CAStorePath.IsEmpty())
+				throw new Exception(message: "В настройках системы не указан путь к хранилищу корневых сертификатов.");
+
+            if (parameters.DefaultKeyUID.IsEmpty())
+			    throw new Exception(message: "В настройках системы не указан идентификатор ключевого контейнера.");
+
+			if (parameters.DefaultPIN.IsEmpty())
+				throw new Exception(message: "В настройках системы не указан пароль к ключевому контейнеру.");	
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace com.aldalin.brasalor.CryptoCore.StringEncryptors
+{
+    public interface IStringEncryptor
+    {
+        string EncryptString(string plainText);
+        string DecryptString(string encryptedText);
+    }
+}

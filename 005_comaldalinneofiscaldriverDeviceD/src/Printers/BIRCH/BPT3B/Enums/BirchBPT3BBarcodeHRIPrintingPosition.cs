@@ -1,0 +1,24 @@
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIRCH.BPT3B.Enums {
+    public enum BirchBPT3BBarcodeHRIPrintingPosition : byte {
+        /// <summary>
+        /// Нет печати
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Печатать значение штрихкода над ним
+        /// </summary>
+        Above = 1,
+
+
+        /// <summary>
+        /// Печатать значение штрихкода под ним
+        /// </summary>
+        Below = 2,
+
+        /// <summary>
+        /// Печатать значение штрихкода над ним и под ним 
+        /// </summary>
+        Both = 3
+    }
+}

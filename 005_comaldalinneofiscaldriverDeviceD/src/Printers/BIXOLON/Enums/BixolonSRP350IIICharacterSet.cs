@@ -1,0 +1,33 @@
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIXOLON.Enums
+{
+    public enum BixolonSRP350IIICharacterSet
+    {
+        USA = 0,
+
+        France = 1,
+
+        Germany = 2,
+
+        UK = 3,
+
+        DenmarkI = 4,
+
+        Sweden = 5,
+
+        Italy = 6,
+
+        SpainI = 7,
+
+        Japan = 8,
+
+        Norway = 9,
+
+        DenmarkII = 10,
+
+        SpainII = 11,
+
+        LatinAmerica = 12,
+
+        Korea = 13
+    }
+}

@@ -1,0 +1,7 @@
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV.Responses.Statuses
+{
+    public class EpsonT88IVRealTimePaperStatus
+    {
+        public bool PaperOut { get; set; }
+    }
+}

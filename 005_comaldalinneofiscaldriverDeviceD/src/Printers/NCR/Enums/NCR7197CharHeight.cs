@@ -1,0 +1,12 @@
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR.Enums {
+    public enum NCR7197CharHeight {
+        Normal = 0,
+        TwoTimes = 1,
+        ThreeTimes = 2,
+        FourTimes = 3,
+        FiveTimes = 4,
+        SixTimes = 5,
+        SevenTimes = 6,
+        EightTimes = 7
+    }
+}

@@ -1,0 +1,26 @@
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT.Enums {
+    /// <summary>
+    /// Режим обрезки
+    /// </summary>
+    public enum PIRITCutMode {
+        /// <summary>
+        /// Полная обрезка
+        /// </summary>
+        FullCut        = 0x00,
+
+        /// <summary>
+        /// Не полная обрезка
+        /// </summary>
+        PartialCut     = 0x01,
+
+        /// <summary>
+        /// Прокрутка и полная обрезка
+        /// </summary>
+        FeedAndFullCut = 0x41,
+        
+        /// <summary>
+        /// Прокрутка и не полная обрезка
+        /// </summary>
+        FeedAndPartialCut = 0x42
+    }
+}

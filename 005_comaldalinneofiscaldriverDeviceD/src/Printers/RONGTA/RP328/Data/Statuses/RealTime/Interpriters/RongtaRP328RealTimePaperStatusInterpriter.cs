@@ -1,0 +1,17 @@
+/*
+ * Builds a paper status from the eight bits of a real-time status byte. Both paper bits are merged
+ * into the single PaperOut flag.
+ */
+using System.Collections;
+
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.RONGTA.RP328.Data.Statuses.RealTime.Interpriters {
+    public class RongtaRP328RealTimePaperStatusInterpriter : AbstractRongtaRP328RealTimeStatusInterpriter<RongtaRP328RealTimePaperStatus> {
+        protected override RongtaRP328RealTimePaperStatus Interpritate(BitArray source) {
+            AssertBitMask(source, false, true, null, null, true, null, null, false);
+            var result = new RongtaRP328RealTimePaperStatus {
+                PaperOut = source[5] | source[6]
+            };
+            return (result);
+        }
+    }
+}

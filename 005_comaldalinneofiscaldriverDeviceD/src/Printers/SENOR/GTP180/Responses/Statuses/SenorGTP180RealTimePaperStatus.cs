@@ -1,0 +1,7 @@
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP180.Responses.Statuses
+{
+    public class SenorGTP180RealTimePaperStatus
+    {
+        public bool PaperOut { get; set; }
+    }
+}

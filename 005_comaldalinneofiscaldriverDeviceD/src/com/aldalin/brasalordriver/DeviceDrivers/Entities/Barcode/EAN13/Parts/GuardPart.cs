@@ -1,0 +1,6 @@
+namespace com.aldalin.brasalordriver.DeviceDrivers.Entities.Barcode.EAN13.Parts
+{
+    public class GuardPart : BasePart
+    {
+    }
+}

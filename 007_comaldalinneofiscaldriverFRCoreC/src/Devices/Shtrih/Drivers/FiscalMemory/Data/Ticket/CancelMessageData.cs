@@ -1,0 +1,9 @@
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket.Base;
+
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket
+{
+	public class CancelMessageData : AbstractTicketMessageData
+	{
+		public decimal Amount { get; set; }
+	}
+}

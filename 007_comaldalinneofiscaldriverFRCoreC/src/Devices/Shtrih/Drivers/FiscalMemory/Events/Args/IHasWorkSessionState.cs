@@ -1,0 +1,7 @@
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Events.Args
+{
+    public interface IHasWorkSessionState
+    {
+        WorkSessionState WorkSession { get; }
+    }
+}

@@ -1,0 +1,28 @@
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Attributes;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Extensions;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.Base;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Messages;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Rows.Users;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Helpers;
+
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.ShiftOperations
+{
+    [Command(0xE0, "Открыть смену", Model.DEFAULT)]
+    public class OpenShiftMessageHandler : PasswordRequiredMessageHandler<Operator>
+    {
+        
+
+        public OpenShiftMessageHandler(DeviceContext context, CommonMessage receivedMessage) : base(context, receivedMessage)
+        {
+            WorkModes.AddItem(Mode.MODE_4);
+        }
+
+        protected override CommonMessage ReturnSuccessMessage()
+        {
+            return new CommonMessage(ReceivedMessage, Error.ERR_00H, new byte[] {this.User.Number});
+        }
+
+    }
+}

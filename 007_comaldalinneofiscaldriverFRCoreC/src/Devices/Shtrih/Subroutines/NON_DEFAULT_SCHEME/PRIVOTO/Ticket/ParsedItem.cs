@@ -1,0 +1,31 @@
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Rows;
+
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.NON_DEFAULT_SCHEME.PRIVOTO.Ticket
+{
+    public class ParsedItem
+    {
+        public decimal Price { get; private set; }
+        public decimal Quantity { get; private set; }
+
+        public decimal Amount { get; set; }
+        public decimal FinalizedAmount { get; set; }
+
+        public Section Section { get; private set; }
+        public string Text { get; private set; }
+
+        public string FinalizedText { get; set; }
+
+        public ParsedModifier Discount { get; set; }
+
+        public ParsedItem(decimal price, decimal quantity, decimal amount, Section section, string text)
+        {
+            Price = price;
+            Quantity = quantity;
+            Amount = amount;
+            FinalizedAmount = amount;
+            Section = section;
+            Text = text;
+            FinalizedText = text;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.ISESF.MeasureUnits
+{
+    public interface IISESFMeasureUnitRegistry
+    {
+        ISESFMeasureUnit this[string code] { get; }
+    }
+}

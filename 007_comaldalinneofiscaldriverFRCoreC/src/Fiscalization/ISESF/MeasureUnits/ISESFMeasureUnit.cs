@@ -1,0 +1,8 @@
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.ISESF.MeasureUnits
+{
+    public class ISESFMeasureUnit
+    {
+        public string Code { get; set; }
+        public string Name { get; set; }
+    }
+}

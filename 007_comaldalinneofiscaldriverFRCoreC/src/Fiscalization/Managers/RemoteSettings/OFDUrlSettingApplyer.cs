@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
+using com.aldalin.neofiscaldriver.FRCore.FiscalizationService;
+
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers.RemoteSettings
+{
+    public class OFDUrlSettingApplyer : IRemoteSettingApplyer
+    {
+        public void Apply(DeviceContext deviceContext, SettingsStateView settingsState)
+        {
+            DbContext.ExecuteAsSingle(() => deviceContext.FiscalMemory.FiscalizationManager.KKMManager.SetOFDUrl(settingsState.OFDUrl));
+        }
+
+        public IEnumerable<string> HashSource(DeviceContext deviceContext)
+        {
+            yield return "OFDUrl=" + deviceContext.FiscalMemory.FiscalizationManager.KKMManager.OFDUrl;
+        }
+    }
+};

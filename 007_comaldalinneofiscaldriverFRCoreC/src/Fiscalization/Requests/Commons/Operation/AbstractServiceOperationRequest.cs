@@ -1,0 +1,4 @@
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Requests.Commons.Operation
+{
+    public abstract class AbstractServiceOperationRequest : AbstractOperationRequest { /* NOP */ }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Xml.Serialization;
+
+
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Requests.Specific.EFS.ContextData
+{
+    [Serializable]
+    [XmlInclude(typeof(NFDExecutionContextData))]
+    public abstract class AbstractContextData
+    {
+        protected AbstractContextData() { }
+    }
+}
