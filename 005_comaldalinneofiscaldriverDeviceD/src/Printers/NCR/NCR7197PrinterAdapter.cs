@@ -3,11 +3,11 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR
     using System;
     using System.Collections;
     using System.Linq;
-    using neofiscal.Commons.DataCache;
-    using neofiscal.Commons.Exceptions.DeviceDrivers;
-    using neofiscal.Commons.Extensions;
-    using neofiscal.Commons.Helpers;
-    using neofiscal.Commons.Logging;
+    using com.aldalin.brasalor.Commons.DataCache;
+    using com.aldalin.brasalor.Commons.Exceptions.DeviceDrivers;
+    using com.aldalin.brasalor.Commons.Extensions;
+    using com.aldalin.brasalor.Commons.Helpers;
+    using com.aldalin.brasalor.Commons.Logging;
     using neofiscaldriver.DeviceDrivers.Drivers.Printers.Exceptions;
     using neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR.Enums;
     using neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR.Responses.Statuses;

@@ -4,13 +4,13 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services.Hel
     using System.Collections.Generic;
     using System.Linq;
     using System.Text;
-    using neofiscal.Commons.Helpers;
-    using neofiscal.Commons.Helpers.Collections.Generic;
-    using neofiscal.Commons.Helpers.Enums;
-    using neofiscal.Commons.Helpers.Objects;
-    using neofiscal.Commons.Serialization.Base64;
-    using neofiscal.Commons.Validation.Assertions;
-    using neofiscal.Commons.Validation.Assertions.Assertors;
+    using com.aldalin.brasalor.Commons.Helpers;
+    using com.aldalin.brasalor.Commons.Helpers.Collections.Generic;
+    using com.aldalin.brasalor.Commons.Helpers.Enums;
+    using com.aldalin.brasalor.Commons.Helpers.Objects;
+    using com.aldalin.brasalor.Commons.Serialization.Base64;
+    using com.aldalin.brasalor.Commons.Validation.Assertions;
+    using com.aldalin.brasalor.Commons.Validation.Assertions.Assertors;
     using Contexts;
     using Fiscalization.Service.Requests.Commons.Operation.Payments;
     using FRServiceContracts.Classes.Enums;
@@ -119,7 +119,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services.Hel
         {
             if (exciseStamp.IsNotEmpty())
             {
-                exciseStamp = exciseStamp.TryToDecodeFromBase64(Encoding.UTF8, x => x.All(neofiscal.Commons.Helpers.CommonObjects.Chars.IsBasicLatin));
+                exciseStamp = exciseStamp.TryToDecodeFromBase64(Encoding.UTF8, x => x.All(com.aldalin.brasalor.Commons.Helpers.CommonObjects.Chars.IsBasicLatin));
                 exciseStamp.AssertIsNotNull().Return("Передано некорректное значение акцизной марки");
             }
 
