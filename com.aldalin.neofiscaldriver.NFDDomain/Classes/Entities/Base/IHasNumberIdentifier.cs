@@ -1,0 +1,7 @@
+namespace com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Base
+{
+    public interface IHasNumberIdentifier
+    {
+        ushort Number { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Counters.Base;
+
+namespace com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Counters
+{
+    public class IntegerCounter : AbstractCounter<int>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Registers.Base;
+
+namespace com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Registers
+{
+    public class MoneyRegister : AbstractRegister<decimal>
+    {
+    }
+}

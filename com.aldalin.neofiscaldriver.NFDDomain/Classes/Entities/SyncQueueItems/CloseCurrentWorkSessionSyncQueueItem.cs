@@ -1,0 +1,6 @@
+namespace com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.SyncQueueItems
+{
+    public class CloseCurrentWorkSessionSyncQueueItem : SyncQueueItem
+    {
+    }
+}
