@@ -1,4 +1,4 @@
-namespace com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Managers.ExecutionContext
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Managers.ExecutionContext
 {
     using System;
     using System.Collections.Generic;
@@ -6,17 +6,17 @@ namespace com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisca
 
     using com.aldalin.brasalor.Commons.Helpers.Objects;
     using com.aldalin.brasalor.Commons.Logging;
-    using com.aldalin.brasalordriver.FRCore.Classes.DataBase;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Contexts;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Converters;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Base;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Enums;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Rows;
-    using com.aldalin.brasalordriver.FRCore.Classes.Fiscalization;
-    using com.aldalin.brasalordriver.FRCore.Classes.Fiscalization.Service.Requests;
-    using com.aldalin.brasalordriver.FRCore.Classes.Helpers;
-    using com.aldalin.brasalordriver.FRCore.FiscalizationService;
-    using com.aldalin.brasalordriver.NFDDomain.Classes.Entities.Enums;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Converters;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Base;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Rows;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Helpers;
+    using com.aldalin.neofiscaldriver.FRCore.FiscalizationService;
+    using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Enums;
 
     using Newtonsoft.Json;
 
