@@ -66,12 +66,14 @@ namespace FRCore.Tests.Database
 
             DbContext.Initialize();
 
+            // the updates read stored local times with today's offset
+            var modeChanged = new DateTimeOffset(ModeChanged, DateTimeOffset.Now.Offset);
             KKMInfo kkm = DbContext.Filter<KKMInfo>().Single();
             Assert.Equal("KTC", kkm.OFDType);
             Assert.Equal(Mode.OFFLINE, kkm.Mode);
-            Assert.Equal(new DateTimeOffset(ModeChanged), kkm.ModeChangedDateTime);
-            Assert.Equal(new DateTimeOffset(ModeChanged), DbContext.Filter<DateTimeCounter>().Single().Value);
-            Assert.Equal(new DateTimeOffset(ModeChanged), DbContext.Filter<WorkSession>().Single().ClosureDateTime);
+            Assert.Equal(modeChanged, kkm.ModeChangedDateTime);
+            Assert.Equal(modeChanged, DbContext.Filter<DateTimeCounter>().Single().Value);
+            Assert.Equal(modeChanged, DbContext.Filter<WorkSession>().Single().ClosureDateTime);
 
             ExecutionContext context = DbContext.Filter<ExecutionContext>().Single();
             Assert.Equal(ExecutionContextType.ZReport, context.Type);
