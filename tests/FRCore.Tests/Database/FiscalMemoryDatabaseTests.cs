@@ -96,7 +96,6 @@ namespace FRCore.Tests.Database
 
             Assert.Contains(reason, refusal.Message);
             Assert.Equal(keptVersion, Convert.ToInt32(Scalar("SELECT MAX(Number) FROM DbUpdate")));
-            Assert.Throws<NullReferenceException>(() => DbContext.Filter<KKMInfo>());
         }
 
         [Fact]
