@@ -26,13 +26,13 @@ namespace FRCore.Tests.Database
 
         public FiscalMemoryDatabaseTests()
         {
-            DbContext.Deinitialize();
-            if (Directory.Exists("Data")) Directory.Delete("Data", true);
+            Dispose();
         }
 
         public void Dispose()
         {
             DbContext.Deinitialize();
+            if (Directory.Exists("Data")) Directory.Delete("Data", true);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
 using System.Reflection;
+using com.aldalin.brasalor.Commons.Logging;
 using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase.Updater.Attributes;
 using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase.Updater.Base;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Helpers.Extensions;
@@ -38,6 +39,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.DataBase.Updater
 
                 foreach (var update in UPDATES().Where(x => x.Key.Number > version && x.Key.Number <= lastNumber))
                 {
+                    Log.Info("Обновление локального хранилища данных {0}: {1}", update.Key.Number, update.Key.Description);
+
                     using (DbTransaction transaction = connection.BeginTransaction())
                     {
                         update.Value.ApplyTo(connection);
