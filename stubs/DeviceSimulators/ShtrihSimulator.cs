@@ -105,7 +105,7 @@ namespace DeviceSimulators
                 case 0x26:
                     int font = p[4] - 1;
                     if (font < 0 || font >= Fonts.GetLength(0))
-                        return Answer(command, error: 0x33);
+                        return Refuse(command, 0x33);
                     return Answer(command, (byte)Fonts[font, 0], (byte)(Fonts[font, 0] >> 8), (byte)Fonts[font, 1], (byte)Fonts[font, 2], (byte)Fonts.GetLength(0));
                 case 0x28:
                     KickDrawer(p[4] + 1, "by command 28h");
@@ -136,14 +136,14 @@ namespace DeviceSimulators
                 case 0xFC:
                     return Answer(command, new byte[] { 0, 0, 1, 0, 0, 0 }.Concat(encoding.GetBytes("ШТРИХ-М-ФР-К")).ToArray());
                 default:
-                    return Answer(command, error: 0x37);
+                    return Refuse(command, 0x37);
             }
         }
 
         private byte[] Load(Dictionary<int, byte[]> memory, byte command, int line, IEnumerable<byte> data, int lastLine)
         {
             if (line < 1 || line > lastLine)
-                return Answer(command, error: 0x33);
+                return Refuse(command, 0x33);
             memory[line] = data.ToArray();
             return Answer(command, OperatorNumber);
         }
@@ -178,7 +178,7 @@ namespace DeviceSimulators
             return new[] { command, (byte)0 }.Concat(data).ToArray();
         }
 
-        private static byte[] Answer(byte command, byte error)
+        private static byte[] Refuse(byte command, byte error)
         {
             return new[] { command, error };
         }
