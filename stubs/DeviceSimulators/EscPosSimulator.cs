@@ -231,7 +231,13 @@ namespace DeviceSimulators
                     break;
                 case '(':
                     byte function = Port.ReadByte();
-                    var data = Port.ReadBytes(ReadUInt16());
+                    var size = Port.ReadBytes(2);
+                    if (function == (byte)'k' && size[0] == 0x30 && size[1] >= 0x67)
+                    {
+                        HandleShortQrFunction(size[1]);
+                        break;
+                    }
+                    var data = Port.ReadBytes(size[0] | size[1] << 8);
                     if (function == (byte)'k')
                         HandleQrFunction(data);
                     else if (function == (byte)'H' && data.Length == 6 && data[0] == 0x30)
@@ -283,8 +289,20 @@ namespace DeviceSimulators
                 case 80: qrData = data.Skip(3).ToArray(); break;
                 case 81:
                     PrintTwoDCode("QR code", qrData, string.Format("model {0}, module {1}, ECC {2}",
-                        qrModel % 48, qrModule, "LMQH"[Math.Min(3, Math.Max(0, qrEcc - 48))]));
+                        qrModel % 48, qrModule, qrEcc >= 48 && qrEcc <= 51 ? "LMQH"[qrEcc - 48].ToString() : qrEcc.ToString()));
                     break;
+            }
+        }
+
+        /// <summary> Birch: GS ( k 30h fn, with fn 67h module, 69h ECC (one parameter each), 80h nL nH data, 81h print. </summary>
+        private void HandleShortQrFunction(byte function)
+        {
+            switch (function)
+            {
+                case 0x67: HandleQrFunction(new byte[] { 49, 67, Port.ReadByte() }); break;
+                case 0x69: HandleQrFunction(new byte[] { 49, 69, Port.ReadByte() }); break;
+                case 0x80: HandleQrFunction(new byte[] { 49, 80, 48 }.Concat(Port.ReadBytes(ReadUInt16())).ToArray()); break;
+                case 0x81: HandleQrFunction(new byte[] { 49, 81, 48 }); break;
             }
         }
 

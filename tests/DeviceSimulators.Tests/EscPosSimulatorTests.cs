@@ -47,6 +47,17 @@ namespace DeviceSimulators.Tests
         }
 
         [Fact]
+        public void BirchShortQrCommandsPrintQrCode()
+        {
+            using (var line = new SimulatedLine("BIRCHBPT3B"))
+            {
+                line.Write(0x1D, 0x28, 0x6B, 0x30, 0x67, 0x05, 0x1D, 0x28, 0x6B, 0x30, 0x69, 0x31);
+                line.Write(0x1D, 0x28, 0x6B, 0x30, 0x80, 3, 0, (byte)'a', (byte)'b', (byte)'c', 0x1D, 0x28, 0x6B, 0x30, 0x81);
+                Assert.Contains("[QR code \"abc\" (model 2, module 5, ECC M)]", line.Paper("QR code"));
+            }
+        }
+
+        [Fact]
         public void RongtaAnswersProcessIdBeforeGraphic()
         {
             using (var line = new SimulatedLine("RONGTARP328"))

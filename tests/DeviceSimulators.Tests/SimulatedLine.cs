@@ -18,7 +18,7 @@ namespace DeviceSimulators.Tests
 
         private readonly string directory = Path.Combine(Path.GetTempPath(), "simline-" + Guid.NewGuid().ToString("N"));
         private readonly Process socat, simulator;
-        private readonly FileStream host;
+        private readonly FileStream toDevice, fromDevice;
         private readonly BlockingCollection<byte> received = new BlockingCollection<byte>();
 
         public string OutputPath { get; private set; }
@@ -40,14 +40,16 @@ namespace DeviceSimulators.Tests
             if (!ready.Wait(20000) || ready.Result == null || !ready.Result.Contains("ready"))
                 throw new InvalidOperationException("simulator did not start: " + simulator.StandardError.ReadToEnd());
 
-            host = new FileStream(driverEnd, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+            // Separate streams: a FileStream is not safe for a Read and a Write at the same time.
+            toDevice = new FileStream(driverEnd, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
+            fromDevice = new FileStream(driverEnd, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
             new Thread(ReadLoop) { IsBackground = true }.Start();
         }
 
         public void Write(params byte[] bytes)
         {
-            host.Write(bytes, 0, bytes.Length);
-            host.Flush();
+            toDevice.Write(bytes, 0, bytes.Length);
+            toDevice.Flush();
         }
 
         public int Read(int timeoutMs = 3000)
@@ -87,7 +89,7 @@ namespace DeviceSimulators.Tests
             var buffer = new byte[256];
             try
             {
-                for (int n; (n = host.Read(buffer, 0, buffer.Length)) > 0; )
+                for (int n; (n = fromDevice.Read(buffer, 0, buffer.Length)) > 0; )
                     for (int i = 0; i < n; i++)
                         received.Add(buffer[i]);
             }
@@ -126,7 +128,8 @@ namespace DeviceSimulators.Tests
                     process.Kill();
                 process.WaitForExit(5000);
             }
-            host.Dispose();
+            toDevice.Dispose();
+            fromDevice.Dispose();
             Directory.Delete(directory, true);
         }
     }
