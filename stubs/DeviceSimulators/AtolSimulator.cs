@@ -20,7 +20,7 @@ namespace DeviceSimulators
     {
         private const byte STX = 0x02, ETX = 0x03, EOT = 0x04, ENQ = 0x05, ACK = 0x06, NAK = 0x15, DLE = 0x10;
 
-        private readonly Encoding encoding = Encoding.GetEncoding(866);
+        private readonly CodePage encoding = CodePage.Atol866Kz;
         private readonly Dictionary<string, byte[]> tables = new Dictionary<string, byte[]>();
         private readonly List<byte[]> imageRows = new List<byte[]>();
         private readonly Dictionary<int, byte[][]> images = new Dictionary<int, byte[][]>();

@@ -19,7 +19,7 @@ namespace DeviceSimulators
     {
         protected const byte DLE = 0x10, ESC = 0x1B, GS = 0x1D, FS = 0x1C, US = 0x1F;
 
-        private readonly Encoding encoding;
+        private readonly CodePage encoding;
         private readonly List<byte> line = new List<byte>();
         private string lineModes;
 
@@ -30,9 +30,9 @@ namespace DeviceSimulators
         private byte qrModel = 50, qrModule = 3, qrEcc = 48, twoDType = 2;
         private byte[] qrData = new byte[0];
 
-        public EscPosSimulator(string name, int codePage) : base(name)
+        public EscPosSimulator(string name, CodePage codePage) : base(name)
         {
-            encoding = Encoding.GetEncoding(codePage);
+            encoding = codePage;
         }
 
         public override void Run()

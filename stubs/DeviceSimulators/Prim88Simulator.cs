@@ -29,7 +29,7 @@ namespace DeviceSimulators
         private bool sessionOpen;
         private byte distinctiveByte = 0x20;
 
-        public Prim88Simulator() : base("PRIM88", 866)
+        public Prim88Simulator() : base("PRIM88", CodePage.Prim88Kz)
         {
         }
 

@@ -23,7 +23,7 @@ namespace DeviceSimulators
 
         private static readonly ushort[,] Fonts = { { 576, 12, 41 }, { 576, 24, 77 }, { 576, 12, 29 }, { 576, 24, 41 }, { 570, 10, 26 }, { 576, 12, 41 }, { 576, 12, 41 } };
 
-        private readonly Encoding encoding = Encoding.GetEncoding(1251);
+        private readonly CodePage encoding = CodePage.Rk1048;
         private readonly Dictionary<string, byte[]> tables = new Dictionary<string, byte[]>();
         private readonly Dictionary<int, byte[]> graphic = new Dictionary<int, byte[]>();
         private readonly Dictionary<int, byte[]> extendedGraphic = new Dictionary<int, byte[]>();
@@ -134,7 +134,7 @@ namespace DeviceSimulators
                     Paper.Note("barcode EAN-13 {0}", Ean13(number.ToString("000000000000")));
                     return Answer(command, OperatorNumber);
                 case 0xFC:
-                    return Answer(command, new byte[] { 0, 0, 1, 0, 0, 0 }.Concat(encoding.GetBytes("ШТРИХ-М-ФР-К")).ToArray());
+                    return Answer(command, new byte[] { 0, 0, 1, 0, 0, 0 }.Concat(Encoding.GetEncoding(1251).GetBytes("ШТРИХ-М-ФР-К")).ToArray());
                 default:
                     return Refuse(command, 0x37);
             }
