@@ -215,7 +215,7 @@ namespace DeviceSimulators.Tests
                 Assert.Equal(0x16, line.Exchange(new byte[] { 0x10, 0x35 }, 1)[0]);
 
                 line.Write(0x1B, 0x21, 0x30);
-                line.Write(Encoding.GetEncoding(866).GetBytes("ИТОГО"));
+                line.Write(Encoding.GetEncoding(1251).GetBytes("ИТОГО")); // the PRIM-88 table holds the 1251 letters from C0h
                 line.Write(0x0A, 0x05, 0x1D, 0x56, 0x00);
                 line.Write(0x1B, 0x1B);
                 Assert.Equal("71", ReadPrimAnswer(line)[0]);
