@@ -76,9 +76,7 @@ namespace DeviceSimulators
                     HandleGs(Port.ReadByte());
                     break;
                 case FS:
-                    byte f = Port.ReadByte();
-                    if (f == (byte)'p')
-                        Note("NV image {0}", Port.ReadBytes(2)[0]);
+                    HandleFs(Port.ReadByte());
                     break;
                 case US:
                     byte u = Port.ReadByte();
@@ -197,8 +195,12 @@ namespace DeviceSimulators
                         string.Format("version {0}, ECC {1}, module {2}", p[0], p[1], p[2]));
                     break;
                 case '$':
-                case 'c':
                     Port.ReadBytes(2);
+                    break;
+                case 'c':
+                    byte sensor = Port.ReadByte();
+                    if (sensor >= (byte)'3' && sensor <= (byte)'5')
+                        Port.ReadByte(); // NCR: ESC c 3/4/5 n
                     break;
                 case '\x80':
                     HandleExtendedFrame();
@@ -211,6 +213,12 @@ namespace DeviceSimulators
                     Port.ReadByte(); // ' ', '3', 'G', 'M', 'R', 'U', 'V', 't', '{', 0x14, 0x16 ...: one parameter
                     break;
             }
+        }
+
+        protected virtual void HandleFs(byte c)
+        {
+            if (c == (byte)'p')
+                Note("NV image {0}", Port.ReadBytes(2)[0]);
         }
 
         protected virtual void HandleGs(byte c)

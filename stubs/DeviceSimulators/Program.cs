@@ -24,6 +24,7 @@ namespace DeviceSimulators
                 { "RONGTARP328", () => new EscPosSimulator("RONGTARP328", CodePage.Rongta866Kz) },
                 { "NCR7197", () => new EscPosSimulator("NCR7197", CodePage.Cp866) },
                 { "MEBIUS3K", () => new EscPosSimulator("MEBIUS3K", CodePage.Cp866) },
+                { "TG2480H", () => new Tg2480hSimulator() },
                 { "DEFAULT", () => new ShtrihSimulator() },
                 { "ATOL77F", () => new AtolSimulator("ATOL77F") },
                 { "AURAFR01", () => new AtolSimulator("AURAFR01") },
