@@ -107,6 +107,12 @@ namespace com.aldalin.brasalor.Commons.Helpers
             return result;
         }
 
+        /// <summary>The bytes padded with the filler to at least length bytes (longer ones stay whole).</summary>
+        public static byte[] Expand(this byte[] bytes, int length, byte filler)
+        {
+            return bytes.Length >= length ? bytes : bytes.ExpandOrCollapse(length, filler);
+        }
+
         public static byte[] ExpandOrCollapse(this IEnumerable<byte> bytes, uint length, byte filler)
         {
             return bytes.ExpandOrCollapse((int)length, filler);

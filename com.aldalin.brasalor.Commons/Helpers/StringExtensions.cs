@@ -26,6 +26,12 @@ namespace com.aldalin.brasalor.Commons.Helpers.CommonObjects
             return value + line + Environment.NewLine;
         }
 
+        /// <summary>The parts of the text between the separators.</summary>
+        public static string[] Split(this string value, string separator)
+        {
+            return value.Split(new[] { separator }, StringSplitOptions.None);
+        }
+
         /// <summary>The text cut to at most length characters; a cut text ends with the ellipsis.</summary>
         public static string Truncate(this string value, int length, string ellipsis = null)
         {
