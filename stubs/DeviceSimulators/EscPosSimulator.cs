@@ -25,7 +25,7 @@ namespace DeviceSimulators
 
         private byte printModes;   // ESC ! bits: 0 font B, 3 bold, 4 double height, 5 double width, 7 underline
         private byte characterSize; // GS ! (width in the high nibble, height in the low one)
-        private bool bold, underline, italic;
+        private bool bold, underline, italic, doubleWide;
         private int justification;
         private byte qrModel = 50, qrModule = 3, qrEcc = 48, twoDType = 2;
         private byte[] qrData = new byte[0];
@@ -48,6 +48,10 @@ namespace DeviceSimulators
                 case 0x0A:
                     if (line.Count > 0 || !Paper.PictureOpen)
                         PrintLine();
+                    break;
+                case 0x12:
+                case 0x13:
+                    doubleWide = b == 0x12; // NCR, PIRIT: DC2 double wide, DC3 single wide
                     break;
                 case 0x0D:
                 case 0x17:
@@ -124,7 +128,7 @@ namespace DeviceSimulators
             {
                 case '@':
                     printModes = characterSize = 0;
-                    bold = underline = italic = false;
+                    bold = underline = italic = doubleWide = false;
                     justification = 0;
                     break;
                 case 'i':
@@ -192,7 +196,7 @@ namespace DeviceSimulators
                 case 'Z':
                     var p = Port.ReadBytes(3);
                     PrintTwoDCode(twoDType == 2 ? "QR code" : "2D code type " + twoDType, Port.ReadBytes(ReadUInt16()),
-                        string.Format("version {0}, ECC {1}, module {2}", p[0], p[1], p[2]));
+                        string.Format("version {0}, ECC {1}, module {2}", p[0], "LMQH".IndexOf((char)p[1]) >= 0 ? ((char)p[1]).ToString() : p[1].ToString(), p[2]));
                     break;
                 case '$':
                     Port.ReadBytes(2);
@@ -356,7 +360,7 @@ namespace DeviceSimulators
             if ((printModes & 0x01) != 0) modes.Add("font B");
             if (bold || (printModes & 0x08) != 0) modes.Add("bold");
             if ((printModes & 0x10) != 0 || (characterSize & 0x0F) != 0) modes.Add("double height");
-            if ((printModes & 0x20) != 0 || (characterSize & 0xF0) != 0) modes.Add("double width");
+            if (doubleWide || (printModes & 0x20) != 0 || (characterSize & 0xF0) != 0) modes.Add("double width");
             if (underline || (printModes & 0x80) != 0) modes.Add("underline");
             if (italic) modes.Add("italic");
             if (justification == 1) modes.Add("centered");
