@@ -6,7 +6,8 @@
  * "F\t" code message when it refuses. Keeps the settings the driver reads and writes (0xFF) with
  * an online, closed-day state, keeps a non-fiscal receipt open (0x26/0x27) and prints into it
  * (0x2A; refused with -111016 when no receipt is open), feeds (0x2C), cuts (0x2E, by the setting
- * PaperCuttingType) and prints the BMP uploaded with 0xCB START/base64/STOPP/UPDATE (0x7F).
+ * PaperCuttingType), opens the drawer (0x6A) and prints the BMP uploaded with 0xCB
+ * START/base64/STOPP/UPDATE (0x7F).
  */
 using System;
 using System.Collections.Generic;
@@ -124,6 +125,9 @@ namespace DeviceSimulators
                     return "P\t";
                 case 0x2E:
                     Paper.Note(settings["PaperCuttingType"] == "1" ? "cut (full)" : "cut (partial)");
+                    return "P\t";
+                case 0x6A:
+                    KickDrawer(1, (f.FirstOrDefault() ?? "?") + " ms");
                     return "P\t";
                 case 0xCB:
                     Upload(f.FirstOrDefault() ?? "");
