@@ -15,6 +15,12 @@ namespace com.aldalin.brasalor.FSCCommons.Classes.Enums
 
         public static readonly OFDType TTC = new OFDType("TTC", "ОФД - АО «Транстелеком»");
 
+        public static readonly OFDType KOFD = new OFDType("KOFD", "ОФД - KOFD");
+
+        public static readonly OFDType WOFD = new OFDType("WOFD", "ОФД - WOFD");
+
+        public static readonly OFDType AOFD = new OFDType("AOFD", "ОФД - AOFD");
+
         private static Dictionary<string, OFDType> Map { get; set; }
 
         public string Code { get; private set; }

@@ -1,0 +1,9 @@
+namespace com.aldalin.brasalor.Domain.Entities.Users
+{
+    /// <summary>
+    /// Базовая сущность "Физическое лицо".
+    /// </summary>
+    public abstract class AbstractPerson : AbstractDataObject
+    {
+    }
+}
