@@ -75,6 +75,25 @@ namespace com.aldalin.brasalor.Commons.Helpers.Objects
             }
         }
 
+        public static byte? SafelyParseByte(this string value)
+        {
+            byte result;
+            return byte.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : (byte?)null;
+        }
+
+        /// <summary>true/false (also 1/0, yes/no), or null for any other text.</summary>
+        public static bool? SafelyParseBool(this string value)
+        {
+            return CommonObjects.StringExtensions.ToBooleanValueExtended(value);
+        }
+
+        /// <summary>A float written with ',' or '.' as separator, or null.</summary>
+        public static float? SafelyParseFloatExtended(this string value)
+        {
+            var result = value.SafelyParseDecimalExtended();
+            return result.HasValue ? (float)result.Value : (float?)null;
+        }
+
         public static TEnum ParseEnum<TEnum>(this string value) where TEnum : struct
         {
             return (TEnum)Enum.Parse(typeof(TEnum), value.Trim(), true);
@@ -137,6 +156,11 @@ namespace com.aldalin.brasalor.Commons.Helpers.Objects
         public static bool IsInstanceOf(this object value, Type type)
         {
             return value != null && type.IsInstanceOfType(value);
+        }
+
+        public static bool IsNotInstanceOf(this object value, Type type)
+        {
+            return !value.IsInstanceOf(type);
         }
     }
 }

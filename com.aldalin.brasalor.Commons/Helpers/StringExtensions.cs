@@ -152,21 +152,6 @@ namespace com.aldalin.brasalor.Commons.Helpers.CommonObjects
             if (result == null) throw new FormatException("Значение '{0}' не является логическим".FillWith(value));
             return result.Value;
         }
-
-        /// <summary>The text cut or padded with '\0' to size characters, as a fixed-size device field holds it.</summary>
-        public static string NormalizeToBytes(string value, int size)
-        {
-            value = value ?? string.Empty;
-            return value.Length >= size ? value.Substring(0, size) : value.PadRight(size, '\0');
-        }
-
-        /// <summary>The text of a fixed-size device field: up to its first '\0'.</summary>
-        public static string NormalizeToText(this string value)
-        {
-            if (value == null) return null;
-            var end = value.IndexOf('\0');
-            return end < 0 ? value : value.Substring(0, end);
-        }
     }
 
     public static class DecimalExtensions

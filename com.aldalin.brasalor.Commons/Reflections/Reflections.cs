@@ -40,6 +40,8 @@ namespace com.aldalin.brasalor.Commons.Reflections.Assemblies
         public string Revision { get; set; }
 
         public string FileVersion { get; set; }
+
+        public string ProductVersion { get; set; }
     }
 
     public static class AssemblyHelper
@@ -51,6 +53,8 @@ namespace com.aldalin.brasalor.Commons.Reflections.Assemblies
             var attribute = assembly.GetCustomAttributes(typeof(AssemblyFileVersionAttribute), false).OfType<AssemblyFileVersionAttribute>().FirstOrDefault();
             if (attribute != null) fileVersion = attribute.Version;
             if (fileVersion == null && !string.IsNullOrEmpty(assembly.Location)) fileVersion = FileVersionInfo.GetVersionInfo(assembly.Location).FileVersion;
+            var informational = assembly.GetCustomAttributes(typeof(AssemblyInformationalVersionAttribute), false).OfType<AssemblyInformationalVersionAttribute>().FirstOrDefault();
+            var productVersion = informational != null ? informational.InformationalVersion : null;
             return new AssemblyVersionDescription
             {
                 Version = version.ToString(),
@@ -58,7 +62,8 @@ namespace com.aldalin.brasalor.Commons.Reflections.Assemblies
                 Minor = version.Minor.ToString(),
                 Build = version.Build.ToString(),
                 Revision = version.Revision.ToString(),
-                FileVersion = fileVersion ?? version.ToString()
+                FileVersion = fileVersion ?? version.ToString(),
+                ProductVersion = productVersion ?? version.ToString()
             };
         }
     }
