@@ -25,9 +25,10 @@ namespace com.aldalin.brasalor.FSCCommons.Classes.HTMLBill.Renders.Rows
         protected override string RenderInternal(StringRow billContentRow)
         {
             // The order matters. The text is HTML-encoded before spaces become `&nbsp;`; doing it
-            // the other way round would turn the ampersand into `&amp;nbsp;`.
+            // the other way round would turn the ampersand into `&amp;nbsp;`. The `<br/>` breaks
+            // the normalizer put into long rows stay HTML.
             string encodedText = BillContentRendererHelper.ReplaceSymbolWith(
-                WebUtility.HtmlEncode(BillContentRendererHelper.ReplaceSymbolWith(billContentRow.Text, "─", "-")),
+                WebUtility.HtmlEncode(BillContentRendererHelper.ReplaceSymbolWith(billContentRow.Text, "─", "-")).ReplaceSymbolWith(WebUtility.HtmlEncode("<br/>"), "<br/>"),
                 " ", "&nbsp;");
             // With container `div` and a type code `ABC`, the text `a b` becomes `<div class="font
             // abc">a&nbsp;b</div>`.
