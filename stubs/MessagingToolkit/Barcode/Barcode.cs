@@ -32,16 +32,14 @@ namespace MessagingToolkit.Barcode
     /// </summary>
     public class BarcodeEncoder
     {
+        private const int Width = 300;
+
+        private const int Height = 100;
+
         public BarcodeEncoder()
         {
-            Width = 300;
-            Height = 100;
             EncodingOptions = new Dictionary<EncodeOptions, object>();
         }
-
-        public int Width { get; set; }
-
-        public int Height { get; set; }
 
         public bool IncludeLabel { get; set; }
 

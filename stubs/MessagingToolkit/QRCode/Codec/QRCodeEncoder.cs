@@ -1,7 +1,7 @@
 /*
  * Stand-in for the QR code encoder of the MessagingToolkit library (MessagingToolkit.QRCode.Codec):
  * a QR symbol of the given error correction drawn as a bitmap, QRCodeScale pixels per module, with
- * no quiet zone. The symbol is made by ZXing.Net.
+ * no quiet zone. The symbol is made by ZXing.Net, which picks the data mode itself.
  */
 using System.Collections.Generic;
 using System.Drawing;
