@@ -8,7 +8,6 @@ namespace com.aldalin.brasalor.Commons.Configuration { internal static class Nam
 namespace com.aldalin.brasalor.Commons.Configuration.Settings.Providers { internal static class NamespaceMarker { } }
 namespace com.aldalin.brasalor.Commons.Collections { internal static class NamespaceMarker { } }
 namespace com.aldalin.brasalor.Commons.Extensions { internal static class NamespaceMarker { } }
-namespace com.aldalin.brasalor.Commons.Extensions.ObjectExtension { internal static class NamespaceMarker { } }
 namespace com.aldalin.brasalor.Commons.Exceptions.DeviceDrivers { internal static class NamespaceMarker { } }
 namespace com.aldalin.brasalor.Commons.Helpers.Strings { internal static class NamespaceMarker { } }
 namespace com.aldalin.brasalor.Commons.Helpers.System { internal static class NamespaceMarker { } }

@@ -164,3 +164,20 @@ namespace com.aldalin.brasalor.Commons.Helpers.Objects
         }
     }
 }
+
+namespace com.aldalin.brasalor.Commons.Extensions.ObjectExtension
+{
+    /// <summary>Null tests of a typed reference (the same as Helpers.Objects' ones for object).</summary>
+    public static class ObjectExtension
+    {
+        public static bool IsNull<T>(this T value) where T : class
+        {
+            return value == null;
+        }
+
+        public static bool IsNotNull<T>(this T value) where T : class
+        {
+            return value != null;
+        }
+    }
+}
