@@ -17,9 +17,10 @@ namespace com.aldalin.brasalor.Commons.Helpers.Enums
             return Enum.GetValues(typeof(TEnum)).Cast<TEnum>();
         }
 
-        public static bool IsDefined<TEnum>(this TEnum value) where TEnum : struct
+        /// <summary>Whether the value (a member or a number) is one of TEnum's members.</summary>
+        public static bool IsDefined<TEnum>(object value) where TEnum : struct
         {
-            return Enum.IsDefined(typeof(TEnum), value);
+            return value != null && Enum.IsDefined(typeof(TEnum), value);
         }
     }
 }
