@@ -118,13 +118,13 @@ namespace com.aldalin.brasalor.Commons.ParameterStrings.AttributeBased
 {
     /// <summary>
     /// Makes an object from a "Name=value;…" parameter string: each mapped name sets its property, converted
-    /// to the property's type; a name the string lacks takes its value from the defaults, if any.
+    /// to the property's type; a name the string lacks or leaves empty takes its value from the defaults, if any.
     /// </summary>
     public class ParameterStringParser<T> where T : new()
     {
         private readonly List<KeyValuePair<string, PropertyInfo>> mappings = new List<KeyValuePair<string, PropertyInfo>>();
 
-        /// <summary>Whether "Name=" with no value is allowed (the property then keeps its value).</summary>
+        /// <summary>Whether a name may go without value ("Name=" or absent, and no default): the property then keeps its value.</summary>
         public bool AcceptEmptyMemberValue { get; set; }
 
         public ParameterStringParser<T> AddMemberMapping(string name, Expression<Func<T, object>> expression)
@@ -140,19 +140,17 @@ namespace com.aldalin.brasalor.Commons.ParameterStrings.AttributeBased
             foreach (var mapping in mappings)
             {
                 object value;
-                if (builder.TryGetValue(mapping.Key, out value))
+                if (builder.TryGetValue(mapping.Key, out value) && Convert.ToString(value, CultureInfo.InvariantCulture).Length > 0)
                 {
-                    var text = Convert.ToString(value, CultureInfo.InvariantCulture);
-                    if (string.IsNullOrEmpty(text))
-                    {
-                        if (!AcceptEmptyMemberValue) throw new FormatException("Не указано значение параметра " + mapping.Key);
-                        continue;
-                    }
-                    mapping.Value.SetValue(result, ConvertTo(text, mapping.Value.PropertyType));
+                    mapping.Value.SetValue(result, ConvertTo(Convert.ToString(value, CultureInfo.InvariantCulture), mapping.Value.PropertyType));
                 }
                 else if (defaultValues != null && defaultValues.TryGetValue(mapping.Key, out value))
                 {
                     mapping.Value.SetValue(result, value is string ? ConvertTo((string)value, mapping.Value.PropertyType) : value);
+                }
+                else if (!AcceptEmptyMemberValue)
+                {
+                    throw new FormatException("Не указано значение параметра " + mapping.Key);
                 }
             }
             return result;
