@@ -4,7 +4,7 @@
  * LRC = xor of the stuffed data and ETX) -> ACK; the host's EOT; then the answer the same way
  * (ENQ, host ACK, frame, host ACK, EOT). Data = password (2 bytes BCD), command, parameters; the
  * answer starts with 'U' and the error code, the state request 3Fh with 'D'. Commands: 3Fh state
- * (byte 9: paper present, drawer closed unless kicked), 45h state code, 46h/50h table read/write
+ * (byte 9: paper present, drawer bit as each model reports it), 45h state code, 46h/50h table read/write
  * (table 2 row 1 holds the print settings), 91h registry 24 (chars and dots per line), 48h/56h
  * mode exit/enter, 4Ch print string (0x09 before each character = bold), 75h cut, 8Eh image from
  * host, 8Ah/8Bh/9Eh/8Dh image memory, 88h beep, C1h barcode, 80h drawer.
@@ -25,12 +25,13 @@ namespace DeviceSimulators
         private readonly List<byte[]> imageRows = new List<byte[]>();
         private readonly Dictionary<int, byte[][]> images = new Dictionary<int, byte[][]>();
         private readonly byte[] lineRegistry;
+        private readonly bool drawerBitMeansOpen;
         private byte mode;
 
         public AtolSimulator(string name) : base(name)
         {
-            bool narrow = name == "AURAFR01";
-            lineRegistry = narrow ? new byte[] { 0x32, 0x03, 0x84 } : new byte[] { 0x48, 0x05, 0x76 };
+            lineRegistry = new byte[] { 0x48, 0x05, 0x76 }; // 48 characters, 576 dots (80 mm paper)
+            drawerBitMeansOpen = name == "AURAFR01"; // state bit 2: drawer open on the AURA-FR-01, closed on the 77F
             foreach (var field in new Dictionary<byte, byte> { { 19, 5 }, { 30, 1 }, { 32, 1 }, { 34, 1 }, { 51, 1 }, { 55, lineRegistry[0] }, { 56, 2 }, { 66, 0 }, { 67, 0 } })
                 tables["2.1." + field.Key] = new[] { field.Value };
         }
@@ -116,7 +117,7 @@ namespace DeviceSimulators
             {
                 case 0x3F:
                     var now = DateTime.Now;
-                    byte flags = (byte)(0x08 | (DrawerOpen ? 0 : 0x04));
+                    byte flags = (byte)(0x08 | (DrawerOpen == drawerBitMeansOpen ? 0x04 : 0));
                     return new byte[] { (byte)'D', 1, 1, Bcd(now.Year % 100), Bcd(now.Month), Bcd(now.Day), Bcd(now.Hour), Bcd(now.Minute), Bcd(now.Second), flags,
                         0, 0, 0, 1, 67, 3, 0, mode, 0, 1, 0, 1, 0, 0, 0, 0, 0, 0, 0, 2, 1 };
                 case 0x45:
