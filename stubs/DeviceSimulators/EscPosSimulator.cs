@@ -5,8 +5,9 @@
  * and 4 fixed on, bit 2 of the printer status = drawer closed), NCR's "ESC u"/"ESC v" with a
  * status byte, Rongta's "GS ( H" process-ID request with its "7 \" d1..d4 NUL" reply, and the
  * MEBIUS extended frame "1B 80 len 00 cmd ..." for the firmware information (cmd 99). The rest is
- * printed: text in the model's code page with its print modes, barcodes, QR codes, raster and
- * bit images, feeds, cuts, drawer pulses. The models differ only in their code page.
+ * printed: text in the model's code page with its print modes, barcodes, QR codes (GS ( k, the
+ * Birch short form GS ( k 30h fn, Senor ESC Z), raster and bit images, feeds, cuts, drawer
+ * pulses. The models differ only in their code page (PRIM88 and TG2480H extend this class).
  */
 using System;
 using System.Collections.Generic;
