@@ -110,7 +110,10 @@ namespace DeviceSimulators
             if (reply >= 0)
                 Port.Write((byte)reply);
             else
+            {
                 Port.PushBack(next); // DLE alone: clear the print buffer
+                line.Clear();
+            }
         }
 
         /// <summary> Byte answered to DLE followed by <paramref name="request"/>, or -1 when it is no status request. </summary>
@@ -128,6 +131,7 @@ namespace DeviceSimulators
             switch ((char)c)
             {
                 case '@':
+                    line.Clear();
                     printModes = characterSize = 0;
                     bold = underline = italic = doubleWide = false;
                     justification = 0;

@@ -98,7 +98,9 @@ namespace DeviceSimulators
                     return Answer(command);
                 case 0x1F:
                     byte[] value;
-                    return Answer(command, tables.TryGetValue(TableKey(p), out value) ? value : new byte[1]);
+                    // A field never written reads as zeros, 40 bytes: as long as the longest field, so
+                    // the reader of a numeric or text field of any size finds its bytes.
+                    return Answer(command, tables.TryGetValue(TableKey(p), out value) ? value : new byte[40]);
                 case 0x25:
                     Paper.Note(p[4] == 0 ? "cut (full)" : "cut (partial)");
                     return Answer(command, OperatorNumber);

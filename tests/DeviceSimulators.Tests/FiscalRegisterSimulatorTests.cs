@@ -40,6 +40,7 @@ namespace DeviceSimulators.Tests
                 var flags = state[3] | state[4] << 8;
                 Assert.True((flags & 0x80) != 0 && (flags & 0x200) != 0, "check roll sensor and lever");
 
+                Assert.Equal(new byte[] { 0x1F, 0 }.Concat(new byte[40]), Shtrih(line, 0x1F, Password.Concat(new byte[] { 1, 1, 0, 28 }).ToArray()));
                 Assert.Equal(new byte[] { 0x1E, 0 }, Shtrih(line, 0x1E, Password.Concat(new byte[] { 1, 1, 0, 28, 1 }).ToArray()));
                 Assert.Equal(new byte[] { 0x1F, 0, 1 }, Shtrih(line, 0x1F, Password.Concat(new byte[] { 1, 1, 0, 28 }).ToArray()));
 
