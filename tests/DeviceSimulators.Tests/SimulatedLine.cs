@@ -103,7 +103,7 @@ namespace DeviceSimulators.Tests
             var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (root != null && !File.Exists(Path.Combine(root.FullName, "stubs/ptyshim/ptyshim.c")))
                 root = root.Parent;
-            var output = Path.Combine(Path.GetTempPath(), "ptyshim-" + Guid.NewGuid().ToString("N") + ".so");
+            var output = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ptyshim.so");
             var cc = Start("cc", string.Format("-shared -fPIC -o \"{0}\" \"{1}\" -ldl", output, Path.Combine(root.FullName, "stubs/ptyshim/ptyshim.c")));
             cc.WaitForExit();
             Assert.Equal(0, cc.ExitCode);
