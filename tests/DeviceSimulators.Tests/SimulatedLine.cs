@@ -38,7 +38,10 @@ namespace DeviceSimulators.Tests
             simulator = Process.Start(info);
             var ready = simulator.StandardOutput.ReadLineAsync();
             if (!ready.Wait(20000) || ready.Result == null || !ready.Result.Contains("ready"))
+            {
+                Stop();
                 throw new InvalidOperationException("simulator did not start: " + simulator.StandardError.ReadToEnd());
+            }
 
             // Separate streams: a FileStream is not safe for a Read and a Write at the same time.
             toDevice = new FileStream(driverEnd, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
@@ -120,7 +123,7 @@ namespace DeviceSimulators.Tests
             return Process.Start(StartInfo(file, arguments));
         }
 
-        public void Dispose()
+        private void Stop()
         {
             foreach (var process in new[] { simulator, socat })
             {
@@ -128,6 +131,11 @@ namespace DeviceSimulators.Tests
                     process.Kill();
                 process.WaitForExit(5000);
             }
+        }
+
+        public void Dispose()
+        {
+            Stop();
             toDevice.Dispose();
             fromDevice.Dispose();
             Directory.Delete(directory, true);
