@@ -117,11 +117,11 @@ namespace DeviceSimulators
             {
                 case 0x3F:
                     var now = DateTime.Now;
-                    byte flags = (byte)(0x08 | (DrawerOpen == drawerBitMeansOpen ? 0x04 : 0));
+                    byte flags = (byte)((PaperOut ? 0 : 0x08) | (DrawerOpen == drawerBitMeansOpen ? 0x04 : 0) | (CoverOpen ? 0x20 : 0));
                     return new byte[] { (byte)'D', 1, 1, Bcd(now.Year % 100), Bcd(now.Month), Bcd(now.Day), Bcd(now.Hour), Bcd(now.Minute), Bcd(now.Second), flags,
                         0, 0, 0, 1, 67, 3, 0, mode, 0, 1, 0, 1, 0, 0, 0, 0, 0, 0, 0, 2, 1 };
                 case 0x45:
-                    return new byte[] { (byte)'U', mode, 0 };
+                    return new byte[] { (byte)'U', mode, (byte)(PaperOut ? 0x01 : 0) };
                 case 0x46:
                     return Ok(tables.TryGetValue(TableKey(p), out value) ? value : new byte[1]);
                 case 0x50:

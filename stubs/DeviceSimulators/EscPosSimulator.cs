@@ -122,8 +122,13 @@ namespace DeviceSimulators
             if (request != 0x04)
                 return -1;
 
-            byte n = Port.ReadByte();
-            return n == 1 && !DrawerOpen ? 0x16 : 0x12;
+            switch (Port.ReadByte())
+            {
+                case 1: return 0x12 | (DrawerOpen ? 0 : 0x04) | (PaperOut || CoverOpen ? 0x08 : 0); // drawer closed, offline
+                case 2: return 0x12 | (CoverOpen ? 0x04 : 0) | (PaperOut ? 0x20 : 0);                // cover, stopped by paper end
+                case 4: return 0x12 | (PaperOut ? 0x60 : 0);                                         // paper end sensors
+                default: return 0x12;
+            }
         }
 
         protected virtual void HandleEsc(byte c)
@@ -181,7 +186,7 @@ namespace DeviceSimulators
                     Port.Write(0x03);
                     break;
                 case 'v':
-                    Port.Write(0x00);
+                    Port.Write((byte)((CoverOpen ? 0x02 : 0) | (PaperOut ? 0x04 : 0)));
                     break;
                 case '*':
                     byte m = Port.ReadByte();

@@ -48,7 +48,7 @@ namespace DeviceSimulators
                 var data = new List<byte> { body[1], body[2] };
                 data.AddRange(encoding.GetBytes(answer));
                 data.Add(0x04);
-                data.AddRange(new byte[] { 0x80, 0x80, (byte)(receiptOpen ? 0xA0 : 0x80), 0x80, 0x86, 0x9A, 0x80, 0x80 });
+                data.AddRange(new byte[] { (byte)(CoverOpen ? 0xC0 : 0x80), 0x80, (byte)(0x80 | (receiptOpen ? 0x20 : 0) | (PaperOut ? 0x01 : 0)), 0x80, 0x86, 0x9A, 0x80, 0x80 });
                 data.Add(0x05);
                 data.Insert(0, (byte)(data.Count + 33));
                 var frame = new List<byte> { 0x01 };

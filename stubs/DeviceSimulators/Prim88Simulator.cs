@@ -52,9 +52,9 @@ namespace DeviceSimulators
             {
                 case 0x30: return printerMode ? 0x36 : 0x76;
                 case 0x31: return DrawerOpen ? 0x12 : 0x16;
-                case 0x32:
-                case 0x33:
-                case 0x34: return 0x12;
+                case 0x32: return 0x12 | (CoverOpen ? 0x04 : 0) | (PaperOut ? 0x20 : 0);
+                case 0x33: return 0x12;
+                case 0x34: return 0x12 | (PaperOut ? 0x60 : 0);
                 case 0x35: return 0x16;
                 default: return base.RealTimeStatus(request);
             }
@@ -96,7 +96,7 @@ namespace DeviceSimulators
 
         private void Answer(int command)
         {
-            var fields = new List<string> { command.ToString("X2"), "88", sessionOpen ? "0001" : "0000", "0000", (DrawerOpen ? "12" : "16") + "12121216" };
+            var fields = new List<string> { command.ToString("X2"), "88", sessionOpen ? "0001" : "0000", "0000", (DrawerOpen ? "12" : "16") + (0x12 | (CoverOpen ? 0x04 : 0) | (PaperOut ? 0x20 : 0)).ToString("X2") + "12" + (0x12 | (PaperOut ? 0x60 : 0)).ToString("X2") + "16" };
             string[] extra;
             if (ExtraFields.TryGetValue(command, out extra))
                 fields.AddRange(extra);

@@ -55,7 +55,7 @@ namespace DeviceSimulators
             using (var paper = new PrintLog(args[2]))
             using (var port = new SimPort(args[1]))
             {
-                simulator.Attach(port, paper);
+                simulator.Attach(port, paper, args[2]);
                 paper.Note("{0} simulator on {1}", simulator.Name, args[1]);
                 Console.WriteLine("{0} simulator ready on {1}", simulator.Name, args[1]);
                 try

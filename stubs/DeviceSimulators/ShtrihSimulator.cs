@@ -82,7 +82,8 @@ namespace DeviceSimulators
             switch (command)
             {
                 case 0x10:
-                    ushort flags = (ushort)(0x0283 | (DrawerOpen ? 0x0800 : 0));
+                    // rolls present (bits 0, 1), check roll sensor (7), lever (9); cover (10), drawer (11)
+                    ushort flags = (ushort)((PaperOut ? 0x0201 : 0x0283) | (CoverOpen ? 0x0400 : 0) | (DrawerOpen ? 0x0800 : 0));
                     return Answer(command, OperatorNumber, (byte)flags, (byte)(flags >> 8), 4, 0, 0, 0x9C, 0x8C, 0, 0, 0, 0, 0, 0);
                 case 0x12:
                     PrintText(p.Skip(5), "bold");

@@ -1,9 +1,13 @@
 /*
  * Base of every device simulator: the port it answers on, the paper it prints to and the cash
  * drawer it kicks. A kicked drawer reads as open for a few seconds, then as closed again (the
- * cashier pushed it back).
+ * cashier pushed it back). The words "paper-out" and "cover-open" in the file <output-file>.state
+ * make the device report that condition in its status answers (a person emptying the roll or
+ * lifting the cover); without the file the device is ready.
  */
 using System;
+using System.IO;
+using System.Linq;
 
 namespace DeviceSimulators
 {
@@ -29,10 +33,28 @@ namespace DeviceSimulators
             Name = name;
         }
 
-        public void Attach(SimPort port, PrintLog paper)
+        protected bool PaperOut
+        {
+            get { return Condition("paper-out"); }
+        }
+
+        protected bool CoverOpen
+        {
+            get { return Condition("cover-open"); }
+        }
+
+        private string statePath;
+
+        public void Attach(SimPort port, PrintLog paper, string outputPath)
         {
             Port = port;
             Paper = paper;
+            statePath = outputPath + ".state";
+        }
+
+        private bool Condition(string word)
+        {
+            return File.Exists(statePath) && File.ReadAllText(statePath).Split().Contains(word);
         }
 
         /// <summary> Answers the driver until the line is closed. </summary>

@@ -18,7 +18,7 @@ namespace DeviceSimulators
             if (request != 0x04)
                 return -1;
             if (Port.ReadByte() == 0x14)
-                Port.Write(0x10, 0x0F, 0, 0, 0); // the sixth byte is the 0 returned here
+                Port.Write(0x10, 0x0F, (byte)(PaperOut ? 0x01 : 0), (byte)(CoverOpen ? 0x02 : 0), 0); // the sixth byte is the 0 returned here
             return 0;
         }
 

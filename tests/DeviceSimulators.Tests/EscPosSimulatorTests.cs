@@ -6,11 +6,10 @@ namespace DeviceSimulators.Tests
 {
     public class EscPosSimulatorTests
     {
-        // Fixed bits every ESC/POS driver asserts on a DLE EOT reply: bit 1 and 4 on, bit 0 and 7 off;
-        // Bixolon also wants bit 5 and 6 off.
+        // Fixed bits every ESC/POS driver asserts on a DLE EOT reply: bit 1 and 4 on, bit 0 and 7 off.
         private static void AssertStatusMask(byte status)
         {
-            Assert.Equal(0x12, status & 0xF3);
+            Assert.Equal(0x12, status & 0x93);
         }
 
         [Theory]
@@ -22,7 +21,7 @@ namespace DeviceSimulators.Tests
             {
                 for (byte n = 1; n <= 4; n++)
                     AssertStatusMask(line.Exchange(new byte[] { 0x10, 0x04, n }, 1)[0]);
-                Assert.Equal(0x04, line.Exchange(new byte[] { 0x10, 0x04, 1 }, 1)[0] & 0x04); // drawer closed
+                Assert.Equal(0x04, line.Exchange(new byte[] { 0x10, 0x04, 1 }, 1)[0] & 0x6C); // drawer closed, online (Bixolon: bits 5, 6 off)
 
                 line.Write(0x1B, 0x40, 0x1B, 0x21, 0x08);
                 line.Write(Encoding.GetEncoding(codePage).GetBytes("ИТОГО =100.00\n"));
@@ -43,6 +42,22 @@ namespace DeviceSimulators.Tests
                 Assert.Contains("[raster image 8x2 dots]", paper);
                 Assert.Contains("[drawer 1 opened, pulse 50/500 ms]", paper);
                 Assert.Contains("[cut (partial)]", paper);
+            }
+        }
+
+        [Fact]
+        public void ReportsPaperOutAndCoverOpenNamedInStateFile()
+        {
+            using (var line = new SimulatedLine("CITIZENCTS310II"))
+            {
+                System.IO.File.WriteAllText(line.OutputPath + ".state", "paper-out cover-open");
+                var offline = line.Exchange(new byte[] { 0x10, 0x04, 2 }, 1)[0];
+                var paper = line.Exchange(new byte[] { 0x10, 0x04, 4 }, 1)[0];
+                AssertStatusMask(offline);
+                Assert.Equal(0x24, offline & 0x24); // cover open, stopped by paper end
+                Assert.Equal(0x72, paper);          // both paper end sensors; Citizen wants bits 2, 3 off
+                System.IO.File.Delete(line.OutputPath + ".state");
+                Assert.Equal(0x12, line.Exchange(new byte[] { 0x10, 0x04, 4 }, 1)[0]);
             }
         }
 
