@@ -5,8 +5,9 @@
  * and 4 fixed on, bit 2 of the printer status = drawer closed), NCR's "ESC u"/"ESC v" with a
  * status byte, Rongta's "GS ( H" process-ID request with its "7 \" d1..d4 NUL" reply, and the
  * MEBIUS extended frame "1B 80 len 00 cmd ..." for the firmware information (cmd 99). The rest is
- * printed: text in the model's code page with its print modes, barcodes, QR codes, raster and
- * bit images, feeds, cuts, drawer pulses. The models differ only in their code page.
+ * printed: text in the model's code page with its print modes, barcodes, QR codes (GS ( k, the
+ * Birch short form GS ( k 30h fn, Senor ESC Z), raster and bit images, feeds, cuts, drawer
+ * pulses. The models differ only in their code page (PRIM88 and TG2480H extend this class).
  */
 using System;
 using System.Collections.Generic;
@@ -109,7 +110,10 @@ namespace DeviceSimulators
             if (reply >= 0)
                 Port.Write((byte)reply);
             else
+            {
                 Port.PushBack(next); // DLE alone: clear the print buffer
+                line.Clear();
+            }
         }
 
         /// <summary> Byte answered to DLE followed by <paramref name="request"/>, or -1 when it is no status request. </summary>
@@ -118,8 +122,13 @@ namespace DeviceSimulators
             if (request != 0x04)
                 return -1;
 
-            byte n = Port.ReadByte();
-            return n == 1 && !DrawerOpen ? 0x16 : 0x12;
+            switch (Port.ReadByte())
+            {
+                case 1: return 0x12 | (DrawerOpen ? 0 : 0x04) | (PaperOut || CoverOpen ? 0x08 : 0); // drawer closed, offline
+                case 2: return 0x12 | (CoverOpen ? 0x04 : 0) | (PaperOut ? 0x20 : 0);                // cover, stopped by paper end
+                case 4: return 0x12 | (PaperOut ? 0x60 : 0);                                         // paper end sensors
+                default: return 0x12;
+            }
         }
 
         protected virtual void HandleEsc(byte c)
@@ -127,6 +136,7 @@ namespace DeviceSimulators
             switch ((char)c)
             {
                 case '@':
+                    line.Clear();
                     printModes = characterSize = 0;
                     bold = underline = italic = doubleWide = false;
                     justification = 0;
@@ -176,7 +186,7 @@ namespace DeviceSimulators
                     Port.Write(0x03);
                     break;
                 case 'v':
-                    Port.Write(0x00);
+                    Port.Write((byte)((CoverOpen ? 0x02 : 0) | (PaperOut ? 0x04 : 0)));
                     break;
                 case '*':
                     byte m = Port.ReadByte();

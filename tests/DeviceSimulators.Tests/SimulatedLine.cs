@@ -38,7 +38,10 @@ namespace DeviceSimulators.Tests
             simulator = Process.Start(info);
             var ready = simulator.StandardOutput.ReadLineAsync();
             if (!ready.Wait(20000) || ready.Result == null || !ready.Result.Contains("ready"))
+            {
+                Stop();
                 throw new InvalidOperationException("simulator did not start: " + simulator.StandardError.ReadToEnd());
+            }
 
             // Separate streams: a FileStream is not safe for a Read and a Write at the same time.
             toDevice = new FileStream(driverEnd, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
@@ -103,7 +106,7 @@ namespace DeviceSimulators.Tests
             var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (root != null && !File.Exists(Path.Combine(root.FullName, "stubs/ptyshim/ptyshim.c")))
                 root = root.Parent;
-            var output = Path.Combine(Path.GetTempPath(), "ptyshim-" + Guid.NewGuid().ToString("N") + ".so");
+            var output = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ptyshim.so");
             var cc = Start("cc", string.Format("-shared -fPIC -o \"{0}\" \"{1}\" -ldl", output, Path.Combine(root.FullName, "stubs/ptyshim/ptyshim.c")));
             cc.WaitForExit();
             Assert.Equal(0, cc.ExitCode);
@@ -120,7 +123,7 @@ namespace DeviceSimulators.Tests
             return Process.Start(StartInfo(file, arguments));
         }
 
-        public void Dispose()
+        private void Stop()
         {
             foreach (var process in new[] { simulator, socat })
             {
@@ -128,6 +131,11 @@ namespace DeviceSimulators.Tests
                     process.Kill();
                 process.WaitForExit(5000);
             }
+        }
+
+        public void Dispose()
+        {
+            Stop();
             toDevice.Dispose();
             fromDevice.Dispose();
             Directory.Delete(directory, true);
