@@ -29,7 +29,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.FiscalizationService {
         
         private string numberInWorkSessionField;
         
-        private System.DateTime operationDateTimeField;
+        private System.DateTimeOffset operationDateTimeField;
         
         private string operationTypeField;
         
@@ -156,14 +156,24 @@ namespace com.aldalin.neofiscaldriver.FRCore.FiscalizationService {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=10)]
-        public System.DateTime OperationDateTime {
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public System.DateTimeOffset OperationDateTime {
             get {
                 return this.operationDateTimeField;
             }
             set {
                 this.operationDateTimeField = value;
                 this.RaisePropertyChanged("OperationDateTime");
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute("OperationDateTime", Order=10)]
+        public string OperationDateTimeXml {
+            get {
+                return com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Helpers.InboundDTOHelper.ToString(this.OperationDateTime);
+            }
+            set {
+                this.OperationDateTime = com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Helpers.InboundDTOHelper.ToDateTimeOffset(value);
             }
         }
         
