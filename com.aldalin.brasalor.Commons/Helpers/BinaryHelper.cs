@@ -93,6 +93,12 @@ namespace com.aldalin.brasalor.Commons.Helpers
             return result;
         }
 
+        /// <summary>The 16-bit unsigned integer of the first two bytes, lowest byte first.</summary>
+        public static ushort ToUInt16(this byte[] bytes)
+        {
+            return (ushort)(bytes[0] | (bytes[1] << 8));
+        }
+
         public static string GetString(this byte[] bytes, Encoding encoding)
         {
             return encoding.GetString(bytes);

@@ -41,15 +41,15 @@ namespace com.aldalin.brasalor.Commons.Helpers.Collections.Generic
             return first.Count != second.Count || first.Except(second).Any() || second.Except(first).Any();
         }
 
-        /// <summary>The items that are not empty (null or "" for texts) or that match the predicate.</summary>
+        /// <summary>The items that are not empty (null, or "" for texts), or whose selected value is not.</summary>
         public static IEnumerable<T> NotEmpty<T>(this IEnumerable<T> values)
         {
             return values.Where(x => !(x == null || (x is string && ((string)(object)x).Length == 0)));
         }
 
-        public static IEnumerable<T> NotEmpty<T>(this IEnumerable<T> values, Func<T, bool> isEmpty)
+        public static IEnumerable<T> NotEmpty<T, TField>(this IEnumerable<T> values, Func<T, TField> selector)
         {
-            return values.Where(x => !isEmpty(x));
+            return values.Where(x => !(selector(x) == null || (selector(x) is string && ((string)(object)selector(x)).Length == 0)));
         }
 
         public static void Each<T>(this IEnumerable<T> values, Action<T> action)

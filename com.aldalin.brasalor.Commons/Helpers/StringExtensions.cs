@@ -27,9 +27,24 @@ namespace com.aldalin.brasalor.Commons.Helpers.CommonObjects
         }
 
         /// <summary>The parts of the text between the separators.</summary>
-        public static string[] Split(this string value, string separator)
+        public static string[] Split(this string value, string separator, StringSplitOptions options = StringSplitOptions.None)
         {
-            return value.Split(new[] { separator }, StringSplitOptions.None);
+            return value.Split(new[] { separator }, options);
+        }
+
+        /// <summary>The text in pieces of length characters (the last may be shorter).</summary>
+        public static IEnumerable<string> Split(this string value, int length)
+        {
+            if (string.IsNullOrEmpty(value)) yield return value ?? string.Empty;
+            else
+                for (var i = 0; i < value.Length; i += length)
+                    yield return value.Substring(i, Math.Min(length, value.Length - i));
+        }
+
+        /// <summary>The text without any occurrence of the part.</summary>
+        public static string Remove(this string value, string part)
+        {
+            return value == null || string.IsNullOrEmpty(part) ? value : value.Replace(part, string.Empty);
         }
 
         /// <summary>The text cut to at most length characters; a cut text ends with the ellipsis.</summary>
@@ -179,8 +194,37 @@ namespace com.aldalin.brasalor.Commons.Helpers.CommonObjects
         }
     }
 
+    /// <summary>The application's date and time formats, chosen by name in ToString(x => x.NAME).</summary>
+    public sealed class DateTimeFormats
+    {
+        internal static readonly DateTimeFormats Instance = new DateTimeFormats();
+
+        /// <summary>"dd.MM.yyyy HH:mm".</summary>
+        public string SHORT
+        {
+            get { return "dd.MM.yyyy HH:mm"; }
+        }
+
+        /// <summary>"dd.MM.yyyy HH:mm" followed by the offset from UTC ("+06:00").</summary>
+        public string SHORT_WITH_OFFSET
+        {
+            get { return "dd.MM.yyyy HH:mm zzz"; }
+        }
+
+        public string FULL
+        {
+            get { return DateTimeExtensions.FULL_DATE_TIME_FORMAT; }
+        }
+    }
+
     public static class DateTimeExtensions
     {
+        /// <summary>The value in the format the selector picks among the application's formats.</summary>
+        public static string ToString(this DateTimeOffset value, Func<DateTimeFormats, string> formatSelector)
+        {
+            return value.ToString(formatSelector(DateTimeFormats.Instance), CultureInfo.InvariantCulture);
+        }
+
         public const string FULL_DATE_TIME_FORMAT = "dd.MM.yyyy HH:mm:ss,fff 'GMT'zzz";
 
         public static string ToFullDateTimeString(this DateTime value)
@@ -195,7 +239,7 @@ namespace com.aldalin.brasalor.Commons.Helpers.CommonObjects
 
         public static string ToShortDateTimeString(this DateTime value)
         {
-            return value.ToString("dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture);
+            return value.ToString(DateTimeFormats.Instance.SHORT, CultureInfo.InvariantCulture);
         }
 
         public static string ToInvariantString(this DateTime value, string format)
