@@ -22,6 +22,12 @@ namespace com.aldalin.brasalor.Commons.Helpers.Collections.Generic
             return string.Join(separator, values);
         }
 
+        /// <summary>The items that do not match the predicate.</summary>
+        public static IEnumerable<T> Exclude<T>(this IEnumerable<T> values, Func<T, bool> predicate)
+        {
+            return values.Where(x => !predicate(x));
+        }
+
         /// <summary>The items that match the predicate.</summary>
         public static IEnumerable<T> ThatHas<T>(this IEnumerable<T> values, Func<T, bool> predicate)
         {
