@@ -8,14 +8,20 @@ using System.ServiceModel;
 using System.Text;
 using System.Xml.Linq;
 using System.Xml.Serialization;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Protocol;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Specific.EFS;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Specific.EFS.Document;
 using com.aldalin.neofiscaldriver.FRCore.FiscalizationService;
 using OFDServer;
 using Xunit;
 
 namespace FRCore.Tests.Fiscalization
 {
-    // The project's SOAP client against the OFD stand-in on 127.0.0.1; requests are written in the wire form of
-    // Fiscalization/Service/Requests (unsigned: the stand-in does not check signatures).
+    // The project's SOAP client against the OFD stand-in on 127.0.0.1, with the project's requests serialized by
+    // OperationRequestSerializer (unsigned: the stand-in does not check signatures). The operation requests are
+    // written in the same wire form by hand while their classes are out of the build.
     public class OFDServiceClientTests : IDisposable
     {
         private static readonly DateTimeOffset T0 = new DateTimeOffset(2026, 12, 18, 10, 0, 0, 123, TimeSpan.FromHours(6));
@@ -36,9 +42,9 @@ namespace FRCore.Tests.Fiscalization
             host.Open();
             client = new ExtendedFiscalizationServiceSoapClient(new BasicHttpBinding(), new EndpointAddress(options.Url));
 
-            client.PerformInitialization(Request("PerformInitializationRequest", E("InitializationToken", "TEST-TOKEN")));
+            client.PerformInitialization(Xml(new PerformInitializationRequest { InitializationToken = "TEST-TOKEN" }));
             var confirmed = (ConfirmedKKMInitializationView)client.ConfirmInitialization(
-                Request("ConfirmInitializationRequest", E("InitializationToken", "TEST-TOKEN"), E("HardwareFootprint", "HW"))).ResultObject;
+                Xml(new ConfirmInitializationRequest { InitializationToken = "TEST-TOKEN", HardwareFootprint = "HW" })).ResultObject;
             context = confirmed.ClientAreaContext;
         }
 
@@ -66,7 +72,7 @@ namespace FRCore.Tests.Fiscalization
             Assert.Equal(1, bill.LastWorkSession.Number);
             Assert.Equal("http://127.0.0.1/consumer?i=2&f=" + bill.RNM + "&s=300.00&t=20261218T100100", Encoding.UTF8.GetString(bill.QRCode));
 
-            var copy = (ExtendedBill)client.GetDocumentCopy(context, Request("ExtendedDocumentCopyRequest", E("DocumentNumber", "1"))).ResultObject;
+            var copy = (ExtendedBill)client.GetDocumentCopy(context, Xml(new ExtendedDocumentCopyRequest { KKMCashDeskCode = "0001", DocumentNumber = "1" })).ResultObject;
             Assert.Equal("BILL 1000", copy.BillContent);
         }
 
@@ -79,7 +85,7 @@ namespace FRCore.Tests.Fiscalization
                 E("Payments", new XElement("BasePayment", Xsi("CashPayment"), E("Sum", "100")))));
             client.RegisterOperation(context, Request("ServiceIncomeOperationRequest", Common(T0.AddMinutes(3), 500m)));
 
-            var x = Assert.IsType<OFDXReportData>(client.GetXReport(context, Request("XReportRequest", E("OperationDateTime", Wire(T0.AddMinutes(4))))).ResultObject);
+            var x = Assert.IsType<OFDXReportData>(client.GetXReport(context, XReport(T0.AddMinutes(4))).ResultObject);
             OFDOperationView sell = x.Operations.Single(o => o.Type == "[Продажа]");
             Assert.Equal(new object[] { 2L, 1300m, 1200m, 300m, 200m, 50m }, new object[] { sell.Count, sell.Amount, sell.Cash.Amount, sell.Card.Amount, sell.ChangeAmount, sell.DiscountAmount });
             Assert.Equal(100m, x.Operations.Single(o => o.Type == "[Возврат продажи]").Amount);
@@ -101,7 +107,7 @@ namespace FRCore.Tests.Fiscalization
             Assert.Equal(100m, session.ZReport.EndWorkSessionAccumulations.SellReturnAmount);
 
             client.RegisterOperation(context, Sale(T0.AddMinutes(20), 10m, "CashPayment", 10m, 0m, 0m));
-            var next = (OFDXReportData)client.GetXReport(context, Request("XReportRequest", E("OperationDateTime", Wire(T0.AddMinutes(21))))).ResultObject;
+            var next = (OFDXReportData)client.GetXReport(context, XReport(T0.AddMinutes(21))).ResultObject;
             Assert.Equal(2, next.WorkSessionNumber);
             Assert.Equal(1300m, next.StartWorkSessionAccumulations.SellAmount);
             Assert.Equal(3, next.Operations.Single(o => o.Type == "[Продажа]").TotalCount);
@@ -142,7 +148,18 @@ namespace FRCore.Tests.Fiscalization
 
         private static string Closing(DateTimeOffset at)
         {
-            return Request("WorkSessionClosingRequest", E("ClosingDateTime", Wire(at)), E("WithdrawCash", "False"));
+            return Xml(new WorkSessionClosingRequest { KKMCashDeskCode = "0001", ClosingDateTime = at, WithdrawCash = false });
+        }
+
+        private static string XReport(DateTimeOffset at)
+        {
+            return Xml(new XReportRequest { KKMCashDeskCode = "0001", OperationDateTime = at });
+        }
+
+        private static string Xml(IOperationRequest request)
+        {
+            request.SigningDateTime = DateTimeOffset.Now;
+            return OperationRequestSerializer.SerializeToXml(request);
         }
 
         private static string Request(string root, params object[] content)
