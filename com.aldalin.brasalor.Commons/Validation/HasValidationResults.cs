@@ -1,3 +1,4 @@
+using System.Globalization;
 using com.aldalin.brasalor.Commons.Validation.Exceptions;
 
 namespace com.aldalin.brasalor.Commons.Validation
@@ -19,6 +20,15 @@ namespace com.aldalin.brasalor.Commons.Validation
         protected void Return(int code, object result, string message)
         {
             throw new ValidationException(code, message, result);
+        }
+    }
+
+    public static class ValidationCodeExtensions
+    {
+        /// <summary>A validation code as the three-digit result code of a request (37 gives "037").</summary>
+        public static string TransformToRequestResultCode(this int code)
+        {
+            return code.ToString("000", CultureInfo.InvariantCulture);
         }
     }
 }
