@@ -223,25 +223,25 @@ namespace com.aldalin.neofiscaldriver.FRServiceContracts.Classes
         /// Регистрация продажи
         /// </summary>
         [OperationContract]
-        CommandResult MakeSell(int password, decimal quantity, decimal price, byte sectionNumber, HashSet<TaxGroup> taxes, string text);
+        CommandResult MakeSell(int password, decimal quantity, decimal price, byte sectionNumber, HashSet<TaxGroup> taxes, string text, string exciseStamp, string physicalLabel, string productId, string barcode, string measureUnitCode);
 
         /// <summary>
         /// Регистрация покупки
         /// </summary>
         [OperationContract]
-        CommandResult MakeBuy(int password, decimal quantity, decimal price, byte sectionNumber, HashSet<TaxGroup> taxes, string text);
+        CommandResult MakeBuy(int password, decimal quantity, decimal price, byte sectionNumber, HashSet<TaxGroup> taxes, string text, string exciseStamp, string physicalLabel, string productId, string barcode, string measureUnitCode);
 
         /// <summary>
         /// Регистрация возврата продажи
         /// </summary>
         [OperationContract]
-        CommandResult MakeSellReturn(int password, decimal quantity, decimal price, byte sectionNumber, HashSet<TaxGroup> taxes, string text);
+        CommandResult MakeSellReturn(int password, decimal quantity, decimal price, byte sectionNumber, HashSet<TaxGroup> taxes, string text, string exciseStamp, string physicalLabel, string productId, string barcode, string measureUnitCode);
 
         /// <summary>
         /// Регистрация возврата покупки
         /// </summary>
         [OperationContract]
-        CommandResult MakeBuyReturn(int password, decimal quantity, decimal price, byte sectionNumber, HashSet<TaxGroup> taxes, string text);
+        CommandResult MakeBuyReturn(int password, decimal quantity, decimal price, byte sectionNumber, HashSet<TaxGroup> taxes, string text, string exciseStamp, string physicalLabel, string productId, string barcode, string measureUnitCode);
 
         /// <summary>
         /// Регистрация скидки
@@ -271,7 +271,7 @@ namespace com.aldalin.neofiscaldriver.FRServiceContracts.Classes
         /// Завершение печати чека
         /// </summary>
         [OperationContract]
-        CommandResult<decimal> CloseDocument(int password, Dictionary<PaymentType, decimal> payments, decimal discount, HashSet<TaxGroup> taxes, string text);
+        CommandResult<decimal> CloseDocument(int password, Dictionary<PaymentType, decimal> payments, decimal discount, HashSet<TaxGroup> taxes, string text, string customerEmail, string customerPhone, string customerBIN, string tag);
 
         /// <summary>
         /// Повтор печати чека
