@@ -56,7 +56,7 @@ namespace com.aldalin.brasalor.CryptoCore.Keys
             bool checkCertificatesSerial = keyCertificate.Equals(providerCertificate);
             Log.Info("Результат сравнения сертификатов: {0}", checkCertificatesSerial);
 
-            return checkCertificatesSerial ? KeyVerificationResult.OK : KeyVerificationResult.OwnerChanged;
+            return checkCertificatesSerial ? KeyVerificationResult.OK : KeyVerificationResult.WrongCertificate;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace com.aldalin.brasalor.CryptoCore.Principal.OpenSSL
 		//*************************************************************************
 		// Публичные методы
 		//*************************************************************************
-		public void Validate(Parameters.CryptoParameters parameters)
+		public void Validate(CryptoParameters parameters)
 		{
 			if (parameters.KeystorePath.IsEmpty())
 				throw new Exception(message: "В настройках системы не указан путь к хранилищу ключевых контейнеров.");

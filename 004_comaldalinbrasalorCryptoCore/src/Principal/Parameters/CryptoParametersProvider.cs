@@ -4,7 +4,7 @@ using com.aldalin.brasalor.Commons.Configuration;
 using com.aldalin.brasalor.CryptoCore.Configuration;
 using com.aldalin.brasalor.CryptoCore.Exceptions;
 using com.aldalin.brasalor.CryptoCore.Helpers;
-using com.aldalin.brasalor.CryptoCore.Principal.DosTech;
+using com.aldalin.brasalor.CryptoCore.Principal.DosTekCloud;
 using com.aldalin.brasalor.CryptoCore.Principal.Kalkan;
 
 namespace com.aldalin.brasalor.CryptoCore.Principal.Parameters

@@ -1,7 +1,7 @@
 using System;
 using System.Security.Cryptography.X509Certificates;
 using com.aldalin.brasalor.Commons.ParameterStrings;
-using com.aldalin.brasalor.CryptoCore.Principal.DosTech;
+using com.aldalin.brasalor.CryptoCore.Principal.DosTekCloud;
 using com.aldalin.brasalor.CryptoCore.Principal.Kalkan;
 
 namespace com.aldalin.brasalor.CryptoCore.Principal.Parameters
