@@ -79,7 +79,11 @@ namespace DosTekCryptoServiceClient
 
 namespace DosTekCryptoServiceClient.Extensions
 {
-    internal static class UriExtensions
+    public static class ByteArrayExtensions
     {
+        public static string ToBase64String(this byte[] source)
+        {
+            return Convert.ToBase64String(source);
+        }
     }
 }

@@ -14,6 +14,7 @@ using com.aldalin.brasalor.CryptoCore.Helpers.Extensions;
 using com.aldalin.brasalor.CryptoCore.Principal;
 using com.aldalin.brasalor.CryptoCore.Providers;
 using com.aldalin.brasalor.Domain.Entities.Catalogs;
+using X509KeyUsageFlags = System.Security.Cryptography.X509Certificates.X509KeyUsageFlags;
 using Org.BouncyCastle.Security;
 
 namespace com.aldalin.brasalor.CryptoCore.Helpers
@@ -39,17 +40,17 @@ namespace com.aldalin.brasalor.CryptoCore.Helpers
 			var info = "";
 			if (DefaultCertificate.IsNull()) return info;
 
-			info.AddLine("Версия: V" + DefaultCertificate.Version);
-			info.AddLine("Серийный номер: " + DefaultCertificate.SerialNumberFormatted());
-			info.AddLine("Действителен с: " + DefaultCertificate.NotBefore.ToDateTimeString());
-			info.AddLine("Действителен до: " + DefaultCertificate.NotAfter.ToDateTimeString());
-			info.AddLine("Издатель: " + DefaultCertificate.GetNameInfo(X509NameType.SimpleName, true));
-			info.AddLine("Получатель: " + DefaultCertificate.GetNameInfo(X509NameType.SimpleName, false));
-			info.AddLine("Алгоритм подписи: " + DefaultCertificate.GetSignatureAlgorithm());
-            info.AddLine("Отпечаток: " + DefaultCertificate.Thumbprint);
-			info.AddLine("Subject Key Identifier: " + DefaultCertificate.ExtractSubjectKeyIdentifier());
-			info.AddLine("Использование ключа: " + X509CertificateKeyUsageToString(DefaultCertificate.ExtractKeyUsages()));
-			info.AddLine("Список точек отзыва CRL: " + X509CertificateDistributionPointsToString());
+			info = info.AddLine("Версия: V" + DefaultCertificate.Version);
+			info = info.AddLine("Серийный номер: " + DefaultCertificate.SerialNumberFormatted());
+			info = info.AddLine("Действителен с: " + DefaultCertificate.NotBefore.ToDateTimeString());
+			info = info.AddLine("Действителен до: " + DefaultCertificate.NotAfter.ToDateTimeString());
+			info = info.AddLine("Издатель: " + DefaultCertificate.GetNameInfo(X509NameType.SimpleName, true));
+			info = info.AddLine("Получатель: " + DefaultCertificate.GetNameInfo(X509NameType.SimpleName, false));
+			info = info.AddLine("Алгоритм подписи: " + DefaultCertificate.GetSignatureAlgorithm());
+            info = info.AddLine("Отпечаток: " + DefaultCertificate.Thumbprint);
+			info = info.AddLine("Subject Key Identifier: " + DefaultCertificate.ExtractSubjectKeyIdentifier());
+			info = info.AddLine("Использование ключа: " + X509CertificateKeyUsageToString(DefaultCertificate.ExtractKeyUsages()));
+			info = info.AddLine("Список точек отзыва CRL: " + X509CertificateDistributionPointsToString());
 
 			return info;
 		}

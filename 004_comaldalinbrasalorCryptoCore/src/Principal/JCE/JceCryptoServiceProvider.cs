@@ -46,7 +46,7 @@ namespace com.aldalin.brasalor.CryptoCore.Principal.JCE
             return SignXml(sourceXml);
         }
 
-        public bool VerifyData(string sourceData, string signatureValue, X509Certificate2 certificate)
+        public bool VerifyData(string signatureValue, string sourceData, X509Certificate2 certificate)
         {
             return (bool)BridgeObjectManager.GetInstance(Parameters).verifyData(sourceData, signatureValue, Convert.ToBase64String(certificate.RawData));
         }

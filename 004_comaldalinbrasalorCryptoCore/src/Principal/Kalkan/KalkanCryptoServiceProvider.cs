@@ -90,7 +90,7 @@ namespace com.aldalin.brasalor.CryptoCore.Principal.Kalkan
             using (BIO certificateStream = BIO.File(DefaultCertificatePath, "rb"))
             {
                 X509Certificate certificate = X509Certificate.FromPKCS12(certificateStream, Parameters.DefaultPIN);
-                return new X509Certificate2(certificate.PEM);
+                return new X509Certificate2(Encoding.ASCII.GetBytes(certificate.PEM));
             }
         }
 
