@@ -10,6 +10,9 @@ using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
 using com.aldalin.brasalor.CryptoCore.Principal;
 
+// Mono 6.8 loads BouncyCastle types unreliably from parallel test classes: run the classes one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace CryptoCore.Tests
 {
     /// <summary>Keys, certificates, CRLs and PKCS#12 containers made for the tests with BouncyCastle.</summary>

@@ -36,11 +36,11 @@ namespace com.aldalin.brasalor.CryptoCore.StringEncryptors
             using (var stream = new MemoryStream())
             using (var cs = new CryptoStream(stream, transform, CryptoStreamMode.Write))
             {
-                var buffer = Encoding.Default.GetBytes(text);
+                var buffer = Encoding.GetEncoding(1251).GetBytes(text);
                 cs.Write(buffer, 0, buffer.Length);
                 cs.FlushFinalBlock();
 
-                return Encoding.Default.GetString(stream.ToArray());
+                return Encoding.GetEncoding(1251).GetString(stream.ToArray());
             }
         }
     }

@@ -14,7 +14,7 @@ namespace com.aldalin.brasalor.CryptoCore.Helpers.Extensions
         {
             var nodeInnerText = source
                 .GetNodeInnerText("/CryptoKey/ds:Signature/ds:KeyInfo/ds:X509Data/ds:X509Certificate");
-            var certificateBytes = Encoding.ASCII.GetBytes(nodeInnerText);
+            var certificateBytes = System.Convert.FromBase64String(nodeInnerText);
             return new X509Certificate2(certificateBytes);
         }
     }
