@@ -49,13 +49,14 @@ namespace DosTekCryptoServiceClient
             var key = OpenKey();
             if (!(key.PrivateKey is ECPrivateKeyParameters))
                 return Sign(key, SignerUtilities.GetSigner("NONEWITHRSA"), hash);
-            // GOST R 34.10 signature of the hash as s || r (RFC 4491)
+            // GOST R 34.10 signature of the hash as s || r, little-endian as the CryptoAPI gives it
             var signer = new ECGost3410Signer();
             signer.Init(true, key.PrivateKey);
             var rs = signer.GenerateSignature(hash);
             var signature = new byte[64];
             rs[1].ToByteArrayUnsigned().CopyTo(signature, 32 - rs[1].ToByteArrayUnsigned().Length);
             rs[0].ToByteArrayUnsigned().CopyTo(signature, 64 - rs[0].ToByteArrayUnsigned().Length);
+            Array.Reverse(signature);
             return new DosTekSignDataResult { Signature = signature, Certificate = key.DotNetCertificate };
         }
 

@@ -28,6 +28,17 @@ namespace CryptoCore.Tests
             return generator.GenerateKeyPair();
         }
 
+        internal static AsymmetricCipherKeyPair NewGostKey()
+        {
+            var generator = new ECKeyPairGenerator("ECGOST3410");
+            var set = Org.BouncyCastle.Asn1.CryptoPro.CryptoProObjectIdentifiers.GostR3410x2001CryptoProA;
+            var domain = new Org.BouncyCastle.Crypto.Parameters.ECGost3410Parameters(
+                new Org.BouncyCastle.Crypto.Parameters.ECNamedDomainParameters(set, Org.BouncyCastle.Asn1.CryptoPro.ECGost3410NamedCurves.GetByOid(set)),
+                set, Org.BouncyCastle.Asn1.CryptoPro.CryptoProObjectIdentifiers.GostR3411x94CryptoProParamSet, null);
+            generator.Init(new Org.BouncyCastle.Crypto.Parameters.ECKeyGenerationParameters(domain, Random));
+            return generator.GenerateKeyPair();
+        }
+
         internal static X509Certificate NewCertificate(string subject, AsymmetricCipherKeyPair key, AsymmetricCipherKeyPair issuerKey = null,
             X509Certificate issuer = null, DateTime? notAfter = null, int keyUsage = KeyUsage.DigitalSignature | KeyUsage.NonRepudiation,
             string crlUrl = null)
@@ -49,7 +60,8 @@ namespace CryptoCore.Tests
                 generator.AddExtension(X509Extensions.CrlDistributionPoints, false,
                     new CrlDistPoint(new[] { new DistributionPoint(new DistributionPointName(name), null, null) }));
             }
-            return generator.Generate(new Asn1SignatureFactory("SHA256WITHRSA", (issuerKey ?? key).Private, Random));
+            var signingKey = (issuerKey ?? key).Private;
+            return generator.Generate(new Asn1SignatureFactory(signingKey is Org.BouncyCastle.Crypto.Parameters.ECPrivateKeyParameters ? "GOST3411WITHECGOST3410" : "SHA256WITHRSA", signingKey, Random));
         }
 
         internal static byte[] NewCrl(AsymmetricCipherKeyPair caKey, X509Certificate ca, params X509Certificate[] revoked)
