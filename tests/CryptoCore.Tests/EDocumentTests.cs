@@ -79,25 +79,46 @@ namespace CryptoCore.Tests
 
     public class CryptoParametersTests
     {
-        [Fact]
-        public void ParameterString_IsParsedWithDefaults_AndSerializedBack()
+        /// <summary>Configured the way the program configures it: a parameter string, defaults and a base directory.</summary>
+        private class ConfiguredParameters : CryptoParametersProvider
         {
-            var parameters = new CryptoParametersBuilder()
-                .UseDefaultValuesIfNecessary(new System.Collections.Generic.Dictionary<string, object> { { "JvmOptions", "-Xmx128m" }, { "UseCSPToSignData", true } })
-                .Build("Provider=OpenSSL;KeystorePath=/keys/;DefaultKeyUID=signer;DefaultPIN=secret;UseCSPToVerifyData=false");
+            public override string GetCrytoParametersString()
+            {
+                return "Provider=OpenSSL;KeystorePath=${basedir}/KeyStore/;DefaultKeyUID=signer;DefaultPIN=secret;UseCSPToVerifyData=false";
+            }
+
+            public override System.Collections.Generic.Dictionary<string, object> GetDefaultValues()
+            {
+                return new System.Collections.Generic.Dictionary<string, object>
+                {
+                    { "CAStorePath", "${basedir}/KeyStore/CA_cert/" }, { "JvmOptions", "-Xmx128m" }, { "UseCSPToSignData", true }, { "UseCSPToVerifyData", true }
+                };
+            }
+
+            public override string ConvertBaseDirectory(string value)
+            {
+                return value.Replace("${basedir}", "/opt/nfd");
+            }
+        }
+
+        [Fact]
+        public void ParameterString_IsParsedWithDefaultsAndBaseDirectory_AndSerializedBack()
+        {
+            var parameters = new ConfiguredParameters().GetCryptoParameters();
 
             Assert.Equal("OpenSSL", parameters.Provider);
-            Assert.Equal("/keys/", parameters.KeystorePath);
+            Assert.Equal("/opt/nfd/KeyStore/", parameters.KeystorePath);
+            Assert.Equal("/opt/nfd/KeyStore/CA_cert/", parameters.CAStorePath);
             Assert.Equal("secret", parameters.DefaultPIN);
             Assert.False(parameters.UseCSPToVerifyData);
             Assert.True(parameters.UseCSPToSignData);
             Assert.Equal("-Xmx128m", parameters.JvmOptions);
 
-            var serialized = new CryptoParametersSerializer().Serialize(parameters);
-            var again = new CryptoParametersBuilder().Build(serialized);
+            var again = new CryptoParametersBuilder().Build(new CryptoParametersSerializer().Serialize(parameters));
             Assert.Equal(parameters.DefaultKeyUID, again.DefaultKeyUID);
             Assert.Equal(parameters.KeystorePath, again.KeystorePath);
             Assert.Equal(parameters.UseCSPToSignData, again.UseCSPToSignData);
+            Assert.Equal(parameters.UseCSPToVerifyData, again.UseCSPToVerifyData);
         }
     }
 }
