@@ -21,7 +21,16 @@ namespace CryptoCore.Tests
             var encrypted = encryptor.Encrypt(Data, Encoding.ASCII.GetBytes("serial"), Encoding.ASCII.GetBytes("pin"));
 
             Assert.Equal(Data, encryptor.Decrypt(encrypted, Encoding.ASCII.GetBytes("serial"), Encoding.ASCII.GetBytes("pin")));
-            Assert.ThrowsAny<CryptographicException>(() => encryptor.Decrypt(encrypted, Encoding.ASCII.GetBytes("serial"), Encoding.ASCII.GetBytes("nip")));
+            byte[] withWrongKey = null;
+            try
+            {
+                withWrongKey = encryptor.Decrypt(encrypted, Encoding.ASCII.GetBytes("serial"), Encoding.ASCII.GetBytes("nip"));
+            }
+            catch (CryptographicException)
+            {
+                // ISO 10126 padding is checked by its last byte only: a wrong key may also pass it
+            }
+            Assert.NotEqual(Data, withWrongKey);
         }
 
         [Fact]
