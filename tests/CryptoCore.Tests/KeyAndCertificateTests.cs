@@ -30,10 +30,13 @@ namespace CryptoCore.Tests
 
             var certificate = new CryptoProvider().Init(parameters).ExportDefaultCertificate();
             var info = new X509CertificateHelper(parameters).GetCertificateInfo();
+            var description = new CryptoProviderInitializationInfo(parameters).ExtractDefaultCertificateInfo();
 
             Assert.Equal("CN=Test signer", certificate.Subject);
             Assert.False(certificate.HasPrivateKey);
             Assert.Contains(certificate.Thumbprint, info);
+            Assert.Contains("Отпечаток: " + certificate.Thumbprint, description);
+            Assert.Contains("(DigitalSignature)", description);
         }
     }
 }
