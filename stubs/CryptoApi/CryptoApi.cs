@@ -16,7 +16,6 @@ using Org.BouncyCastle.Crypto.Digests;
 using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Crypto.Signers;
 using Org.BouncyCastle.Math;
-using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
 
@@ -230,14 +229,8 @@ namespace CryptoApiStandIn
 
         private static Key OpenContainer(Provider provider)
         {
-            using (var stream = File.OpenRead(Path.Combine(Store, provider.Container + ".p12")))
-            {
-                var store = new Pkcs12StoreBuilder().Build();
-                store.Load(stream, (provider.Pin ?? "").TrimEnd('\0').ToCharArray());
-                var alias = store.Aliases.First(store.IsKeyEntry);
-                var certificate = store.GetCertificate(alias).Certificate;
-                return new Key { Private = store.GetKey(alias).Key, Public = certificate.GetPublicKey(), Certificate = certificate.GetEncoded() };
-            }
+            var container = StandIns.SoftKey.Load(Path.Combine(Store, provider.Container + ".p12"), (provider.Pin ?? "").TrimEnd('\0'));
+            return new Key { Private = container.PrivateKey, Public = container.Certificate.GetPublicKey(), Certificate = container.Certificate.GetEncoded() };
         }
 
         public static int CryptGetKeyParam(IntPtr hKey, IntPtr param, IntPtr data, IntPtr length, IntPtr flags)

@@ -40,16 +40,7 @@ namespace OpenSSL.X509
 
         public static X509Certificate FromPKCS12(BIO bio, string password)
         {
-            var path = System.IO.Path.GetTempFileName();
-            try
-            {
-                System.IO.File.WriteAllBytes(path, bio.Data);
-                return new X509Certificate { Certificate = SoftKey.Load(path, password).Certificate };
-            }
-            finally
-            {
-                System.IO.File.Delete(path);
-            }
+            return new X509Certificate { Certificate = SoftKey.Load(new MemoryStream(bio.Data), password).Certificate };
         }
 
         public static X509Certificate FromDER(BIO bio)

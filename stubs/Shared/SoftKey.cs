@@ -30,18 +30,21 @@ namespace StandIns
         internal static SoftKey Load(string path, string pin)
         {
             using (var stream = File.OpenRead(path))
+                return Load(stream, pin);
+        }
+
+        internal static SoftKey Load(Stream stream, string pin)
+        {
+            var store = new Pkcs12StoreBuilder().Build();
+            store.Load(stream, (pin ?? "").ToCharArray());
+            var alias = store.Aliases.FirstOrDefault(store.IsKeyEntry);
+            if (alias == null)
+                throw new IOException("No private key in the container");
+            return new SoftKey
             {
-                var store = new Pkcs12StoreBuilder().Build();
-                store.Load(stream, (pin ?? "").ToCharArray());
-                var alias = store.Aliases.FirstOrDefault(store.IsKeyEntry);
-                if (alias == null)
-                    throw new IOException("No private key in " + path);
-                return new SoftKey
-                {
-                    PrivateKey = store.GetKey(alias).Key,
-                    Certificate = store.GetCertificate(alias).Certificate
-                };
-            }
+                PrivateKey = store.GetKey(alias).Key,
+                Certificate = store.GetCertificate(alias).Certificate
+            };
         }
 
         /// <summary>Finds the container file KeystorePath/uid(.p12|.pfx).</summary>
