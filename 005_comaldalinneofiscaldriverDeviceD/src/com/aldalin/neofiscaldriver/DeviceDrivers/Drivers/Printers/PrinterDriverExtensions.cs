@@ -1,8 +1,8 @@
 using System;
 using com.aldalin.brasalor.Commons.Helpers;
-using com.aldalin.brasalordriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ;
 
-namespace com.aldalin.brasalordriver.DeviceDrivers.Drivers.Printers
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
 {
     public static class PrinterDriverExtensions
     {

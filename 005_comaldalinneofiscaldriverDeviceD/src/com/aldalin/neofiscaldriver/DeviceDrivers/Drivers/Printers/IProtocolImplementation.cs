@@ -1,6 +1,6 @@
 using System;
 
-namespace com.aldalin.brasalordriver.DeviceDrivers.Drivers.Printers
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
 {
     public interface IProtocolImplementation : IDisposable
     {

@@ -3,14 +3,14 @@ using System.Text;
 using com.aldalin.brasalor.Commons.Helpers;
 using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
 using com.aldalin.brasalor.Commons.Validation.Assertions;
-using com.aldalin.brasalordriver.ApplicationCommons.Helpers.ByteArray;
-using com.aldalin.brasalordriver.DeviceDrivers.Drivers.Printers.SHTRIH.Enums;
-using com.aldalin.brasalordriver.DeviceDrivers.Drivers.Printers.SHTRIH.Exceptions;
-using com.aldalin.brasalordriver.DeviceDrivers.Drivers.Printers.SHTRIH.Helpers;
-using com.aldalin.brasalordriver.DeviceDrivers.Drivers.Printers.SHTRIH.Responses;
-using com.aldalin.brasalordriver.DeviceDrivers.Helpers.Encodings;
+using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers.ByteArray;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH.Enums;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH.Exceptions;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH.Helpers;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH.Responses;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Helpers.Encodings;
 
-namespace com.aldalin.brasalordriver.DeviceDrivers.Drivers.Printers.SHTRIH
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH
 {
     public class SHTRIHDeviceDriver
     {

@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace com.aldalin.brasalordriver.DeviceDrivers.Drivers.Storage
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage
 {
     public class GraphicStorageDriver : IGraphicStorageDrvier
     {

@@ -5,9 +5,9 @@ using System.IO.Ports;
 using System.Threading;
 using com.aldalin.brasalor.Commons.DataCache;
 using com.aldalin.brasalor.Commons.Helpers;
-using com.aldalin.brasalordriver.DeviceDrivers.Helpers;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Helpers;
 
-namespace com.aldalin.brasalordriver.DeviceDrivers.Drivers.Printers
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
 {
     public abstract class AbstractProtocolImplementation : ASCII, IDisposable
     {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using com.aldalin.brasalor.Commons.Helpers;
 
-namespace com.aldalin.brasalordriver.DeviceDrivers.Drivers.Storage
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage
 {
     public class Graphic : IGraphic, IEnumerable<byte[]>
     {

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using MessagingToolkit.Barcode;
 using MessagingToolkit.Barcode.OneD;
-using com.aldalin.brasalordriver.DeviceDrivers.Entities.Barcode.EAN13.Parts;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Entities.Barcode.EAN13.Parts;
 
-namespace com.aldalin.brasalordriver.DeviceDrivers.Entities.Barcode.EAN13
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Entities.Barcode.EAN13
 {
     public class EAN13Barcode
     {

@@ -1,4 +1,4 @@
-namespace com.aldalin.brasalordriver.DeviceDrivers.Entities.Barcode.EAN13.Parts
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Entities.Barcode.EAN13.Parts
 {
     public class DigitPart : BasePart
     {

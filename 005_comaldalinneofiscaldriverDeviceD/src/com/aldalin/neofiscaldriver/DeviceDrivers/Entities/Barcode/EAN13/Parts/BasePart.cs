@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace com.aldalin.brasalordriver.DeviceDrivers.Entities.Barcode.EAN13.Parts
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Entities.Barcode.EAN13.Parts
 {
     public abstract class BasePart
     {

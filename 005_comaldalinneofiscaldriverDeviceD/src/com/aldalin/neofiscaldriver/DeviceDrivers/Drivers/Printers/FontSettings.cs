@@ -1,4 +1,4 @@
-namespace com.aldalin.brasalordriver.DeviceDrivers.Drivers.Printers
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
 {
     public class FontSettings : IFontSettings
     {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using com.aldalin.brasalordriver.DeviceDrivers.Enums;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Enums;
 
-namespace com.aldalin.brasalordriver.DeviceDrivers.Drivers.Printers
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
 {
     public class Compabilities
     {

@@ -1,6 +1,0 @@
-namespace com.aldalin.brasalordriver.DeviceDrivers.Entities.Barcode.EAN13.Parts
-{
-    public class GuardPart : BasePart
-    {
-    }
-}
