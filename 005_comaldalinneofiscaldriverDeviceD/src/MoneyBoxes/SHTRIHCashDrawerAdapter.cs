@@ -1,5 +1,4 @@
 using System;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH;
 
 namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.MoneyBoxes

@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.Text;
 
 
 namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers

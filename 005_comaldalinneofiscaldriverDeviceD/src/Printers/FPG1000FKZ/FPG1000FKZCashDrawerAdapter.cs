@@ -2,8 +2,6 @@ using System;
 using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
 using com.aldalin.brasalor.Commons.Validation.Assertions;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.MoneyBoxes;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Models;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Models.Options;
 
 namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ
 {

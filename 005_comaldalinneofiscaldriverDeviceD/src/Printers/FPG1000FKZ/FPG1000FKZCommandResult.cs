@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using com.aldalin.brasalor.Commons.Helpers.Objects;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.Exceptions;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ.Statuses;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Helpers;
 

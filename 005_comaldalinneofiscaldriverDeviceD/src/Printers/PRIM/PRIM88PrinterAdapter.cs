@@ -1,7 +1,5 @@
 using System;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.Templates;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers;
 using com.aldalin.brasalor.Commons.Logging;
 using com.aldalin.brasalor.Commons.DataCache;
 

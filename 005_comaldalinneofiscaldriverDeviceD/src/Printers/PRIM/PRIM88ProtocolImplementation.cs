@@ -5,10 +5,8 @@ using System;
 using System.Linq;
 using System.Text;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Helpers.Encodings;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Protocol;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Protocol.Configurations;
 using com.aldalin.brasalor.Commons.Logging;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.Templates;
 
 namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PRIM
 {

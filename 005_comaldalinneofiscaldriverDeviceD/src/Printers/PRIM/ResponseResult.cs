@@ -1,6 +1,3 @@
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PRIM.Common.Commands;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PRIM.Enums;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PRIM.Returnings;
 
 namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PRIM {
   public class ResponseResult {

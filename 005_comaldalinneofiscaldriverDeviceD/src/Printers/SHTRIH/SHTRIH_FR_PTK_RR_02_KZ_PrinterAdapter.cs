@@ -1,6 +1,5 @@
 using System;
 
-using com.aldalin.neofiscaldriver.DeviceDrivers.Error;
 
 namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH {
   public class SHTRIH_FR_PTK_RR_02_KZ_PrinterAdapter: SHTRIHPrinterAdapter {

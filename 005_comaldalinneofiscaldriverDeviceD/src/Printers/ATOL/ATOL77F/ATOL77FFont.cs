@@ -4,15 +4,11 @@ using System.Collections;
 using com.aldalin.brasalor.Commons.Helpers;
 using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
 using com.aldalin.brasalor.Commons.Helpers.Comparasion;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Barcode;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Entities.Barcode.EAN13;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Entities.Barcode.EAN13.Parts;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Entities.Graphic;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Entities.Printing.Elements;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Enums.Drivers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Exceptions;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Interfaces;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers.Converting;
 

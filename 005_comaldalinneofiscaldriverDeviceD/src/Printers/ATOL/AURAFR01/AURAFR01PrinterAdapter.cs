@@ -12,7 +12,6 @@ using com.aldalin.neofiscaldriver.DeviceDrivers.Entities.Barcode.EAN13;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Entities.Barcode.EAN13.Parts;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Enums.Drivers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Exceptions;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Interfaces;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers.Converting;
 

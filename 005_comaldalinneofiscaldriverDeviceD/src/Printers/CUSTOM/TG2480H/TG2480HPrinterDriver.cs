@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO.Ports;
 using System.Linq;
 using System.Text;
-using com.aldalin.deviceservice.Loggers;
 using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.Protocol;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.Protocol.Base;
@@ -11,10 +10,6 @@ using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.TG2480H.
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.TG2480H.Helpers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.TG2480H.Statuses;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Helpers;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Models;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Models.Options;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Models.Options.Enums;
-using LibUsbDotNet.Info;
 
 namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.TG2480H
 {

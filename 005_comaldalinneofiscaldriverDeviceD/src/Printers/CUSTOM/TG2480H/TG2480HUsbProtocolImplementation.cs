@@ -1,10 +1,4 @@
-using com.aldalin.deviceservice.Loggers;
-using com.aldalin.deviceservice.Models.Services;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.Implementations.AdaptableProgram;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Models;
-using com.aldalin.deviceservice.Models.Data.DeviceChunks;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.Protocol;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Models.Options;
 
 namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.TG2480H
 {

@@ -1,0 +1,13 @@
+using System;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Exceptions;
+
+namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH.Exceptions
+{
+    public class SHTRIHDriverException : AbstractDriverException
+    {
+        public SHTRIHDriverException(int errorCode, string message, Exception innerException)
+            : base(message, (byte)errorCode, innerException)
+        {
+        }
+    }
+}
