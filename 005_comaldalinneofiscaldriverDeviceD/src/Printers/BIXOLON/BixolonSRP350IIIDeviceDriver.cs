@@ -195,12 +195,12 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIXOLON {
         public void SelectCutModeAndCutPaper(BixolonSRP350IIICutMode cutMode, byte n = 0x00) {
             var m = (byte) cutMode;
             switch (cutMode) {
-                case BixolonSRP350IIICutMode.Partial:
-                case BixolonSRP350IIICutMode.Full:
+                case BixolonSRP350IIICutMode.PartialCut:
+                case BixolonSRP350IIICutMode.FullCut:
                     ProtocolImplementation.SendCommand(new byte[] {0x1D, 0x56, m});
                     break;
-                case BixolonSRP350IIICutMode.PartialAfterFeed:
-                case BixolonSRP350IIICutMode.FullAfterFeed:
+                case BixolonSRP350IIICutMode.FeedAndPartialCut:
+                case BixolonSRP350IIICutMode.FeedAndFullCut:
                     ProtocolImplementation.SendCommand(new byte[] {0x1D, 0x56, m, n});
                     break;
             }

@@ -143,8 +143,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR
 
             switch (cutMode)
             {
-                case NCR7197CutMode.FullCutAfterFeedingNDotRows:
-                case NCR7197CutMode.PartialCutAfterFeedingNDotRows:
+                case NCR7197CutMode.FeedAndFullCut:
+                case NCR7197CutMode.FeedAndPartialCut:
 
                     ProtocolImplementation.SendCommand(0x1d, 0x56, cutModeId, n);
                     break;
@@ -481,13 +481,13 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR
             byte bytesPerDataPiece;
             switch (imageMode)
             {
-                case NCR7197BitImageMode.SingleDensity8DotsDoubleDensity8Dots:
-                case NCR7197BitImageMode.SingleDensity24DotsDoubleDensity24Dots:
+                case NCR7197BitImageMode.SingleDensity8Dot:
+                case NCR7197BitImageMode.DoubleDensity8Dot:
                     bytesPerDataPiece = 1;
                     break;
 
-                case NCR7197BitImageMode.SingleDensity8DotsDoubleDensity8DotsHF:
-                case NCR7197BitImageMode.SingleDensity24DotsDoubleDensity24DotsHF:
+                case NCR7197BitImageMode.SingleDensity24Dot:
+                case NCR7197BitImageMode.DoubleDensity24Dot:
                     bytesPerDataPiece = 3;
                     break;
 

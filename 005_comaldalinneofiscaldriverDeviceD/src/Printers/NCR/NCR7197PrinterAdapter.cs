@@ -3,12 +3,11 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR
     using System;
     using System.Collections;
     using System.Linq;
-    using neofiscal.Commons.DataCache;
-    using neofiscal.Commons.Exceptions.DeviceDrivers;
-    using neofiscal.Commons.Extensions;
-    using neofiscal.Commons.Helpers;
-    using neofiscal.Commons.Logging;
-    using neofiscaldriver.DeviceDrivers.Drivers.Printers.Exceptions;
+    using com.aldalin.brasalor.Commons.DataCache;
+    using neofiscaldriver.DeviceDrivers.Exceptions;
+    using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
+    using com.aldalin.brasalor.Commons.Helpers;
+    using com.aldalin.brasalor.Commons.Logging;
     using neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR.Enums;
     using neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR.Responses.Statuses;
     using neofiscaldriver.DeviceDrivers.Drivers.Storage;

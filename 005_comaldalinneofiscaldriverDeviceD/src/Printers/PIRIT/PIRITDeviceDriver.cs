@@ -132,12 +132,12 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
             //[Source: 58/80-mm Printer / SERVICE MANUAL / D.4 COMMAND DETAIL LIST]
             switch (cutMode)
             {
-                case PIRITCutMode.TotalCut:
+                case PIRITCutMode.FullCut:
                 case PIRITCutMode.PartialCut:
                     ProtocolImplementation.SendCommand(GS, V, mode);
                     break;
-                case PIRITCutMode.TotalCutFeedNUnits:
-                case PIRITCutMode.PartialCutFeedNUnits:
+                case PIRITCutMode.FeedAndFullCut:
+                case PIRITCutMode.FeedAndPartialCut:
                     ProtocolImplementation.SendCommand(GS, V, mode, n);
                     break;
             }
@@ -318,12 +318,12 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
             var multiplier = 0;
             switch (imageMode)
             {
-                case PIRITBitImageMode.Mode0:
-                case PIRITBitImageMode.Mode1:
+                case PIRITBitImageMode.SingleDensity8Dot:
+                case PIRITBitImageMode.DoubleDensity8Dot:
                     multiplier = 1;
                     break;
-                case PIRITBitImageMode.Mode32:
-                case PIRITBitImageMode.Mode33:
+                case PIRITBitImageMode.SingleDensity24Dot:
+                case PIRITBitImageMode.DoubleDensity24Dot:
                     multiplier = 3;
                     break;
                 default:

@@ -169,7 +169,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
             DeviceDriver.SetBarcodeHeight(76);
             DeviceDriver.SetBarcodeWidth(PIRITBarcodeHorizontalSize.Size2);
             DeviceDriver.SetPrintingPositionForHRICharacters(PIRITBarcodeHRIPrintingPosition.Below);
-            DeviceDriver.SelectPaperSize(configuration.Use80mmPaper ? PIRITPaperSize.Paper80mm : PIRITPaperSize.Paper57mm);
+            DeviceDriver.SelectPaperSize(configuration.Use80mmPaper ? PIRITPaperSize.Use80mmPaper : PIRITPaperSize.Use57mmPaper);
             DeviceDriver.GenerateTone();
         }
 

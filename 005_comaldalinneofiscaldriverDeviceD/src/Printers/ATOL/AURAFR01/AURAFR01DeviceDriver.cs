@@ -7,7 +7,6 @@ using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
 using com.aldalin.brasalor.Commons.Helpers.Objects;
 using com.aldalin.brasalor.Commons.Logging;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers.ByteArray;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.AURAFR01.Constants;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.Protocol;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Exceptions;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Helpers;

@@ -271,8 +271,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIRCH.BPT3B
         {
             switch (cutMode)
             {
-                case PrinterCutMode.FULL:
-                case PrinterCutMode.PARTIAL:
+                case PrinterCutMode.FullCut:
+                case PrinterCutMode.PartialCut:
                     DeviceDriver.SelectCutModeAndCutPaper(BirchBPT3BCutMode.PartialCut, 0);
                     break;
                 default: throw new NotSupportedException();
@@ -283,8 +283,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIRCH.BPT3B
         {
             switch (cutMode)
             {
-                case PrinterCutMode.FULL:
-                case PrinterCutMode.PARTIAL:
+                case PrinterCutMode.FullCut:
+                case PrinterCutMode.PartialCut:
                     DeviceDriver.SelectCutModeAndCutPaper(BirchBPT3BCutMode.FeedAndPartialCut, 0);
                     break;
                 default: throw new NotSupportedException();

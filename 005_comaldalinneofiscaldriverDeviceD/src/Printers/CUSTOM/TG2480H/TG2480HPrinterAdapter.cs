@@ -60,7 +60,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.TG24
       DeviceDriver.SelectUpsideDownCharacterPrinting(false);
       DeviceDriver.SelectWhiteBlackReversePrintingMode(false);
       DeviceDriver.SelectPrintModes(useFontA ? TG2480HPrintMode.CharacterFontASelected : TG2480HPrintMode.CharacterFontBSelected);
-      DeviceDriver.SelectCpiMode(useLessCpi ? TG2480HCharactersPerInch.CPI48 : TG2480HCharactersPerInch.CPI49);
+      DeviceDriver.SelectCpiMode(useLessCpi ? TG2480HCharactersPerInch.Less : TG2480HCharactersPerInch.More);
 
       if (useFontA) {
         lineInfo = useLessCpi ? new LineInfo(printWidth, 18, 24) : new LineInfo(printWidth, 14, 24);
@@ -148,8 +148,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.TG24
 
     public virtual void PerformKnifeCut(PrinterCutMode cutMode) {
       switch (cutMode) {
-        case PrinterCutMode.CUT_FULL:
-        case PrinterCutMode.CUT_PART:
+        case PrinterCutMode.FullCut:
+        case PrinterCutMode.PartialCut:
           DeviceDriver.TotalCut();
           break;
         default:
@@ -159,8 +159,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.TG24
 
     public virtual void PerformSafeKnifeCut(PrinterCutMode cutMode) {
       switch (cutMode) {
-        case PrinterCutMode.CUT_FULL:
-        case PrinterCutMode.CUT_PART:
+        case PrinterCutMode.FullCut:
+        case PrinterCutMode.PartialCut:
           DeviceDriver.TotalCut();
           break;
         default:

@@ -243,13 +243,13 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
             byte cutModeCode = (byte)cutMode;
             switch (cutMode)
             {
-                case EpsonT88IVCutMode.Full:
-                case EpsonT88IVCutMode.Partial:
+                case EpsonT88IVCutMode.FullCut:
+                case EpsonT88IVCutMode.PartialCut:
                     ProtocolImplementation.SendCommand(0x1D, 0x56, cutModeCode);
                     break;
 
-                case EpsonT88IVCutMode.PartialWithFooterFeed:
-                case EpsonT88IVCutMode.FullWithFooterFeed:
+                case EpsonT88IVCutMode.FeedAndPartialCut:
+                case EpsonT88IVCutMode.FeedAndFullCut:
                     ProtocolImplementation.SendCommand(0x1D, 0x56, cutModeCode, n);
                     break;
             }

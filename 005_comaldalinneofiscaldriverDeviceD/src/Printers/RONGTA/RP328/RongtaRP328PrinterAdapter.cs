@@ -252,7 +252,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.RONGTA.RP32
         public void PerformKnifeCut(PrinterCutMode cutMode) {
             switch (cutMode) {
                 case PrinterCutMode.PartialCut:
-                case PrinterCutMode.PartialAfterFeed:
+                case PrinterCutMode.FullCut:
                     DeviceDriver.PerformPartialKnifeCut();
                     break;
 
@@ -268,7 +268,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.RONGTA.RP32
         public void PerformSafeKnifeCut(PrinterCutMode cutMode) {
             switch (cutMode) {
                 case PrinterCutMode.PartialCut:
-                case PrinterCutMode.PartialAfterFeed:
+                case PrinterCutMode.FullCut:
                     DeviceDriver.SelectCutModeAndCutPaper(Enums.RongtaRP328CutMode.FeedAndPartialCut, 0);
                     break;
 
