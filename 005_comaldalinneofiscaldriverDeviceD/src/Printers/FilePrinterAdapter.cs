@@ -76,7 +76,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
 
         public IFontSettings ReadFontSettings(PrinterFont font)
         {
-            return new FontSettings(lineWidth: 432, symbolWidth: 12, symbolHeight: 25);         
+            return new FontSettings(printableAreaWidth: 432, characterWidth: 12, characterHeight: 25);         
         }
 
         public void PrintFontString(PrinterFont font, string text)

@@ -121,16 +121,16 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.Pos
             {
                 case PrinterFont.TOTAL:
                 case PrinterFont.SHTRIH_2:
-                    return new FontSettings(lineWidth: (ushort)printer.LineWidth, symbolWidth: (byte)(printer.LineWidth / printer.LineChars), symbolHeight: (byte)printer.LineHeight);
+                    return new FontSettings(printableAreaWidth: (ushort)printer.LineWidth, characterWidth: (byte)(printer.LineWidth / printer.LineChars), characterHeight: (byte)printer.LineHeight);
                 
                 case PrinterFont.SHTRIH_1:
                 case PrinterFont.NORMAL:
                 case PrinterFont.BOLD:
                 case PrinterFont.SHTRIH_4:
-                    return new FontSettings(lineWidth: (ushort)printer.LineWidth, symbolWidth: (byte)(printer.LineWidth / printer.LineChars), symbolHeight: (byte)printer.LineHeight);
+                    return new FontSettings(printableAreaWidth: (ushort)printer.LineWidth, characterWidth: (byte)(printer.LineWidth / printer.LineChars), characterHeight: (byte)printer.LineHeight);
 
                 default:
-                    return new FontSettings(lineWidth: (ushort)printer.LineWidth, symbolWidth: (byte)(printer.LineWidth / printer.LineChars), symbolHeight: (byte)printer.LineHeight);
+                    return new FontSettings(printableAreaWidth: (ushort)printer.LineWidth, characterWidth: (byte)(printer.LineWidth / printer.LineChars), characterHeight: (byte)printer.LineHeight);
             }                        
         }
 

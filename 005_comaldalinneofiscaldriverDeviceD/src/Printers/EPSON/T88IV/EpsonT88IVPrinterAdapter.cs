@@ -194,18 +194,18 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
             {
                 case PrinterFont.NORMAL:
                 case PrinterFont.SHTRIH_1:
-                    return new FontSettings(width: pageWidth, charsCount: regularCharWidth, rowHeight: regularRowHeight);
+                    return new FontSettings(printableAreaWidth: pageWidth, characterWidth: regularCharWidth, characterHeight: regularRowHeight);
 
                 case PrinterFont.TOTAL:
                 case PrinterFont.SHTRIH_2:
-                    return new FontSettings(width: pageWidth, charsCount: largeCharWidth, rowHeight: largeRowHeight);
+                    return new FontSettings(printableAreaWidth: pageWidth, characterWidth: largeCharWidth, characterHeight: largeRowHeight);
 
                 case PrinterFont.BOLD:
                 case PrinterFont.SHTRIH_4:
-                    return new FontSettings(width: pageWidth, charsCount: largeCharWidth, rowHeight: regularRowHeight);
+                    return new FontSettings(printableAreaWidth: pageWidth, characterWidth: largeCharWidth, characterHeight: regularRowHeight);
 
                 default:
-                    return new FontSettings(width: pageWidth, charsCount: regularCharWidth, rowHeight: regularRowHeight);
+                    return new FontSettings(printableAreaWidth: pageWidth, characterWidth: regularCharWidth, characterHeight: regularRowHeight);
             }
         }
 
