@@ -24,7 +24,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
         readonly Font boldFont;
         readonly Font totalFont;
         readonly Font barcodeFont;
-        readonly List<Action<Graphics, PointF[]>> billElements = new List<Action<Graphics, PointF[]>>();
+        readonly List<Action<Graphics, PointF>> billElements = new List<Action<Graphics, PointF>>();
         readonly List<float> billElementHeights = new List<float>();
 
         public bool IsReady { get { return !ErrorCondition && !IsPrinting; } }
@@ -98,7 +98,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
 
         void AddElement(float height, Action<Graphics, PointF> draw)
         {
-            billElements.Add((graphics, position) => draw(graphics, position[0]));
+            billElements.Add(draw);
             billElementHeights.Add(height);
         }
 
@@ -190,7 +190,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
                     float y = e.MarginBounds.Top;
                     while (next < elements.Count && (y + heights[next] <= e.MarginBounds.Bottom || y == e.MarginBounds.Top))
                     {
-                        elements[next](e.Graphics, new[] { new PointF(e.MarginBounds.Left, y) });
+                        elements[next](e.Graphics, new PointF(e.MarginBounds.Left, y));
                         y += heights[next];
                         next++;
                     }

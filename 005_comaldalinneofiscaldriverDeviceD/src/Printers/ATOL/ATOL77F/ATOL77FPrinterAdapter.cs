@@ -278,7 +278,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.ATOL77
 
 		public void FeedNDotRows(Byte rowsCount)
 		{
-			DeviceDriver.PrintImageFromHost(rowsCount, start: 0, image: new Byte[1]);
+			DeviceDriver.PrintImageFromHost(rowsCount, shift: 0, data: new Byte[1]);
 		}
 
 		public void PerformKnifeCut(PrinterCutMode cutMode)
@@ -314,9 +314,9 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.ATOL77
 			var lines = normalized.ToArray();
 			for (int i = 0; i < lines.GetLength(dimension: 0); i++)
 				DeviceDriver.PrintImageFromHost(
-					pixelsCount: 1,
-					start: 0,
-					image: lines[i].Select(x => x.Reverse()).ToArray()
+					repeatCount: 1,
+					shift: 0,
+					data: lines[i].Select(x => x.Reverse()).ToArray()
 				);
 		}
 
@@ -333,16 +333,16 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.ATOL77
 		{
 			var bc = barcode.ToUInt64().ToString("000000000000");
 			var bitmapWidth = actualPixelsPerRow >= 256 ? 256 : actualPixelsPerRow;
-			var ean13 = new EAN13Barcode(bc, bitmapWidth, scale: 1);
+			var ean13 = new EAN13Barcode(bc, bitmapWidth, height: 1);
 			var lines = ean13.Parts.SelectMany(x => x.Lines).ToList();
 			var width = lines.Sum(x => x.Width);
 			var x0 = (UInt16)(width / 1.78);
 			var y0 = (UInt16)(actualPixelsPerRow / 2 - width / 2);
 
 			DeviceDriver.PrintImageFromHost(
-				pixelsCount: x0,
-				start: y0,
-				image: lines.SelectMany(x => x.Bits).ToBytes().Select(x => x.Reverse()).ToArray()
+				repeatCount: x0,
+				shift: y0,
+				data: lines.SelectMany(x => x.Bits).ToBytes().Select(x => x.Reverse()).ToArray()
 			);
 
 			const Int32 HEIGHT = 20;
@@ -365,7 +365,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.ATOL77
 				}
 				var pixels = bitmap.ToMonochromePixels(140).ToList();
 				foreach (var row in pixels)
-					DeviceDriver.PrintImageFromHost(pixelsCount: 1, start: y0, image: row.ToBytes().Select(x => x.Reverse()).ToArray());
+					DeviceDriver.PrintImageFromHost(repeatCount: 1, shift: y0, data: row.ToBytes().Select(x => x.Reverse()).ToArray());
 			}
 		}
 

@@ -320,7 +320,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.AURAFR
 
             var code = barcode.ToUInt64().ToString("000000000000");
 
-            var barcodeElement = new EAN13Barcode(code: code, width: actualPixelsPerRow >= 256 ? 256 : actualPixelsPerRow, widthMultiplier: 1);
+            var barcodeElement = new EAN13Barcode(data: code, width: actualPixelsPerRow >= 256 ? 256 : actualPixelsPerRow, height: 1);
 
             var lines = barcodeElement.Parts
                 .SelectMany(x => x.Lines)

@@ -162,19 +162,19 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
             DeviceDriver.InitializePrinter();
             DeviceDriver.CancelKanjiCharacterMode();
 
-            DeviceDriver.SetPrintingAreaWidth(printingAreaWidth: 65535);
-            DeviceDriver.SetHorizontalAndVerticalMinimumMotionUnits(numberOfHorizontalMotionUnits: 0, numberOfVerticalMotionUnits: 0);
-            DeviceDriver.SetCharacterRightSideSpacing(spacingValue: 0);
-            DeviceDriver.SetLeftMargin(marginValue: 0);
-            DeviceDriver.SetLineSpacing(spacingValue: 30);
+            DeviceDriver.SetPrintingAreaWidth(n: 65535);
+            DeviceDriver.SetHorizontalAndVerticalMinimumMotionUnits(x: 0, y: 0);
+            DeviceDriver.SetCharacterRightSideSpacing(n: 0);
+            DeviceDriver.SetLeftMargin(n: 0);
+            DeviceDriver.SetLineSpacing(n: 30);
             DeviceDriver.SelectJustification(justification: EpsonT88IVJustification.LeftAligned);
 
             DeviceDriver.SelectCharacterCodeTable(characterCodeTable: EpsonT88IVCharacterCodeTable.Codepage_PC866);
             DeviceDriver.SelectInternationalCharacterSet(characterSet: EpsonT88IVCharacterSet.USA);
-            DeviceDriver.SelectCharacterFont(font: EpsonT88IVFont.A);
+            DeviceDriver.SelectCharacterFont(characterFont: EpsonT88IVFont.A);
 
-            DeviceDriver.SetBarcodeHeight(heightValue: 76);
-            DeviceDriver.SetBarcodeWidth(horizontalSize: EpsonT88IVBarcodeHorizontalSize.Size2);
+            DeviceDriver.SetBarcodeHeight(value: 76);
+            DeviceDriver.SetBarcodeWidth(size: EpsonT88IVBarcodeHorizontalSize.Size2);
             DeviceDriver.SelectFontForHRICharacters(font: EpsonT88IVFont.A);
             DeviceDriver.SetPrintingPositionForHRICharacters(position: EpsonT88IVBarcodeHRIPrintingPosition.Below);
 
@@ -215,30 +215,30 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
             {
                 case PrinterFont.NORMAL:
                 case PrinterFont.SHTRIH_1:
-                    DeviceDriver.SelectPrintModes(fontType: EpsonT88IVFont.A, bold: false, doubleHeight: false, doubleWidth: false, underline: false);
-                    DeviceDriver.Buffer(text: text);
+                    DeviceDriver.SelectPrintModes(characterFont: EpsonT88IVFont.A, emphasized: false, doubleHigh: false, doubleWide: false, underlined: false);
+                    DeviceDriver.Buffer(source: text);
                     DeviceDriver.PrintAndLineFeed();
                     break;
 
                 case PrinterFont.TOTAL:
                 case PrinterFont.SHTRIH_2:
-                    DeviceDriver.SelectPrintModes(fontType: EpsonT88IVFont.A, bold: false, doubleHeight: true, doubleWidth: true, underline: false);
-                    DeviceDriver.Buffer(text: text);
+                    DeviceDriver.SelectPrintModes(characterFont: EpsonT88IVFont.A, emphasized: false, doubleHigh: true, doubleWide: true, underlined: false);
+                    DeviceDriver.Buffer(source: text);
                     DeviceDriver.PrintAndLineFeed();
-                    DeviceDriver.SelectPrintModes(fontType: EpsonT88IVFont.A, bold: false, doubleHeight: false, doubleWidth: false, underline: false);
+                    DeviceDriver.SelectPrintModes(characterFont: EpsonT88IVFont.A, emphasized: false, doubleHigh: false, doubleWide: false, underlined: false);
                     break;
 
                 case PrinterFont.BOLD:
                 case PrinterFont.SHTRIH_4:
-                    DeviceDriver.SelectPrintModes(fontType: EpsonT88IVFont.A, bold: false, doubleHeight: false, doubleWidth: true, underline: false);
-                    DeviceDriver.Buffer(text: text);
+                    DeviceDriver.SelectPrintModes(characterFont: EpsonT88IVFont.A, emphasized: false, doubleHigh: false, doubleWide: true, underlined: false);
+                    DeviceDriver.Buffer(source: text);
                     DeviceDriver.PrintAndLineFeed();
-                    DeviceDriver.SelectPrintModes(fontType: EpsonT88IVFont.A, bold: false, doubleHeight: false, doubleWidth: false, underline: false);
+                    DeviceDriver.SelectPrintModes(characterFont: EpsonT88IVFont.A, emphasized: false, doubleHigh: false, doubleWide: false, underlined: false);
                     break;
 
                 default:
-                    DeviceDriver.SelectPrintModes(fontType: EpsonT88IVFont.A, bold: false, doubleHeight: false, doubleWidth: false, underline: false);
-                    DeviceDriver.Buffer(text: text);
+                    DeviceDriver.SelectPrintModes(characterFont: EpsonT88IVFont.A, emphasized: false, doubleHigh: false, doubleWide: false, underlined: false);
+                    DeviceDriver.Buffer(source: text);
                     DeviceDriver.PrintAndLineFeed();
                     break;
             }
@@ -246,12 +246,12 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
 
         public void FeedNPrintLines(byte linesCount)
         {
-            DeviceDriver.PrintAndFeedNLines(dotsCount: linesCount);
+            DeviceDriver.PrintAndFeedNLines(n: linesCount);
         }
 
         public void FeedNDotRows(byte rowsCount)
         {
-            DeviceDriver.PrintAndFeedNDotRows(dotRowsCount: rowsCount);
+            DeviceDriver.PrintAndFeedNDotRows(n: rowsCount);
         }
 
         public virtual void PerformKnifeCut(PrinterCutMode cutMode)
@@ -259,11 +259,11 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
             switch (cutMode)
             {
                 case PrinterCutMode.FullCut:
-                    DeviceDriver.SelectCutModeAndCutPaper(mode: EpsonT88IVCutMode.FullCut);
+                    DeviceDriver.SelectCutModeAndCutPaper(cutMode: EpsonT88IVCutMode.FullCut);
                     break;
 
                 case PrinterCutMode.PartialCut:
-                    DeviceDriver.SelectCutModeAndCutPaper(mode: EpsonT88IVCutMode.PartialCut);
+                    DeviceDriver.SelectCutModeAndCutPaper(cutMode: EpsonT88IVCutMode.PartialCut);
                     break;
 
                 default:
@@ -276,11 +276,11 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
             switch (cutMode)
             {
                 case PrinterCutMode.FullCut:
-                    DeviceDriver.SelectCutModeAndCutPaper(mode: EpsonT88IVCutMode.FeedAndFullCut);
+                    DeviceDriver.SelectCutModeAndCutPaper(cutMode: EpsonT88IVCutMode.FeedAndFullCut);
                     break;
 
                 case PrinterCutMode.PartialCut:
-                    DeviceDriver.SelectCutModeAndCutPaper(mode: EpsonT88IVCutMode.FeedAndPartialCut);
+                    DeviceDriver.SelectCutModeAndCutPaper(cutMode: EpsonT88IVCutMode.FeedAndPartialCut);
                     break;
 
                 default:
@@ -315,8 +315,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
 
             DeviceDriver.SelectJustification(justification: EpsonT88IVJustification.CenterAligned);
 
-            DeviceDriver.PrintRasterBitImage(mode: EpsonT88IVRasterBitImageMode.Normal, imageWidth: imageWidth, linesCount: linesCount,
-                                             imageData: imageData);
+            DeviceDriver.PrintRasterBitImage(imageMode: EpsonT88IVRasterBitImageMode.Normal, width: imageWidth, height: linesCount,
+                                             graphicData: imageData);
 
             DeviceDriver.SelectJustification(justification: EpsonT88IVJustification.LeftAligned);
         }
@@ -334,7 +334,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
         {
             DeviceDriver.SelectJustification(justification: EpsonT88IVJustification.CenterAligned);
 
-            DeviceDriver.PrintBarcodeV2(data: barcode.ToUInt64().ToString("000000000000"), type: EpsonT88IVBarcodeV2Type.JAN13_EAN13);
+            DeviceDriver.PrintBarcodeV2(barcode: barcode.ToUInt64().ToString("000000000000"), type: EpsonT88IVBarcodeV2Type.JAN13_EAN13);
 
             DeviceDriver.SelectJustification(justification: EpsonT88IVJustification.LeftAligned);
         }
@@ -346,7 +346,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
 
             DeviceDriver.SelectJustification(justification: EpsonT88IVJustification.CenterAligned);
 
-            DeviceDriver.PrintQRCode(model: EpsonT88IVQRCodeModel.Model2, moduleWidth: modulewidth, errorCorrectionLevel: errorCorrectionLevel, data: data);
+            DeviceDriver.PrintQRCode(model: EpsonT88IVQRCodeModel.Model2, width: modulewidth, errorCorrectionLevel: errorCorrectionLevel, data: data);
 
             DeviceDriver.SelectJustification(justification: EpsonT88IVJustification.LeftAligned);
         }
