@@ -145,7 +145,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
             {
                 for (int x = 0; x < bitmap.Width; x++)
                 {
-                    bool black = (lines[y][x / 8] & (0x80 >> (x % 8))) != 0;
+                    bool black = (lines[y][x / 8] & (1 << (x % 8))) != 0;
                     bitmap.SetPixel(x, y, black ? Color.Black : Color.White);
                 }
             }
