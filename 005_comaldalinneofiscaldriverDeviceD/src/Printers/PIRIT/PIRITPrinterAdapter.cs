@@ -185,15 +185,15 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
             {
                 case PrinterFont.NORMAL:
                 case PrinterFont.SHTRIH_1:
-                    return new FontSettings((int)_printableAreaWidth, normalWidth, normalHeight);
+                    return new FontSettings(_printableAreaWidth, normalWidth, normalHeight);
                 case PrinterFont.TOTAL:
                 case PrinterFont.SHTRIH_2:
-                    return new FontSettings((int)_printableAreaWidth, doubledWidth, doubledHeight);
+                    return new FontSettings(_printableAreaWidth, doubledWidth, doubledHeight);
                 case PrinterFont.BOLD:
                 case PrinterFont.SHTRIH_4:
-                    return new FontSettings((int)_printableAreaWidth, doubledWidth, normalHeight);
+                    return new FontSettings(_printableAreaWidth, doubledWidth, normalHeight);
                 default:
-                    return new FontSettings((int)_printableAreaWidth, normalWidth, normalHeight);
+                    return new FontSettings(_printableAreaWidth, normalWidth, normalHeight);
             }
         }
 

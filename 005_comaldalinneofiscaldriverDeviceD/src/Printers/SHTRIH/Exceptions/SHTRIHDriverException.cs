@@ -5,6 +5,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH.Exce
 {
     public class SHTRIHDriverException : AbstractDriverException
     {
+        public new byte ErrorCode { get { return (byte)Key; } }
+
         public SHTRIHDriverException(int errorCode, string message, Exception innerException)
             : base(message, (byte)errorCode, innerException)
         {

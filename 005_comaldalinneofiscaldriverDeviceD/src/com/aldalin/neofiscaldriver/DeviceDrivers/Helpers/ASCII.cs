@@ -28,5 +28,29 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Helpers
         protected const byte GS = 0x1D;
         protected const byte RS = 0x1E;
         protected const byte US = 0x1F;
+
+        // те же коды под другими именами
+        protected const byte Bell = BEL;
+        protected const byte Dc2 = 0x12;
+        protected const byte Dc3 = 0x13;
+
+        // печатаемые символы, из которых состоят команды
+        protected const byte exclamation = (byte)'!';
+        protected const byte LeftParen = (byte)'(';
+        protected const byte Asterisk = (byte)'*';
+        protected const byte Period = (byte)'.';
+        protected const byte At = (byte)'@';
+        protected const byte H = (byte)'H';
+        protected const byte V = (byte)'V';
+        protected const byte a = (byte)'a';
+        protected const byte d = (byte)'d';
+        protected const byte h = (byte)'h';
+        protected const byte i = (byte)'i';
+        protected const byte k = (byte)'k';
+        protected const byte m = (byte)'m';
+        protected const byte p = (byte)'p';
+        protected const byte t = (byte)'t';
+        protected const byte u = (byte)'u';
+        protected const byte w = (byte)'w';
     }
 }

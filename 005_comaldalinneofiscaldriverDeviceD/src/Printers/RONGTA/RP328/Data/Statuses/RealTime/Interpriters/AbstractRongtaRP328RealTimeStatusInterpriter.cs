@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using com.aldalin.brasalor.Commons.Helpers;
+using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
 using com.aldalin.brasalor.Commons.Validation.Assertions;
 using com.aldalin.brasalor.Commons.Validation.Exceptions;
 
