@@ -106,12 +106,6 @@ namespace LibUsbDotNet
             return ErrorCode.None;
         }
 
-        public override bool Abort()
-        {
-            lock (received) { received.Clear(); }
-            return true;
-        }
-
         public override void Dispose()
         {
             disposed = true;

@@ -6,6 +6,7 @@ using System.Text;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.MoneyBoxes;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.RONGTA.RP328.Data.Statuses.RealTime;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Protocol.Configurations;
 using Xunit;
 
@@ -102,6 +103,18 @@ namespace DeviceDrivers.Tests
             port.Statuses[1] = null;
             Assert.Throws<com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV.Exceptions.EpsonT88IVDriverException>(
                 () => new EpsonT88IVPrinterAdapter(port));
+        }
+
+        [Fact]
+        public void RongtaStatusTypesReadTheirBytes()
+        {
+            Assert.Equal(4, (byte)RongtaRP328RealTimeStatusType.PaperStatus);
+            var paper = (RongtaRP328RealTimePaperStatus)RongtaRP328RealTimeStatusType.PaperStatus.Interpritate(new BitArray(new byte[] { 0x72 }));
+            Assert.True(paper.PaperOut);
+            var printer = (RongtaRP328RealTimePrinterStatus)RongtaRP328RealTimeStatusType.PrinterStatus.Interpritate(new BitArray(new byte[] { 0x16 }));
+            Assert.True(printer.DrawerSignalHigh);
+            Assert.Null(RongtaRP328RealTimeStatusType.ErrorStatus.Interpritate(null));
+            Assert.ThrowsAny<Exception>(() => RongtaRP328RealTimeStatusType.OfflineStatus.Interpritate(new BitArray(new byte[] { 0x13 })));
         }
     }
 }
