@@ -162,6 +162,11 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums
         /// </summary>
         public static HashSet<Mode> MODS_OPEN_TICKET = new HashSet<Mode>(){ MODE_8_0, MODE_8_1, MODE_8_2, MODE_8_3 };
 
+        /// <summary>
+        ///     Код схемы поведения MPOS2 (для атрибутов)
+        /// </summary>
+        public const string MPOS2 = Schemes.MPOS2;
+
         #endregion
 
         #region Свойства
