@@ -36,6 +36,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums
 
         public static readonly Error ERR_4DH = new Error(0x4D, "Вносимая безналичной оплатой сумма больше суммы чека");
 
+        public static readonly Error ERR_4FH = new Error(0x4F, "Неверный пароль");
+
         public static readonly Error ERR_50H = new Error(0x50, "Идет печать предыдущей команды");
 
         public static readonly Error ERR_56H = new Error(0x56, "Нет документа для повтора");

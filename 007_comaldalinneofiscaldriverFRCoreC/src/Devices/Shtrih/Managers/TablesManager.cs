@@ -102,7 +102,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
                 throw new NotImplementedException();
 
             // [+] Фиксация инициализации доступных таблиц Штрих-М.
-            TablesRegistry = new[] {
+            TablesRegistry = new ITableStorage[] {
                 SettingsTable,
                 UsersTable,
                 TransferTimesTable,
