@@ -1,4 +1,4 @@
-namespace com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.FiscalizationRequestCreators
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.FiscalizationRequestCreators
 {
     using System;
     using System.Collections.Generic;
@@ -7,22 +7,22 @@ namespace com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisca
     using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
     using com.aldalin.brasalor.Commons.Helpers.Objects;
     using com.aldalin.brasalor.Commons.Reflections;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Common.Collections;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Contexts;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket.Base;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Enums;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Exceptions;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Enums;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Helpers;
-    using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Helpers.Taxes.Sum;
-    using com.aldalin.brasalordriver.FRCore.Classes.Fiscalization.Service.Requests;
-    using com.aldalin.brasalordriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation;
-    using com.aldalin.brasalordriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Domains;
-    using com.aldalin.brasalordriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.ExtensionOptions;
-    using com.aldalin.brasalordriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Items;
-    using com.aldalin.brasalordriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Payments;
-    using com.aldalin.brasalordriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Taxes;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Common.Collections;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket.Base;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Enums;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Exceptions;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Taxes.Sum;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Domains;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.ExtensionOptions;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Items;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Payments;
+    using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Taxes;
 
     public abstract class BaseTicketRequestCreator
     {

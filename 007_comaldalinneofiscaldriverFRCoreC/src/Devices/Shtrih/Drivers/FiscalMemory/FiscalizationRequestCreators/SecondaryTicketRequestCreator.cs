@@ -2,17 +2,17 @@ using System.Collections.Generic;
 using System.Linq;
 using com.aldalin.brasalor.Commons.Helpers.Collections.Generic;
 using com.aldalin.brasalor.Commons.Helpers.Objects;
-using com.aldalin.brasalordriver.FRCore.Classes.Devices.Common.Collections;
-using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Contexts;
-using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket;
-using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket.Base;
-using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Enums;
-using com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Extensions;
-using com.aldalin.brasalordriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation;
-using com.aldalin.brasalordriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Items;
-using com.aldalin.brasalordriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Taxes;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Common.Collections;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket.Base;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Extensions;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Items;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Taxes;
 
-namespace com.aldalin.brasalordriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.FiscalizationRequestCreators
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.FiscalizationRequestCreators
 {
     /// <summary>
     /// Создатель запроса фискализации вторичного чека. 
