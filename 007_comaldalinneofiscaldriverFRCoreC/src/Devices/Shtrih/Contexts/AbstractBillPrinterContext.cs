@@ -23,6 +23,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Requests.OFD;
 using System.Threading;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using com.aldalin.brasalor.Commons.Helpers.Objects;
+using com.aldalin.brasalor.FSCCommons.Classes.Enums;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts
 {

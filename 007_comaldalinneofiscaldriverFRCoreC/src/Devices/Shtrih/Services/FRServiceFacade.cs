@@ -47,6 +47,7 @@ using com.aldalin.neofiscaldriver.FRServiceContracts.Classes.CommandResults;
 using com.aldalin.neofiscaldriver.FRServiceContracts.Classes.Enums;
 using PaymentType = com.aldalin.neofiscaldriver.FRServiceContracts.Classes.Enums.PaymentType;
 using TaxGroup = com.aldalin.neofiscaldriver.FRServiceContracts.Classes.Enums.TaxGroup;
+using com.aldalin.brasalor.FSCCommons.Classes.Enums;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services
 {

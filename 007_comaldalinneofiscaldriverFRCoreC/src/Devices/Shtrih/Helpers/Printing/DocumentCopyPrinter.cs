@@ -24,6 +24,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.
 using com.aldalin.neofiscaldriver.FRCore.Classes.Helpers;
 using com.aldalin.neofiscaldriver.FRCore.FiscalizationService;
 using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.SyncQueueItems;
+using com.aldalin.brasalor.FSCCommons.Classes.Placeholders;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing
 {

@@ -17,6 +17,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Models;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Rows.Users;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Helpers;
+using com.aldalin.brasalor.FSCCommons.Classes.Enums;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.DeviceInfo
 {

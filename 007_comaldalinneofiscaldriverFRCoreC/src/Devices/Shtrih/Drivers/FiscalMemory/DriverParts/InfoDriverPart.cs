@@ -2,6 +2,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMe
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Enums;
+using com.aldalin.brasalor.FSCCommons.Classes.Enums;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.DriverParts
 {

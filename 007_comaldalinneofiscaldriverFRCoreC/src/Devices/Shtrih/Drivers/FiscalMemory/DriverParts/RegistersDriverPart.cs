@@ -24,6 +24,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.R
 using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Registers;
 using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Registers.Base;
+using com.aldalin.brasalor.FSCCommons.Classes.Enums;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.DriverParts
 {

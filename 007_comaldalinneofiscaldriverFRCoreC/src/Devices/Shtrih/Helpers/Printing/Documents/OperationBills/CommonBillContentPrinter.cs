@@ -6,6 +6,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.
 using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation;
 using com.aldalin.neofiscaldriver.FRCore.Constants.Messages;
+using com.aldalin.brasalor.FSCCommons.Classes.Placeholders;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing.Documents.OperationBills
 {

@@ -4,6 +4,7 @@ using com.aldalin.brasalor.Commons.Localization.Extensions;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
 using com.aldalin.neofiscaldriver.FRCore.FiscalizationService;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Helpers;
+using com.aldalin.brasalor.FSCCommons.Classes.Helpers;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing.Reports.Base
 {
