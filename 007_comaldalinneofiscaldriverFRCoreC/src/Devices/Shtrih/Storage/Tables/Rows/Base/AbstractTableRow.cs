@@ -6,13 +6,14 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Base;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Fields;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Fields.Base;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Fields.Numeric;
+using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Base;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Rows.Base
 {
     /// <summary>
     /// Строка таблицы ФР. Перечисляет поля с номерами (поля без номера доступны только по коду).
     /// </summary>
-    public abstract class AbstractTableRow : IEnumerable<AbstractTableField>
+    public abstract class AbstractTableRow : IEnumerable<AbstractTableField>, IHasNumberIdentifier
     {
         private readonly List<AbstractTableField> fields = new List<AbstractTableField>();
 
