@@ -129,7 +129,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
 
         private void LoadConfigurationFromStorage()
         {
-            StorageFile = new FileInfo("Data\\TableStorage.bin");
+            StorageFile = new FileInfo(Path.Combine("Data", "TableStorage.bin"));
             TablesData = LoadFrom(StorageFile, EmulatorType);
             /*
              * Загружаем конфигурацию из TablesData в TablesRegistry.
