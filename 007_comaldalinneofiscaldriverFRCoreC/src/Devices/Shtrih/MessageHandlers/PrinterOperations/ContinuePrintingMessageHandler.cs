@@ -1,3 +1,4 @@
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Attributes;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.PrinterOperations.Base;
@@ -24,6 +25,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
     /// переход в другой подрежим либо из подрежимов снова начата печать отчета, ранее прерванный
     /// отчет будет затерт
     /// </remarks>
+    [Command(0xB0, "Продолжение печати", "DEFAULT")]
     public class ContinuePrintingMessageHandler : BasePrintCommonMessageHandler<Operator>
     {
         #region Методы

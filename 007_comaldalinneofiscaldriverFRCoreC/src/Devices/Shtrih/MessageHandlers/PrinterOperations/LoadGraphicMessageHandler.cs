@@ -2,14 +2,11 @@ using System.Collections.Generic;
 
 using com.aldalin.neofiscaldriver.DeviceDrivers.Entities;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Attributes;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Comparers.DocumentsFlow;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.PrinterOperations.Base;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Messages;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Rows.Documents;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Rows.Users;
-using com.aldalin.neofiscaldriver.FRCore.Classes.StateMachine;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.PrinterOperations
 {
