@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using com.aldalin.brasalor.Commons.Helpers;
+using com.aldalin.brasalor.Commons.Helpers.Objects;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Common.Collections;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket;
