@@ -9,7 +9,6 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
     using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.TicketOperations.Base;
     using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Messages;
     using com.aldalin.neofiscaldriver.FRCore.Classes.Helpers;
-    using com.aldalin.neofiscaldriver.FRCore.Classes.Notations;
     using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Counters;
 
     /// <summary>

@@ -5,7 +5,6 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
     using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
     using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.TicketOperations.Trading.Base;
     using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Messages;
-    using com.aldalin.neofiscaldriver.FRCore.Classes.Notations;
 
     /// <summary>
     /// Обработчик по операции "Продажа"
