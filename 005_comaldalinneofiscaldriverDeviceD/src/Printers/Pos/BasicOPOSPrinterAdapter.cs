@@ -215,9 +215,9 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.Pos
                 {
                     byte[] reversedRayBytes = normalizedGraphic[scanLine].Select(x => (byte)~x.Reverse()).ToArray();
 
-                    BitmapData wordBytesOfScanLine = bitmap.LockBits(new Rectangle(0, scanLine, bitmap.Width, 1), ImageLockMode.ReadWrite, bitmap.PixelFormat);
+                    BitmapData wordBytesOfScanLine = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, bitmap.PixelFormat);
 
-                    Marshal.Copy(reversedRayBytes, 0, wordBytesOfScanLine.Scan0, reversedRayBytes.Length);
+                    Marshal.Copy(reversedRayBytes, 0, wordBytesOfScanLine.Scan0 + scanLine * wordBytesOfScanLine.Stride, reversedRayBytes.Length);
 
                     bitmap.UnlockBits(wordBytesOfScanLine);
                 }
