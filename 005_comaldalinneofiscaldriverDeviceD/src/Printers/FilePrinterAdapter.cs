@@ -4,6 +4,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using com.aldalin.brasalor.Commons.Helpers;
 using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System;
 using System.IO;
+using com.aldalin.brasalor.Commons.Helpers;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage;
 
