@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System;
 using System.IO;
+using com.aldalin.brasalor.Commons.Helpers;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage;
 
@@ -215,9 +216,9 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.Pos
                 {
                     byte[] reversedRayBytes = normalizedGraphic[scanLine].Select(x => (byte)~x.Reverse()).ToArray();
 
-                    BitmapData wordBytesOfScanLine = bitmap.LockBits(new Rectangle(0, scanLine, bitmap.Width, 1), ImageLockMode.ReadWrite, bitmap.PixelFormat);
+                    BitmapData wordBytesOfScanLine = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, bitmap.PixelFormat);
 
-                    Marshal.Copy(reversedRayBytes, 0, wordBytesOfScanLine.Scan0, reversedRayBytes.Length);
+                    Marshal.Copy(reversedRayBytes, 0, wordBytesOfScanLine.Scan0 + scanLine * wordBytesOfScanLine.Stride, reversedRayBytes.Length);
 
                     bitmap.UnlockBits(wordBytesOfScanLine);
                 }
