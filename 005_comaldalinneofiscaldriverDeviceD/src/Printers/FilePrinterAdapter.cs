@@ -4,10 +4,10 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using com.aldalin.brasalor.Commons.Helpers;
 using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.Text;
 
 
 namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
@@ -77,7 +77,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
 
         public IFontSettings ReadFontSettings(PrinterFont font)
         {
-            return new FontSettings(lineWidth: 432, symbolWidth: 12, symbolHeight: 25);         
+            return new FontSettings(printableAreaWidth: 432, characterWidth: 12, characterHeight: 25);         
         }
 
         public void PrintFontString(PrinterFont font, string text)
@@ -190,9 +190,9 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
                 {
                     byte[] reversedRayBytes = normalizedGraphic[scanLine].Select(x => (byte)~x.Reverse()).ToArray();
                     
-                    BitmapData wordBytesOfScanLine = bitmap.LockBits(new Rectangle(0, scanLine, bitmap.Width, 1), ImageLockMode.ReadWrite, bitmap.PixelFormat);
+                    BitmapData wordBytesOfScanLine = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, bitmap.PixelFormat);
 
-                    Marshal.Copy(reversedRayBytes, 0, wordBytesOfScanLine.Scan0, reversedRayBytes.Length);
+                    Marshal.Copy(reversedRayBytes, 0, wordBytesOfScanLine.Scan0 + scanLine * wordBytesOfScanLine.Stride, reversedRayBytes.Length);
 
                     bitmap.UnlockBits(wordBytesOfScanLine);
                 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System;
 using System.IO;
+using com.aldalin.brasalor.Commons.Helpers;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage;
 
@@ -121,16 +122,16 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.Pos
             {
                 case PrinterFont.TOTAL:
                 case PrinterFont.SHTRIH_2:
-                    return new FontSettings(lineWidth: (ushort)printer.LineWidth, symbolWidth: (byte)(printer.LineWidth / printer.LineChars), symbolHeight: (byte)printer.LineHeight);
+                    return new FontSettings(printableAreaWidth: (ushort)printer.LineWidth, characterWidth: (byte)(printer.LineWidth / printer.LineChars), characterHeight: (byte)printer.LineHeight);
                 
                 case PrinterFont.SHTRIH_1:
                 case PrinterFont.NORMAL:
                 case PrinterFont.BOLD:
                 case PrinterFont.SHTRIH_4:
-                    return new FontSettings(lineWidth: (ushort)printer.LineWidth, symbolWidth: (byte)(printer.LineWidth / printer.LineChars), symbolHeight: (byte)printer.LineHeight);
+                    return new FontSettings(printableAreaWidth: (ushort)printer.LineWidth, characterWidth: (byte)(printer.LineWidth / printer.LineChars), characterHeight: (byte)printer.LineHeight);
 
                 default:
-                    return new FontSettings(lineWidth: (ushort)printer.LineWidth, symbolWidth: (byte)(printer.LineWidth / printer.LineChars), symbolHeight: (byte)printer.LineHeight);
+                    return new FontSettings(printableAreaWidth: (ushort)printer.LineWidth, characterWidth: (byte)(printer.LineWidth / printer.LineChars), characterHeight: (byte)printer.LineHeight);
             }                        
         }
 
@@ -215,9 +216,9 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.Pos
                 {
                     byte[] reversedRayBytes = normalizedGraphic[scanLine].Select(x => (byte)~x.Reverse()).ToArray();
 
-                    BitmapData wordBytesOfScanLine = bitmap.LockBits(new Rectangle(0, scanLine, bitmap.Width, 1), ImageLockMode.ReadWrite, bitmap.PixelFormat);
+                    BitmapData wordBytesOfScanLine = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, bitmap.PixelFormat);
 
-                    Marshal.Copy(reversedRayBytes, 0, wordBytesOfScanLine.Scan0, reversedRayBytes.Length);
+                    Marshal.Copy(reversedRayBytes, 0, wordBytesOfScanLine.Scan0 + scanLine * wordBytesOfScanLine.Stride, reversedRayBytes.Length);
 
                     bitmap.UnlockBits(wordBytesOfScanLine);
                 }

@@ -12,7 +12,6 @@ using com.aldalin.neofiscaldriver.DeviceDrivers.Entities.Barcode.EAN13;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Entities.Barcode.EAN13.Parts;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Enums.Drivers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Exceptions;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Interfaces;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers.Converting;
 
@@ -321,7 +320,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.AURAFR
 
             var code = barcode.ToUInt64().ToString("000000000000");
 
-            var barcodeElement = new EAN13Barcode(code: code, width: actualPixelsPerRow >= 256 ? 256 : actualPixelsPerRow, widthMultiplier: 1);
+            var barcodeElement = new EAN13Barcode(data: code, width: actualPixelsPerRow >= 256 ? 256 : actualPixelsPerRow, height: 1);
 
             var lines = barcodeElement.Parts
                 .SelectMany(x => x.Lines)
