@@ -40,7 +40,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.RONGTA.Cont
             // The buffer is sized from BytesToRead at the moment of the call. Bytes that arrive
             // after that stay in the port for the next read.
             var result = new byte[EXISTING_BYTES_COUNT];
-            SerialPort.Read(result, 0, result.Length);
+            if (result.Length > 0) SerialPort.Read(result, 0, result.Length);
             return (result);
         } 
 

@@ -45,7 +45,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
         public virtual byte[] ReadExisting()
         {
             byte[] result = new byte[SerialPort.BytesToRead];
-            SerialPort.Read(result, 0, result.Length);
+            if (result.Length > 0) SerialPort.Read(result, 0, result.Length);
 
             return result;
         }
