@@ -170,12 +170,13 @@ namespace DeviceDrivers.Tests.Devices
                 var normal = LineOf(paper, "Хлеб 2 x 50.00");
                 Assert.NotEqual(normal.Replace("Хлеб 2 x 50.00", ""), LineOf(paper, "ИТОГ =100.00").Replace("ИТОГ =100.00", ""));
                 Assert.NotEqual(normal.Replace("Хлеб 2 x 50.00", ""), LineOf(paper, "X-ОТЧЕТ").Replace("X-ОТЧЕТ", ""));
-                Assert.True(paper.IndexOf("ИТОГ =100.00") < paper.IndexOf("[cut") && paper.IndexOf("[cut") < paper.IndexOf("X-ОТЧЕТ"), paper);
+                var cut = paper.IndexOf("[cut", paper.IndexOf("ИТОГ =100.00"));
+                Assert.True(cut > 0 && cut < paper.IndexOf("X-ОТЧЕТ") && paper.IndexOf("[cut", paper.IndexOf("Продажи 100.00")) > 0, paper);
                 Assert.Contains("[drawer", paper);
 
                 device.SetState("paper-out");
                 Until(() => printer.PaperOut);
-                Assert.True(printer.PaperOut, paper);
+                Assert.True(printer.PaperOut);
                 Assert.False(printer.IsReady);
             }
         }
