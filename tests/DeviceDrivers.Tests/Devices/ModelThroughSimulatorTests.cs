@@ -16,6 +16,8 @@ using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PRIM;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.RONGTA.RP328;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP180;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH.Enums;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Protocol.Configurations;
 using Xunit;
 using MoneyBoxes = com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.MoneyBoxes;
@@ -178,6 +180,36 @@ namespace DeviceDrivers.Tests.Devices
                 Until(() => printer.PaperOut);
                 Assert.True(printer.PaperOut);
                 Assert.False(printer.IsReady);
+            }
+        }
+
+        /// <summary>
+        /// DEFAULT (a Shtrih-M register as printer, access password 30): the device driver and money-box adapter the
+        /// manager creates; the SHTRIH printer adapters are not built yet (IGraphic.Split), so their calls are made on
+        /// the device driver, and paper out is read from the short state as the adapter reads it
+        /// </summary>
+        [Fact]
+        public void ShtrihPrintsCutsReportsStateAndOpensDrawer()
+        {
+            using (var device = new SimulatedDevice("DEFAULT"))
+            using (var protocol = new SHTRIHProtocolImplementation(device.Configuration))
+            {
+                var driver = new SHTRIHDeviceDriver(protocol, 30);
+                Assert.True(driver.PerformShortStateRequest().FRStateFlags.OpticalSensorCheckRoll);
+
+                driver.PrintString("Хлеб 2 x 50.00");
+                driver.PrintBoldString("ИТОГ =100.00");
+                driver.PerformKnifeCut(SHTRIHCutType.FullCut);
+                new SHTRIHCashDrawerAdapter(driver).OpenMoneyBox(0);
+
+                var paper = device.Paper("drawer");
+                Assert.NotEqual(LineOf(paper, "Хлеб 2 x 50.00").Replace("Хлеб 2 x 50.00", ""), LineOf(paper, "ИТОГ =100.00").Replace("ИТОГ =100.00", ""));
+                Assert.True(paper.IndexOf("[cut", paper.IndexOf("ИТОГ =100.00")) > 0, paper);
+                Assert.Contains("[drawer", paper);
+                Assert.True(driver.PerformShortStateRequest().FRStateFlags.MoneyBox);
+
+                device.SetState("paper-out");
+                Assert.False(driver.PerformShortStateRequest().FRStateFlags.OpticalSensorCheckRoll);
             }
         }
     }
