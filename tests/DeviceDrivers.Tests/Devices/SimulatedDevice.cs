@@ -31,7 +31,10 @@ namespace DeviceDrivers.Tests.Devices
                 Thread.Sleep(100);
 
             var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/'));
-            var exe = Path.Combine(bin.Parent.Parent.Parent.Parent.FullName, "stubs/DeviceSimulators/bin", bin.Name, "DeviceSimulators.exe");
+            var root = bin;
+            while (root != null && !Directory.Exists(Path.Combine(root.FullName, "stubs/DeviceSimulators")))
+                root = root.Parent;
+            var exe = Path.Combine(root.FullName, "stubs/DeviceSimulators/bin", bin.Name, "DeviceSimulators.exe");
             simulator = Start("mono", string.Format("\"{0}\" {1} \"{2}\" \"{3}\"", exe, model, deviceEnd, OutputPath));
             var ready = simulator.StandardOutput.ReadLineAsync();
             if (!ready.Wait(20000) || ready.Result == null || !ready.Result.Contains("ready"))
