@@ -4,11 +4,10 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR
     using System.Collections;
     using System.Linq;
     using com.aldalin.brasalor.Commons.DataCache;
-    using com.aldalin.brasalor.Commons.Exceptions.DeviceDrivers;
-    using com.aldalin.brasalor.Commons.Extensions;
+    using neofiscaldriver.DeviceDrivers.Exceptions;
+    using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
     using com.aldalin.brasalor.Commons.Helpers;
     using com.aldalin.brasalor.Commons.Logging;
-    using neofiscaldriver.DeviceDrivers.Drivers.Printers.Exceptions;
     using neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR.Enums;
     using neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR.Responses.Statuses;
     using neofiscaldriver.DeviceDrivers.Drivers.Storage;

@@ -169,7 +169,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
             DeviceDriver.SetBarcodeHeight(76);
             DeviceDriver.SetBarcodeWidth(PIRITBarcodeHorizontalSize.Size2);
             DeviceDriver.SetPrintingPositionForHRICharacters(PIRITBarcodeHRIPrintingPosition.Below);
-            DeviceDriver.SelectPaperSize(configuration.Use80mmPaper ? PIRITPaperSize.Paper80mm : PIRITPaperSize.Paper57mm);
+            DeviceDriver.SelectPaperSize(configuration.Use80mmPaper ? PIRITPaperSize.Use80mmPaper : PIRITPaperSize.Use57mmPaper);
             DeviceDriver.GenerateTone();
         }
 
@@ -185,15 +185,15 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
             {
                 case PrinterFont.NORMAL:
                 case PrinterFont.SHTRIH_1:
-                    return new FontSettings((int)_printableAreaWidth, normalWidth, normalHeight);
+                    return new FontSettings(_printableAreaWidth, normalWidth, normalHeight);
                 case PrinterFont.TOTAL:
                 case PrinterFont.SHTRIH_2:
-                    return new FontSettings((int)_printableAreaWidth, doubledWidth, doubledHeight);
+                    return new FontSettings(_printableAreaWidth, doubledWidth, doubledHeight);
                 case PrinterFont.BOLD:
                 case PrinterFont.SHTRIH_4:
-                    return new FontSettings((int)_printableAreaWidth, doubledWidth, normalHeight);
+                    return new FontSettings(_printableAreaWidth, doubledWidth, normalHeight);
                 default:
-                    return new FontSettings((int)_printableAreaWidth, normalWidth, normalHeight);
+                    return new FontSettings(_printableAreaWidth, normalWidth, normalHeight);
             }
         }
 
