@@ -1,3 +1,4 @@
+using com.aldalin.brasalor.FSCCommons.Classes.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 

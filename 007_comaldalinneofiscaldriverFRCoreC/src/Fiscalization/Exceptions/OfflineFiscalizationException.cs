@@ -1,0 +1,9 @@
+namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Exceptions
+{
+    public class OfflineFiscalizationException : FiscalizationException
+    {
+        public OfflineFiscalizationException(string message) : base(message)
+        {
+        }
+    }
+}
