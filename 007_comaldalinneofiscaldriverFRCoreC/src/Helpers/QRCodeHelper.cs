@@ -22,7 +22,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Helpers
         /// </summary>
         public static int GetQRResolutionDescription(byte[] data, QRCodeECCLevel eccLevel)
         {
-            return Encoder.encode(Encoding.UTF8.GetString(data), ErrorCorrectionLevel.forBits(Array.IndexOf(new[] { "M", "L", "H", "Q" }, eccLevel.Code))).Matrix.Width;
+            return ZXing.QrCode.Internal.Encoder.encode(Encoding.UTF8.GetString(data), ErrorCorrectionLevel.forBits(Array.IndexOf(new[] { "M", "L", "H", "Q" }, eccLevel.Code))).Matrix.Width;
         }
 
         /// <summary>
