@@ -10,6 +10,9 @@ using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
 using com.aldalin.brasalor.CryptoCore.Principal;
 
+// Mono 6.8 loads BouncyCastle types unreliably from parallel test classes: run the classes one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace CryptoCore.Tests
 {
     /// <summary>Keys, certificates, CRLs and PKCS#12 containers made for the tests with BouncyCastle.</summary>
@@ -22,6 +25,17 @@ namespace CryptoCore.Tests
         {
             var generator = new RsaKeyPairGenerator();
             generator.Init(new KeyGenerationParameters(Random, 1024));
+            return generator.GenerateKeyPair();
+        }
+
+        internal static AsymmetricCipherKeyPair NewGostKey()
+        {
+            var generator = new ECKeyPairGenerator("ECGOST3410");
+            var set = Org.BouncyCastle.Asn1.CryptoPro.CryptoProObjectIdentifiers.GostR3410x2001CryptoProA;
+            var domain = new Org.BouncyCastle.Crypto.Parameters.ECGost3410Parameters(
+                new Org.BouncyCastle.Crypto.Parameters.ECNamedDomainParameters(set, Org.BouncyCastle.Asn1.CryptoPro.ECGost3410NamedCurves.GetByOid(set)),
+                set, Org.BouncyCastle.Asn1.CryptoPro.CryptoProObjectIdentifiers.GostR3411x94CryptoProParamSet, null);
+            generator.Init(new Org.BouncyCastle.Crypto.Parameters.ECKeyGenerationParameters(domain, Random));
             return generator.GenerateKeyPair();
         }
 
@@ -46,7 +60,8 @@ namespace CryptoCore.Tests
                 generator.AddExtension(X509Extensions.CrlDistributionPoints, false,
                     new CrlDistPoint(new[] { new DistributionPoint(new DistributionPointName(name), null, null) }));
             }
-            return generator.Generate(new Asn1SignatureFactory("SHA256WITHRSA", (issuerKey ?? key).Private, Random));
+            var signingKey = (issuerKey ?? key).Private;
+            return generator.Generate(new Asn1SignatureFactory(signingKey is Org.BouncyCastle.Crypto.Parameters.ECPrivateKeyParameters ? "GOST3411WITHECGOST3410" : "SHA256WITHRSA", signingKey, Random));
         }
 
         internal static byte[] NewCrl(AsymmetricCipherKeyPair caKey, X509Certificate ca, params X509Certificate[] revoked)
