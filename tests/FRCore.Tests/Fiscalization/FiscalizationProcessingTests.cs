@@ -13,6 +13,8 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Configuration;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Processors;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Protocol;
 using com.aldalin.neofiscaldriver.FRCore.FiscalizationService;
 using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Enums;
 using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.SyncQueueItems;
@@ -60,12 +62,14 @@ namespace FRCore.Tests.Fiscalization
         public void OfflineQueueIsSentInOrderOnceTheOFDAnswersAndTheKKMGoesBackOnline()
         {
             Register();
+            string closing = OperationRequestHelper.PrepareRequest(new WorkSessionClosingRequest { KKMCashDeskCode = kkm.CashDeskCode, ClosingDateTime = T0.AddMinutes(2) });
+            Assert.Contains("protocol-descriptor=\"RED_FOX\"", closing);
             DbContext.ExecuteAsSingle(() =>
             {
                 kkm.SetMode(Mode.OFFLINE);
                 DbContext.Save(new RegisterOperationSyncQueueItem { SignedXml = Sale(T0, 100m), CreationDateTime = T0, DocumentNumber = "1" });
                 DbContext.Save(new RegisterOperationSyncQueueItem { SignedXml = Sale(T0.AddMinutes(1), 50m), CreationDateTime = T0, DocumentNumber = "2" });
-                DbContext.Save(new CloseCurrentWorkSessionSyncQueueItem { SignedXml = Request("WorkSessionClosingRequest", E("ClosingDateTime", Wire(T0.AddMinutes(2)))), CreationDateTime = T0 });
+                DbContext.Save(new CloseCurrentWorkSessionSyncQueueItem { SignedXml = closing, CreationDateTime = T0 });
             });
 
             ofd.Answer = "900";
@@ -82,6 +86,7 @@ namespace FRCore.Tests.Fiscalization
 
             Kkm books = ofd.Kkms.Single();
             Assert.Equal(2, books.DocumentNumber);
+            Assert.Equal(T0.AddMinutes(2), books.Closed.Single().ClosureDateTime);
             Assert.Equal(150m, books.Closed.Single().View.ZReport.EndWorkSessionAccumulations.SellAmount);
             Assert.Empty(DbContext.Filter<SyncQueueItem>().ToList());
         }
