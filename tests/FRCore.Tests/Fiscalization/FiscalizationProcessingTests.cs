@@ -9,7 +9,13 @@ using System.Threading;
 using System.Xml.Linq;
 using com.aldalin.brasalor.Commons.Validation.Exceptions;
 using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Common.HardwareFootprint.Sources;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Factories;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Payments;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Helpers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Configuration;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Processors;
@@ -113,6 +119,66 @@ namespace FRCore.Tests.Fiscalization
             Assert.Equal(271, refused.Code);
         }
 
+        [Fact]
+        public void InitializationStoresTheRegistrationAndSeedsCountersAndTheReceiptRegistersOnlineAfterThem()
+        {
+            // an earlier life of the KKM at the OFD: two sales and a Z report
+            using (var online = new OnlineFiscalizationProcessor(configuration, kkm))
+            {
+                online.PerformInitialization(Request("PerformInitializationRequest", E("InitializationToken", "TEST-TOKEN")));
+                string context = online.ConfirmInitialization(Request("ConfirmInitializationRequest", E("InitializationToken", "TEST-TOKEN"), E("HardwareFootprint", "OLD"))).Result.ClientAreaContext;
+                var client = new ExtendedFiscalizationServiceSoapClient(new BasicHttpBinding(), new EndpointAddress(ofd.Options.Url));
+                client.RegisterOperation(context, Sale(T0, 100m));
+                client.RegisterOperation(context, Sale(T0.AddMinutes(1), 50m));
+                client.CloseCurrentWorkSession(context, Request("WorkSessionClosingRequest", E("ClosingDateTime", Wire(T0.AddMinutes(2)))));
+                client.Close();
+            }
+
+            var counters = new CountersManager();
+            var workSession = new WorkSessionManager(counters);
+            var initialization = new InitializationManager(configuration, kkm, counters, workSession, new Footprint());
+            Assert.True(initialization.IsNotInitialized);
+
+            KKMInitializationView view = initialization.PerformInitialization("TEST-TOKEN");
+            initialization.ConfirmInitialization("TEST-TOKEN", view);
+
+            Assert.True(initialization.IsInitialized);
+            Assert.Equal(new[] { view.RNM, view.CashDeskCode, view.ClientAreaContext, "KTC", "HW-1" }, new[] { kkm.RNM, kkm.CashDeskCode, kkm.ClientAreaContext, kkm.OFDType, ofd.Kkms.Single().HardwareFootprint });
+            Assert.Equal(new[] { 2, 1, 2 }, new[] { counters.DocumentNumber.Value, counters.ZReportNumber.Value, counters.SellTotalCount.Value });
+            Assert.Equal(150m, counters.EndWorkSessionSellTotalAmount.Value);
+            Assert.True(workSession.IsClosed);
+
+            var sale = new IncomeOperationRequest { KKMCashDeskCode = kkm.CashDeskCode, OperationDateTime = T0.AddMinutes(5), Amount = 300m };
+            sale.Payments.Add(new CashPayment { Sum = 300m });
+            DbContext.ExecuteAsSingle(() => workSession.UpdateAccordingTo(sale));
+            Assert.Equal(new[] { 2, 3, 3, 3 }, new[] { workSession.Number, workSession.FirstDocumentNumber, counters.DocumentNumber.Value, counters.SellTotalCount.Value });
+
+            using (var online = new OnlineFiscalizationProcessor(configuration, kkm))
+            {
+                FiscalizationResult<ExtendedBill> result = online.RegisterOperation(OperationRequestHelper.PrepareRequest(sale));
+                Assert.Equal("000", result.Code);
+                Assert.Equal(new[] { "3", "1" }, new[] { result.Result.DocumentNumber, result.Result.NumberInWorkSession });
+                Assert.False(string.IsNullOrEmpty(result.Result.OFDDocumentNumber));
+                Assert.Equal(QRCodeHelper.GenerateQRCode("http://127.0.0.1/consumer", "3", kkm.RNM, 300m, T0.AddMinutes(5)), result.Result.QRCode);
+            }
+        }
+
+        [Fact]
+        public void OfflineBillTakesTheNextDocumentNumberAndAQRFromTheStoredOFDUrl()
+        {
+            Register();
+            DbContext.ExecuteAsSingle(() => kkm.SetOFDUrl("http://127.0.0.1/consumer"));
+            var counters = new CountersManager();
+            var workSession = new WorkSessionManager(counters);
+            var sale = new IncomeOperationRequest { KKMCashDeskCode = kkm.CashDeskCode, OperationDateTime = T0, Amount = 40m };
+            DbContext.ExecuteAsSingle(() => workSession.UpdateAccordingTo(sale));
+
+            ExtendedBill bill = new OfflineRegisterOperationResultFactory(counters, workSession, kkm).Create(sale);
+
+            Assert.Equal(new[] { "1", "1", "[OFFLINE_FISCALIZATION]", "Приход" }, new[] { bill.DocumentNumber, bill.NumberInWorkSession, bill.Tag, bill.OperationType });
+            Assert.Equal("http://127.0.0.1/consumer?i=1&f=" + kkm.RNM + "&s=40.00&t=20261218T100000", System.Text.Encoding.UTF8.GetString(bill.QRCode));
+        }
+
         private void Register()
         {
             using (var online = new OnlineFiscalizationProcessor(configuration, kkm))
@@ -121,6 +187,11 @@ namespace FRCore.Tests.Fiscalization
                 Assert.Equal("000", online.ConfirmInitialization(Request("ConfirmInitializationRequest", E("InitializationToken", "TEST-TOKEN"), E("HardwareFootprint", "HW"))).Code);
                 DbContext.ExecuteAsSingle(() => kkm.Initialize(view, "HW"));
             }
+        }
+
+        private class Footprint : IHardwareFootprintSource
+        {
+            public string Get(bool saveInFile) => "HW-1";
         }
 
         private static string Sale(DateTimeOffset at, decimal amount)
