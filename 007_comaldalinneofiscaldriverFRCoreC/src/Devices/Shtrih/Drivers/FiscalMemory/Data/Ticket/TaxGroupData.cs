@@ -3,7 +3,8 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.R
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket
 {
     /// <summary>
-    /// Налоговая группа (строка таблицы налогов) с величиной и названием налога на момент операции
+    /// Налоговая группа, зафиксированная в операции: вид и ставка на момент операции, сумма налога (если задана кассой).
+    /// Группы равны, если совпадают вид и ставка.
     /// </summary>
     public class TaxGroupData
     {
@@ -11,28 +12,33 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisc
 
         public decimal Percent { get; set; }
 
-        public string Name { get; set; }
+        public decimal? Sum { get; set; }
 
         public TaxGroupData()
         {
         }
 
         public TaxGroupData(TaxGroup source)
+            : this(source, null)
+        {
+        }
+
+        public TaxGroupData(TaxGroup source, decimal? sum)
         {
             Kind = source.Kind;
             Percent = source.Percent;
-            Name = source.Name;
+            Sum = sum;
         }
 
-        // одна и та же группа, взятая из таблицы для разных позиций, - один ключ группировки
         public override bool Equals(object obj)
         {
-            return obj is TaxGroupData other && other.Kind == Kind && other.Percent == Percent;
+            var other = obj as TaxGroupData;
+            return other != null && Kind == other.Kind && Percent == other.Percent;
         }
 
         public override int GetHashCode()
         {
-            return (Kind?.GetHashCode() ?? 0) ^ Percent.GetHashCode();
+            return (Kind == null ? 0 : Kind.GetHashCode() * 397) ^ Percent.GetHashCode();
         }
     }
 }
