@@ -19,7 +19,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Rows;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Extensions;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Settings.Base;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Requests.OFD;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation;
 using System.Threading;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using com.aldalin.brasalor.Commons.Helpers.Objects;
@@ -71,7 +71,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts
 		#region Properties
 
 		protected byte[] ExtractedOperationData { get; set; }
-		protected OFDOperationRequest OFDOperationRequest { get; set; }
+		protected AbstractComplexOperationRequest OFDOperationRequest { get; set; }
 		protected BillPrinterBuffer BillPrinterBuffer { get; }
 
 		#endregion
@@ -413,7 +413,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts
 
 		protected void Process(CloseTicketMessageHandler messageHandler) => PrintCloseTicketMessage(messageHandler, OFDOperationRequest);
 
-		protected void PrintCloseTicketMessage(CloseTicketMessageHandler closeTicketMessageHandler, OFDOperationRequest request)
+		protected void PrintCloseTicketMessage(CloseTicketMessageHandler closeTicketMessageHandler, AbstractComplexOperationRequest request)
 		{
 			if (closeTicketMessageHandler.Text.Trim().IsNotEmpty())
 				CURRENT_PRINTER.PrintNormalString(x => x.Left(closeTicketMessageHandler.Text));

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Requests.OFD;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Requests.OFD.Items;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Requests.OFD.Taxes;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Items;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Taxes;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Taxes
 {
@@ -29,7 +29,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Taxe
         /// </summary>
         /// <param name="source">Source entity</param>
         /// <returns>Taxable entries</returns>
-        public static IEnumerable<TaxableEntry> FetchTaxableEntries(this OFDOperationRequest source)
+        public static IEnumerable<TaxableEntry> FetchTaxableEntries(this AbstractComplexOperationRequest source)
         {
             // Item entries always come before the receipt-level entries, so a consumer relying on
             // position sees per-item amounts first.
@@ -45,7 +45,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Taxe
         /// </summary>
         /// <param name="source">Request</param>
         /// <returns>Item taxable entries</returns>
-        public static IEnumerable<TaxableEntry> FetchItemTaxableEntries(this OFDOperationRequest source)
+        public static IEnumerable<TaxableEntry> FetchItemTaxableEntries(this AbstractComplexOperationRequest source)
         {
             foreach (BaseItem item in source.EnumerateItems())
             {
@@ -58,7 +58,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Taxe
         /// </summary>
         /// <param name="source">Request</param>
         /// <returns>Ticket taxable entries</returns>
-        public static IEnumerable<TaxableEntry> FetchTicketTaxableEntries(this OFDOperationRequest source)
+        public static IEnumerable<TaxableEntry> FetchTicketTaxableEntries(this AbstractComplexOperationRequest source)
         {
             // The receipt entry is always yielded, even with no items, in which case its amount is
             // zero but it still carries the receipt's taxes.
@@ -76,7 +76,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Taxe
             return new TaxableEntry(source.AffectedSum(), ConstructAffectedTax(source.Taxes, source is DiscountItem));
         }
 
-        private static TaxableEntry ConstructTicketTaxableEntry(OFDOperationRequest source)
+        private static TaxableEntry ConstructTicketTaxableEntry(AbstractComplexOperationRequest source)
         {
             // The receipt amount nets items and their modifiers, e.g. items 100 and 200 with a 30
             // discount give 270. The receipt-level modifier is not included. The receipt's own
@@ -89,7 +89,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Taxe
             return source.Select(tax => new AffectedTax(tax.TaxGroup, isReducing ? -tax.Sum : tax.Sum));
         }
 
-        private static IEnumerable<BaseItem> EnumerateItems(this OFDOperationRequest source)
+        private static IEnumerable<BaseItem> EnumerateItems(this AbstractComplexOperationRequest source)
         {
             // Each item's modifier is yielded right after its item, so items and their discounts
             // stay paired in order.
