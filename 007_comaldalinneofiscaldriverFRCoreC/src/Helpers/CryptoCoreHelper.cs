@@ -21,7 +21,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Helpers
         {
             try
             {
-                CertificateValidationResult validationResult = new CryptoProvider().Init(new CryptoProviderParametersProvider().GetCryptoParameters()).VerifyCertificate(new X509Certificate2(x509Certificate), DateTimeOffset.Now);
+                CertificateValidationResult validationResult = new CryptoProvider().Init(new Fiscalization.Providers.CryptoProviderParametersProvider().GetCryptoParameters()).VerifyCertificate(new X509Certificate2(x509Certificate), DateTimeOffset.Now.DateTime);
 
                 if (validationResult.ErrorCode == 0)
                 {
