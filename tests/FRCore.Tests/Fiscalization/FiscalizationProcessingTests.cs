@@ -12,6 +12,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Common.HardwareFootprint.Sources;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Exceptions;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Factories;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Payments;
@@ -117,6 +118,17 @@ namespace FRCore.Tests.Fiscalization
             Assert.Equal(1, DbContext.Filter<SyncQueueItem>().Count());
             var refused = Assert.ThrowsAny<CommonValidationException>(() => kkm.AssertKKMUnblocked());
             Assert.Equal(271, refused.Code);
+        }
+
+        [Fact]
+        public void UnreachableOFDFailsTheOnlineCallForTheOfflineFallback()
+        {
+            Register();
+            host.Abort();
+            using (var online = new OnlineFiscalizationProcessor(configuration, kkm))
+            {
+                Assert.Throws<OnlineFiscalizationException>(() => online.RegisterOperation(Sale(T0, 100m)));
+            }
         }
 
         [Fact]
