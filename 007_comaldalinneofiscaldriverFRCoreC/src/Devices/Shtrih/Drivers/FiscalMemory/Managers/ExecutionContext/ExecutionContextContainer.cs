@@ -7,11 +7,7 @@ using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Enums;
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Managers.ExecutionContext
 {
     /// <summary>
-<<<<<<< HEAD
-    /// Сохраненный контекст операции для ее повтора после сбоя
-=======
     /// Сохраненный контекст незавершенной фискальной операции: данные сообщений, запрос (и подписанный запрос), ответ
->>>>>>> shtrih
     /// </summary>
     public class ExecutionContextContainer
     {
