@@ -18,8 +18,8 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Validators;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Protocol;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Helpers;
 using com.aldalin.neofiscaldriver.FRCore.FiscalizationService;
-using com.aldalin.neofiscaldriver.FRCore.Models.Signers;
 using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Enums;
+using Mode = com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Enums.Mode;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers
 {
