@@ -162,6 +162,18 @@ namespace com.aldalin.brasalor.Commons.Helpers.Objects
         {
             return !value.IsInstanceOf(type);
         }
+
+        /// <summary>The value followed by the items.</summary>
+        public static IEnumerable<T> Concat<T>(this T value, IEnumerable<T> items)
+        {
+            return new[] { value }.Concat(items);
+        }
+
+        /// <summary>Whether bit number (from 0, the lowest) of the byte is set.</summary>
+        public static bool Bit(this byte value, int number)
+        {
+            return (value & (1 << number)) != 0;
+        }
     }
 }
 
