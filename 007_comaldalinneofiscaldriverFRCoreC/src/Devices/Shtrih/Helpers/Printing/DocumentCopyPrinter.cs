@@ -299,7 +299,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Prin
 
             var duplicateContentLines = new[] { separatorLine, captionLine, separatorLine };
 
-            var duplicateMetadata = PrinterFont.Normal.ToMetadata();
+            var duplicateMetadata = PrinterFont.NORMAL.ToMetadata();
             var duplicateMetadataLines = new[] { duplicateMetadata, duplicateMetadata, duplicateMetadata };
 
             content = duplicateContentLines.Concat(content).Concat(duplicateContentLines).ToArray();

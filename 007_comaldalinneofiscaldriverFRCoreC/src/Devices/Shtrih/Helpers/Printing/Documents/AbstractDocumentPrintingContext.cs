@@ -136,9 +136,9 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Prin
 		}
 
 
-		protected static readonly PrinterFont NORMAL_TEXT = PrinterFont.Default;
-		protected static readonly PrinterFont TOTAL_TEXT = PrinterFont.Total;
-		protected static readonly PrinterFont BOLD_TEXT = PrinterFont.Bold;
+		protected static readonly PrinterFont NORMAL_TEXT = PrinterFont.DEFAULT;
+		protected static readonly PrinterFont TOTAL_TEXT = PrinterFont.TOTAL;
+		protected static readonly PrinterFont BOLD_TEXT = PrinterFont.BOLD;
 
 
 		// shortcuts

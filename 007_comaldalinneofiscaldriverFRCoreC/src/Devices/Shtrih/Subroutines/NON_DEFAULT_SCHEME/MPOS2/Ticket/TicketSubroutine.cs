@@ -260,11 +260,11 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
 
         private PrinterFont GetFont(BasePrintStringMessageHandler source)
         {
-            if (source is PrintStringMessageHandler) return PrinterFont.Normal;
-            if (source is PrintBoldStringMessageHandler) return PrinterFont.Emphasized;
+            if (source is PrintStringMessageHandler) return PrinterFont.NORMAL;
+            if (source is PrintBoldStringMessageHandler) return PrinterFont.BOLD;
             if (source is PrintStringWithSpecialFontMessageHandler) return Context.EmulatorFonts.GetFont(((PrintStringWithSpecialFontMessageHandler)source).FontNumber);
 
-            return PrinterFont.Normal;
+            return PrinterFont.NORMAL;
         }
 
         private static bool TryMatch(string input, string pattern, out Match match)
