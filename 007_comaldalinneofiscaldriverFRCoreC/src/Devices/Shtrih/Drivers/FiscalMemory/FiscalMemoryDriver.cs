@@ -1,5 +1,6 @@
 using System;
 using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Common.HardwareFootprint.Sources;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.DriverParts;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Managers;
@@ -54,7 +55,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisc
             Registers = new RegistersDriverPart(deviceContext);
             FiscalizationManager = new FiscalizationManager(deviceContext, Registers);
             ExecutionContextManager = new ExecutionContextManager(deviceContext);
-            InitializationManager = new InitializationManager(deviceContext, FiscalizationManager);
+            InitializationManager = new InitializationManager(deviceContext.FiscalizationConfiguration, FiscalizationManager.KKMManager, FiscalizationManager.CountersManager,
+                FiscalizationManager.WorkSessionManager, HardwareFootprintSourceFactory.Create(deviceContext.HardwareFootprintSourceType));
             TaxGroupSumCalculator = new TaxGroupSumCalculator();
 
             Info = new InfoDriverPart(FiscalizationManager);
