@@ -1,8 +1,6 @@
 using System;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Configuration;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.MoneyBoxes;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.MULEX.P80A;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.POSIFLEX.PP6900;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PRIM;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.Pos;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH;
@@ -26,7 +24,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Protocol.Configurations;
-using Storage = com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage;
 using MoneyBoxes = com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.MoneyBoxes;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
@@ -37,8 +35,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
         public static PrinterDriver PrinterDriver { get; private set; }
         public static PrinterDriver FilePrinterDriver { get; private set; }
         public static IMoneyBoxDriver MoneyBoxDriver { get; private set; }
-        public static Storage.ITableStorageDriver TableStorageDriver { get; private set; }
-        public static Storage.IGraphicStorageDrvier GraphicStorageDriver { get; private set; }
+        public static ITableStorageDriver TableStorageDriver { get; private set; }
+        public static IGraphicStorageDrvier GraphicStorageDriver { get; private set; }
 
         private static IPrinterAdapter PrinterAdapter { get; set; }
         private static FilePrinterAdapter FilePrinterAdapter { get; set; }
@@ -52,7 +50,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
 
             PrinterDriver = new PrinterDriver(PrinterAdapter, deviceDriversConfiguration.AcceptMultilineText, deviceDriversConfiguration.SplitTextOnOverflow);
             FilePrinterDriver = new PrinterDriver((IPrinterAdapter)FilePrinterAdapter, deviceDriversConfiguration.AcceptMultilineText, deviceDriversConfiguration.SplitTextOnOverflow);
-            GraphicStorageDriver = new Storage.GraphicStorageDriver();
+            GraphicStorageDriver = new GraphicStorageDriver();
             }
 
 
@@ -133,14 +131,6 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
                 {
                 Initialize_BIRCHBPT3B(deviceDriversConfiguration, protocolConfiguration, tablesManager);
                 }
-            else if (deviceDriversConfiguration.Printer == PrinterDriverType.MULEXP80A)
-                {
-                Initialize_MULEXP80A(deviceDriversConfiguration, protocolConfiguration, tablesManager);
-                }
-            else if (deviceDriversConfiguration.Printer == PrinterDriverType.POSIFLEXPP6900)
-                {
-                Initialize_POSIFLEX_PP6900(deviceDriversConfiguration, protocolConfiguration, tablesManager);
-                }
             else
                 {
                 throw new NotSupportedException();
@@ -155,7 +145,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
             var deviceDriver = new SHTRIHDeviceDriver(protocolImpl, deviceAccessPassword);
 
             ProtocolImplementation = protocolImpl;
-            TableStorageDriver = new Storage.SHTRIHTableStorageAdapter(deviceDriver);
+            TableStorageDriver = new SHTRIHTableStorageAdapter(deviceDriver);
 
             if (emulatorType == EmulatorType.SHTRIH_FR_F_KZ)
                 {
@@ -510,41 +500,6 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
                 MoneyBoxDriver = new SimpleMoneyBoxDriver();
                 }
             }
-
-        private static void Initialize_MULEXP80A(DeviceDriversConfiguration deviceDriversConfiguration, ProtocolConfiguration protocolConfiguration, TablesManager tablesManager)
-            {
-            ProtocolImplementation = new MulexP80AProtocolImplementation(protocolConfiguration);
-            TableStorageDriver = null;
-            PrinterAdapter = new MulexP80APrinterAdapter((MulexP80AProtocolImplementation)ProtocolImplementation,
-                                                         new MulexP80APrinterAdapterConfiguration()
-                                                             {
-                                                             Use80mmPaper = deviceDriversConfiguration.PrinterSettings.ValueOrDefault("Use80mmPaper").SafelyParseBool() ?? true
-
-                                                             });
-
-            if (deviceDriversConfiguration.MoneyBox == MoneyBoxDriverType.DEFAULT)
-                {
-                MoneyBoxDriver = new MoneyBoxes.MulexP80AMoneyBoxDriver((MulexP80AProtocolImplementation)ProtocolImplementation, () => tablesManager.SettingsTable.MoneyBoxOpenImpulsePeriod, () => tablesManager.SettingsTable.MoneyBoxOpenImpulsePausePeriod);
-                }
-            else
-                {
-                MoneyBoxDriver = new SimpleMoneyBoxDriver();
-                }
-            }
-
-        private static void Initialize_POSIFLEX_PP6900(DeviceDriversConfiguration deviceDriversConfiguration, ProtocolConfiguration protocolConfiguration, TablesManager tablesManager)
-            {
-            ProtocolImplementation = new PosiflexPP6900ProtocolImplementation(protocolConfiguration);
-            TableStorageDriver = null;
-            PrinterAdapter = new PosiflexPP6900PrinterAdapter((PosiflexPP6900ProtocolImplementation)ProtocolImplementation,
-                                                              new PosiflexPP6900PrinterAdapterConfiguration()
-                                                                  {
-                                                                  Use80mmPaper = deviceDriversConfiguration.PrinterSettings.ValueOrDefault("Use80mmPaper").SafelyParseBool() ?? true
-                                                                  });
-            MoneyBoxDriver = new SimpleMoneyBoxDriver();
-            }
-
-
 
         public static void Deinitialize()
             {

@@ -8,10 +8,8 @@ using com.aldalin.brasalor.Commons.Logging;
 using com.aldalin.brasalor.Commons.Validation.Assertions;
 using com.aldalin.neofiscaldriver.ApplicationCommons.Helpers.ByteArray;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Configuration;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.Base;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH.Responses;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Protocol.Configurations;
-using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase.Entities.FiscalStorage;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Configurations;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory;
@@ -29,7 +27,6 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Messages;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Models;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Models.Base;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Queries.Base;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services.Helpers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables;

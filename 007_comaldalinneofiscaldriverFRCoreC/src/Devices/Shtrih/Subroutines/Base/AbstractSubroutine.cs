@@ -2,16 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Data.Payments;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Requests.Documents;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Exceptions;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.Base;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Rows;
 
 
-using DOCUMENT = com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Requests.Documents;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.Base
 {

@@ -16,7 +16,6 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Taxes;
 using com.aldalin.neofiscaldriver.FRCore.FiscalizationService;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Taxes.Turnover;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Helpers;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Commons;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Items;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation.Payments;

@@ -1,9 +1,7 @@
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Attributes;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Collections;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Exceptions;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Interfaces;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Messages;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.Base;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables;

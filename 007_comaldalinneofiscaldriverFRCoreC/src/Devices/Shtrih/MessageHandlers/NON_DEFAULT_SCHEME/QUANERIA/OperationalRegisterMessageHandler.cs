@@ -4,7 +4,6 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.RegistersScheme.Items;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Messages;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Entities;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.NON_DEFAULT_SCHEME.QUANERIA
 {

@@ -1,5 +1,4 @@
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing.Documents.Reports.ZX {
-    using com.aldalin.neofiscaldriver.FRCore.Classes.Base;
     using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
     using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
     using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing.Documents.Helpers;
