@@ -3,7 +3,6 @@ using System.Text;
 using com.aldalin.brasalor.Commons.Helpers.Objects;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
-using com.aldalin.neofiscaldriver.FRCore.Constants.Messages;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers
 {

@@ -21,6 +21,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services.Hel
     using Mode = FRServiceContracts.Classes.Enums.Mode;
     using PaymentType = FRServiceContracts.Classes.Enums.PaymentType;
     using Setting = FRServiceContracts.Classes.Enums.Setting;
+    using TaxGroup = FRServiceContracts.Classes.Enums.TaxGroup;
 
     public class ServiceHelper
     {

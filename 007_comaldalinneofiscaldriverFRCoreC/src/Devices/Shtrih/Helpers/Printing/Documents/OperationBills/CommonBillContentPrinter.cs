@@ -5,7 +5,6 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.TicketOperations.CloseTicket;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation;
-using com.aldalin.neofiscaldriver.FRCore.Constants.Messages;
 using com.aldalin.brasalor.FSCCommons.Classes.Placeholders;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing.Documents.OperationBills

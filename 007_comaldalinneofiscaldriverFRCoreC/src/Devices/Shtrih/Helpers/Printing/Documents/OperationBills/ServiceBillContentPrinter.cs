@@ -4,7 +4,6 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons.Operation;
-using com.aldalin.neofiscaldriver.FRCore.Constants.Messages;
 using com.aldalin.neofiscaldriver.FRCore.FiscalizationService;
 using com.aldalin.brasalor.FSCCommons.Classes.Placeholders;
 

@@ -4,7 +4,6 @@ using com.aldalin.brasalor.Commons.Validation.Assertions;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Helpers;
-using com.aldalin.neofiscaldriver.FRCore.Constants.Messages;
 using com.aldalin.neofiscaldriver.FRCore.FiscalizationService;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing.Documents.OperationBills
