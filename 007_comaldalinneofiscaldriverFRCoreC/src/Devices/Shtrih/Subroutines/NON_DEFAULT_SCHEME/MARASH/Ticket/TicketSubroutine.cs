@@ -12,6 +12,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.Base
 using Stateless;
 using System;
 using System.Linq;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.NON_DEFAULT_SCHEME.ADK.Ticket;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.NON_DEFAULT_SCHEME.MARASH.Ticket
 {
