@@ -99,6 +99,12 @@ namespace com.aldalin.brasalor.Commons.Helpers
             return (ushort)(bytes[0] | (bytes[1] << 8));
         }
 
+        /// <summary>The 16-bit unsigned integer of the two bytes from the index, lowest byte first.</summary>
+        public static ushort ToUInt16(this byte[] bytes, int startIndex)
+        {
+            return (ushort)(bytes[startIndex] | (bytes[startIndex + 1] << 8));
+        }
+
         public static string GetString(this byte[] bytes, Encoding encoding)
         {
             return encoding.GetString(bytes);

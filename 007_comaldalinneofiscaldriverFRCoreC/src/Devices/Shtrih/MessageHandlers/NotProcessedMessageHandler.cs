@@ -14,6 +14,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.
 using com.aldalin.neofiscaldriver.FRCore.Classes.Helpers;
 using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Enums;
 using com.aldalin.brasalor.Commons.Helpers.Objects;
+using Mode = com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums.Mode;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers
 {

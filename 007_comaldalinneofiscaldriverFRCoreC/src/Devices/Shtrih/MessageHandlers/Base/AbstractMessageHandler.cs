@@ -30,16 +30,21 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
         public CommonMessage ReceivedMessage { get; private set; }
 
         /// <summary>
-        /// Код команды
+        /// Код команды (обработчик, не привязанный к команде, задает свой, например -1)
         /// </summary>
-        public byte Code
+        public int Code
         {
             get
             {
+                if (code.HasValue) return code.Value;
+
                 var attribute = CommandAttribute;
                 return attribute != null ? attribute.Code : ReceivedMessage.Code;
             }
+            protected set { code = value; }
         }
+
+        private int? code;
 
         /// <summary>
         /// Наименование команды
@@ -48,10 +53,15 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
         {
             get
             {
+                if (name != null) return name;
+
                 var attribute = CommandAttribute;
                 return attribute != null ? attribute.Name : GetType().Name;
             }
+            protected set { name = value; }
         }
+
+        private string name;
 
         /// <summary>
         /// Режим, в который переходит устройство после успешного выполнения команды

@@ -89,12 +89,12 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
             ContinuousDocumentNumberPart[] constructionParts = Context.FiscalizationConfiguration.ContinuousDocumentNumberParts;
             if (constructionParts.Contains(ContinuousDocumentNumberPart.CUSTOM_DOCUMENT_NUMBER))
                 documentNumber +=
-                    Context.FiscalMemory.Registers.Operational<UInt16RegisterSchemeItem>(
+                    Context.FiscalMemory.Registers.Operational(
                         x => x.ProvideSimpleSchemeItem(RegisterPlace.ABSOLUTE, RegisterType.CONTINUOUS_DOCUMENT_NUMBER))
                         .Value;
             if (constructionParts.Contains(ContinuousDocumentNumberPart.X_REPORT_NUMBER))
                 documentNumber +=
-                    Context.FiscalMemory.Registers.Operational<UInt16RegisterSchemeItem>(
+                    Context.FiscalMemory.Registers.Operational(
                         x => x.ProvideSimpleSchemeItem(RegisterPlace.ABSOLUTE, RegisterType.X_REPORT_NUMBER))
                         .Value;
             if (constructionParts.Contains(ContinuousDocumentNumberPart.Z_REPORT_NUMBER))

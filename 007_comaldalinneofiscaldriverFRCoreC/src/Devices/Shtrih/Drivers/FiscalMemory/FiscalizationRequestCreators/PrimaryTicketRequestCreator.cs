@@ -119,7 +119,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisc
 
             var type = etalonType ?? modifierType;
 
-            var modifier = CreateModifierInstance((Enums.ModifierType) type);
+            var modifier = CreateModifierInstance((Shtrih.Enums.ModifierType) type);
             var taxes = ((RegistersMessageData) etalonModifier ?? closeMessageData).Taxes;
 
             foreach (var next in MessageStorage.OfType<ModifierMessageData>())

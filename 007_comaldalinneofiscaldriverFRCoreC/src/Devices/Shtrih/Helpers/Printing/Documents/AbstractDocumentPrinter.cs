@@ -85,11 +85,11 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Prin
 					break;
 
 				case DocumentCutMode.Full:
-					PERFORM_SAFE_KNIFE_CUT(PrinterCutMode.Full);
+					PERFORM_SAFE_KNIFE_CUT(PrinterCutMode.FullCut);
 					break;
 
 				case DocumentCutMode.Partial:
-					PERFORM_SAFE_KNIFE_CUT(PrinterCutMode.Partial);
+					PERFORM_SAFE_KNIFE_CUT(PrinterCutMode.PartialCut);
 					break;
 
 				default:

@@ -3,7 +3,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.R
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket
 {
     /// <summary>
-    /// Налоговая группа, зафиксированная в операции: вид и ставка на момент операции, сумма налога (если задана кассой).
+    /// Налоговая группа, зафиксированная в операции: вид, ставка и наименование на момент операции, сумма налога (если задана кассой).
     /// Группы равны, если совпадают вид и ставка.
     /// </summary>
     public class TaxGroupData
@@ -11,6 +11,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisc
         public TaxGroupKind Kind { get; set; }
 
         public decimal Percent { get; set; }
+
+        public string Name { get; set; }
 
         public decimal? Sum { get; set; }
 
@@ -27,6 +29,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisc
         {
             Kind = source.Kind;
             Percent = source.Percent;
+            Name = source.Name;
             Sum = sum;
         }
 

@@ -89,7 +89,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Prin
     }
 
 
-    protected void PRINT_COUNT_AMOUNT_BLOCK(long? count, decimal? amount)
+    protected void PRINT_COUNT_AMOUNT_BLOCK(long? count, decimal? amount = null)
     {
       PRINT(NORMAL_TEXT, x => x.LEFT(count != null ? FORMAT("{0:0000}", count.Value) : EMPTY)
                                .RIGHT(amount != null ? FORMAT("{0:0.00}", amount.Value) : EMPTY));

@@ -81,7 +81,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
         public TicketSubroutine(DeviceContext context)
             : base(context)
         {
-            var settings = new ParameterStrings.BasicKeyValueParser(false)
+            var settings = new com.aldalin.brasalor.Commons.ParameterStrings.BasicKeyValueParser(false)
                 .Parse(context.BehaviourConfiguration.Settings, REGEX_ITEMS_BEGIN_KEY, REGEX_ITEMS_END_KEY, REGEX_ITEM_SEPARATOR_KEY,
                         REGEX_ITEM_QUANTITY_PRICE_SUM_KEY, REGEX_ITEM_DISCOUNT_KEY, REGEX_ITEM_TAX_KEY, REGEX_ITEM_FINAL_SUM_KEY,
                         REGEX_ITEM_EXCISE_STAMP_KEY, REGEX_TICKET_TAX_KEY, REGEX_TICKET_BONUS_KEY);

@@ -66,7 +66,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
 
                 Process(message);
             }
-            catch (Helpers.StateMachine.InvalidTransitionException ex)
+            catch (Classes.Helpers.StateMachine.InvalidTransitionException ex)
             {
                 Return(Error.ERR_73H, $"Команда не поддерживается в данном режиме. {ex.Message}");
             }
@@ -129,7 +129,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
 
         private void OnUnhandledTrigger(State state, Trigger trigger)
         {
-            throw new Helpers.StateMachine.InvalidTransitionException("Некорректный переход из состояния [{0}] триггером [{1}]".FillWith(state, trigger));
+            throw new Classes.Helpers.StateMachine.InvalidTransitionException("Некорректный переход из состояния [{0}] триггером [{1}]".FillWith(state, trigger));
         }
 
         private State OnOpen(OpenTicketMessageHandler handler, State nextState)

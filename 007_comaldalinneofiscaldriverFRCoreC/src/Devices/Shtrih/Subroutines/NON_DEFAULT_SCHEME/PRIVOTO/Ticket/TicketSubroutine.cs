@@ -213,7 +213,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
 			{
 				currentParsedTicket.AddItem(new ParsedItem(price: match.Groups["price"].Value.ParseDecimalExtended(),
 					quantity: match.Groups["quantity"].Value.ParseDecimalExtended(),
-					sum: match.Groups["sum"].Value.ParseDecimalExtended(),
+					amount: match.Groups["sum"].Value.ParseDecimalExtended(),
 					section: Context.TablesManager.SectionsTable.First(),
 					text: currentItemName));
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using NHibernate.Linq;
 using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
+using com.aldalin.brasalor.Commons.Logging;
 using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Helpers;
