@@ -44,6 +44,7 @@ using com.aldalin.neofiscaldriver.FRServiceContracts.Classes.CommandResults;
 using com.aldalin.neofiscaldriver.FRServiceContracts.Classes.Enums;
 using PaymentType = com.aldalin.neofiscaldriver.FRServiceContracts.Classes.Enums.PaymentType;
 using TaxGroup = com.aldalin.neofiscaldriver.FRServiceContracts.Classes.Enums.TaxGroup;
+using Mode = com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums.Mode;
 using com.aldalin.brasalor.FSCCommons.Classes.Enums;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services

@@ -153,37 +153,34 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services.Hel
 
         public Mode FetchMode(Enums.Mode source)
         {
-            switch (source)
-            {
-                case Enums.Mode.MODE_1: return Mode.MODE_1;
-                case Enums.Mode.MODE_2: return Mode.MODE_2;
-                case Enums.Mode.MODE_3: return Mode.MODE_3;
-                case Enums.Mode.MODE_4: return Mode.MODE_4;
-                case Enums.Mode.MODE_5: return Mode.MODE_5;
-                case Enums.Mode.MODE_6: return Mode.MODE_6;
-                case Enums.Mode.MODE_7: return Mode.MODE_7;
-                case Enums.Mode.MODE_8_0: return Mode.MODE_8_0;
-                case Enums.Mode.MODE_8_1: return Mode.MODE_8_1;
-                case Enums.Mode.MODE_8_2: return Mode.MODE_8_2;
-                case Enums.Mode.MODE_8_3: return Mode.MODE_8_3;
-                case Enums.Mode.MODE_9: return Mode.MODE_9;
-                case Enums.Mode.MODE_10: return Mode.MODE_10;
-                case Enums.Mode.MODE_11: return Mode.MODE_11;
-                case Enums.Mode.MODE_12: return Mode.MODE_12;
-                case Enums.Mode.MODE_13_0: return Mode.MODE_13_0;
-                case Enums.Mode.MODE_13_1: return Mode.MODE_13_1;
-                case Enums.Mode.MODE_13_2: return Mode.MODE_13_2;
-                case Enums.Mode.MODE_13_3: return Mode.MODE_13_3;
-                case Enums.Mode.MODE_14_0: return Mode.MODE_14_0;
-                case Enums.Mode.MODE_14_1: return Mode.MODE_14_1;
-                case Enums.Mode.MODE_14_2: return Mode.MODE_14_2;
-                case Enums.Mode.MODE_14_3: return Mode.MODE_14_3;
-                case Enums.Mode.MODE_14_4: return Mode.MODE_14_4;
-                case Enums.Mode.MODE_14_5: return Mode.MODE_14_5;
-                case Enums.Mode.MODE_14_6: return Mode.MODE_14_6;
-                case Enums.Mode.MODE_15: return Mode.MODE_15;
-                default: throw new NotImplementedException();
-            }
+            if (source == Enums.Mode.MODE_1) return Mode.MODE_1;
+            if (source == Enums.Mode.MODE_2) return Mode.MODE_2;
+            if (source == Enums.Mode.MODE_3) return Mode.MODE_3;
+            if (source == Enums.Mode.MODE_4) return Mode.MODE_4;
+            if (source == Enums.Mode.MODE_5) return Mode.MODE_5;
+            if (source == Enums.Mode.MODE_6) return Mode.MODE_6;
+            if (source == Enums.Mode.MODE_7) return Mode.MODE_7;
+            if (source == Enums.Mode.MODE_8_0) return Mode.MODE_8_0;
+            if (source == Enums.Mode.MODE_8_1) return Mode.MODE_8_1;
+            if (source == Enums.Mode.MODE_8_2) return Mode.MODE_8_2;
+            if (source == Enums.Mode.MODE_8_3) return Mode.MODE_8_3;
+            if (source == Enums.Mode.MODE_9) return Mode.MODE_9;
+            if (source == Enums.Mode.MODE_10) return Mode.MODE_10;
+            if (source == Enums.Mode.MODE_11) return Mode.MODE_11;
+            if (source == Enums.Mode.MODE_12) return Mode.MODE_12;
+            if (source == Enums.Mode.MODE_13_0) return Mode.MODE_13_0;
+            if (source == Enums.Mode.MODE_13_1) return Mode.MODE_13_1;
+            if (source == Enums.Mode.MODE_13_2) return Mode.MODE_13_2;
+            if (source == Enums.Mode.MODE_13_3) return Mode.MODE_13_3;
+            if (source == Enums.Mode.MODE_14_0) return Mode.MODE_14_0;
+            if (source == Enums.Mode.MODE_14_1) return Mode.MODE_14_1;
+            if (source == Enums.Mode.MODE_14_2) return Mode.MODE_14_2;
+            if (source == Enums.Mode.MODE_14_3) return Mode.MODE_14_3;
+            if (source == Enums.Mode.MODE_14_4) return Mode.MODE_14_4;
+            if (source == Enums.Mode.MODE_14_5) return Mode.MODE_14_5;
+            if (source == Enums.Mode.MODE_14_6) return Mode.MODE_14_6;
+            if (source == Enums.Mode.MODE_15) return Mode.MODE_15;
+            throw new NotImplementedException();
         }
     }
 }

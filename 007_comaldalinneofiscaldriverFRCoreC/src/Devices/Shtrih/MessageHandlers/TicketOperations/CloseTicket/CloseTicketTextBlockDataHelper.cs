@@ -24,7 +24,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
             return remainData.IsNotEmpty() ? remainData.Replace(Environment.NewLine, " ") : string.Empty;
         }
 
-        public static string EncodeToString(CloseTicketTextBlockData source)
+        public static string EncodeToString(this CloseTicketTextBlockData source)
         {
             return TextBlockDataHelper.EncodeToString(source,
                 x => new[] { x.CustomerEmail, x.CustomerPhone, x.CustomerBIN, x.Tag },

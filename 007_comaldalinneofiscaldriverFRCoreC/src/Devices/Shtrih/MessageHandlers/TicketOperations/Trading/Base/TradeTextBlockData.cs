@@ -47,7 +47,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
                     : String.Empty;
         }
 
-        public static string EncodeToString(TradeTextBlockData source)
+        public static string EncodeToString(this TradeTextBlockData source)
         {
             return
                 TextBlockDataHelper.EncodeToString(
