@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Management;
 using com.aldalin.brasalor.Commons.Helpers;
@@ -31,18 +33,29 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Common.HardwareFoot
             return footprint;
         }
 
+        private static readonly string[] MACHINE_ID_FILES = { "/etc/machine-id", "/var/lib/dbus/machine-id" };
+
         private static string READ(string className, string propertyName)
         {
-            using (var searcher = new ManagementObjectSearcher("SELECT " + propertyName + " FROM " + className))
+            try
             {
-                var values = new List<string>();
-
-                foreach (ManagementObject item in searcher.Get())
+                using (var searcher = new ManagementObjectSearcher("SELECT " + propertyName + " FROM " + className))
                 {
-                    values.Add(item.ReadPropertyValue(propertyName));
-                }
+                    var values = new List<string>();
 
-                return string.Join(",", values);
+                    foreach (ManagementObject item in searcher.Get())
+                    {
+                        values.Add(item.ReadPropertyValue(propertyName));
+                    }
+
+                    return string.Join(",", values);
+                }
+            }
+            catch (NotImplementedException)
+            {
+                // Stand-in for WMI where the runtime has none (Mono): the host's machine id
+                var file = MACHINE_ID_FILES.FirstOrDefault(File.Exists);
+                return file == null ? string.Empty : File.ReadAllText(file).Trim();
             }
         }
     }
