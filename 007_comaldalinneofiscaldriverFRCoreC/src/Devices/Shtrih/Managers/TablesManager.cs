@@ -375,6 +375,11 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
 
 
 
+        /// <summary>
+        /// Таблица заданного типа (первая из зарегистрированных), либо null
+        /// </summary>
+        public T Get<T>() where T : class => this.OfType<T>().FirstOrDefault();
+
         public IEnumerator<ITableStorage> GetEnumerator() => ((IEnumerable<ITableStorage>) TablesRegistry).GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -49,10 +49,9 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
             // of the previous operation.
             Context.LastOperation = null;
 
-            // Single throws unless exactly one continuous-document-number register is configured.
             RegistersPersistHelper.IncrementValue(
-                Context.FiscalMemory.Registers.Operational<SimpleRegisterSchemeItem>(
-                    x => x.Type == RegisterType.CONTINUOUS_DOCUMENT_NUMBER).Single(), 1);
+                Context.FiscalMemory.Registers.Operational(
+                    x => x.ProvideSimpleSchemeItem(RegisterPlace.ABSOLUTE, RegisterType.CONTINUOUS_DOCUMENT_NUMBER)), 1);
         }
 
         protected override CommonMessage ReturnSuccessMessage()
@@ -62,8 +61,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
             return new CommonMessage(ReceivedMessage.Code, ParametersWriter
                 .WriteByte(Error.ERR_00H.Code)
                 .WriteByte(User.Number)
-                .WriteUInteger((ulong) Context.FiscalMemory.Registers.Operational<SimpleRegisterSchemeItem>(
-                        x => x.Type == RegisterType.CONTINUOUS_DOCUMENT_NUMBER).Single().Value, 2)
+                .WriteUInteger((ulong) Context.FiscalMemory.Registers.Operational(
+                        x => x.ProvideSimpleSchemeItem(RegisterPlace.ABSOLUTE, RegisterType.CONTINUOUS_DOCUMENT_NUMBER)).Value, 2)
                 .ToArray());
         }
     }

@@ -6,6 +6,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Exceptions;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.Base;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.PrinterOperations.Base;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.TicketOperations;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.TicketOperations.CloseTicket;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.TicketOperations.Trading.Base;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.Base;
@@ -164,7 +165,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
                             Quantity = quantity,
                             Price = price,
                             Section = section,
-                            Taxes = trade.Taxes,
+                            Taxes = PROVIDE_TAX_GROUPS_DATA(trade.Taxes),
                             Text = itemName
                         });
 
@@ -184,7 +185,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
                             Payments = closeTicketHandler.Payments.ToArray(),
                             ModifierType = closeTicketHandler.ModifierType,
                             ModifierAffectedAmount = closeTicketHandler.ModifierAffectedAmount,
-                            Taxes = closeTicketHandler.Taxes,
+                            Taxes = PROVIDE_TAX_GROUPS_DATA(closeTicketHandler.Taxes),
                             Text = closeTicketHandler.Text
                         });
 
