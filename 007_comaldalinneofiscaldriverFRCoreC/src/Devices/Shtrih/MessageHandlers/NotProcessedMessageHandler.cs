@@ -5,7 +5,6 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Managers.ExecutionContext;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing.Documents.Core;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing.Documents.Format;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing.Documents.Helpers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing.Documents.Reports.ZX;
@@ -15,6 +14,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.
 using com.aldalin.neofiscaldriver.FRCore.Classes.Helpers;
 using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Enums;
 using com.aldalin.brasalor.Commons.Helpers.Objects;
+using Mode = com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums.Mode;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers
 {
