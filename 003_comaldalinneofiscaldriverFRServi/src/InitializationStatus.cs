@@ -2,8 +2,8 @@ namespace com.aldalin.neofiscaldriver.FRServiceContracts.Classes
 {
     public enum InitializationStatus
     {
-        Invalid = 0,
-        Success = 1,
-        Failure = 2
+        VALIDATION_ERROR = 0,
+        OK = 1,
+        ERROR = 2
     }
 }

@@ -2,9 +2,10 @@ namespace com.aldalin.neofiscaldriver.FRServiceContracts.Classes.Enums
 {
     public enum PaymentType : int
     {
-        CASH = 1,
+        Cash = 1,
         CREDIT = 2,
         TARE = 3,
-        CARD = 4
+        Card = 4,
+        Mobile = 5
     }
 }

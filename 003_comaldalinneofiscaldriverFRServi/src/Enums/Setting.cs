@@ -13,12 +13,14 @@ namespace com.aldalin.neofiscaldriver.FRServiceContracts.Classes.Enums
         MoneyBoxOpenImpulsePausePeriod,
         MoneyBoxTurnOnImpulseCount,
         TaxOnTicket,
-        HeaderAtTheEnd,
+        PrintHeader,
         PrintSingleQuantity,
         FeedBeforeCut,
-        AllowCutOnOpenTicket,
-        DenyZeroTicket,
+        CutPaperWhenTicketIsOpen,
+        BlockZeroTicket,
         ShortZXReport,
-        ClicheEnabled
+        ClicheEnabled,
+        DocumentLanguage,
+        DocumentFormat
     }
 }
