@@ -87,6 +87,14 @@ namespace com.aldalin.brasalor.Commons.Helpers.Collections.Generic
             while (length > 0 && EqualityComparer<T>.Default.Equals(values[length - 1], value)) length--;
             return values.Take(length).ToArray();
         }
+
+        /// <summary>The items in consecutive parts of the size at most, in their order.</summary>
+        public static IEnumerable<IEnumerable<T>> Split<T>(this IEnumerable<T> values, int size)
+        {
+            var items = values.ToList();
+            for (var index = 0; index < items.Count; index += size)
+                yield return items.Skip(index).Take(size).ToList();
+        }
     }
 }
 
