@@ -11,6 +11,9 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Emulators.Comman
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Emulators.Configurations;
 using Xunit;
 
+// The link tests keep time on a serial line and the OFD tests on a local server: run one test class at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace FRCore.Tests.Emulators
 {
     /// <summary>
