@@ -40,7 +40,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.DataBase
                 var connectionFactory = new CommonDbDirectConnectionFactory();
                 new DbUpdater<SQLiteConnection>(connectionFactory).Update();
 
-                var configuration = new Configuration().DataBaseIntegration(x =>
+                var configuration = new NHibernate.Cfg.Configuration().DataBaseIntegration(x =>
                 {
                     x.Dialect<SQLiteDialect>();
                     x.Driver<SQLite20Driver>();

@@ -436,7 +436,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services
 
         public CommandResult<CurrentState> ReadState(int password)
         {
-            return CreateCommandResult(() => ProcessCommand((Byte)Command.ReadPOSState, password), result =>
+            return CreateCommandResult<CurrentState>(() => ProcessCommand((Byte)Command.ReadPOSState, password), result =>
             {
                 result.AppicationDescription = "Компьютерная система \"Программный Фискализатор\" версия 3.0.1";
                 result.Mode = serviceHelper.FetchMode(deviceContext.Mode);
@@ -490,7 +490,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services
 
         public CommandResult<FontParameters> ReadFontParameters(int password, byte fontNumber)
         {
-            return CreateCommandResult(() => ProcessCommand((Byte)Command.ReadFontSettings, password, writer => writer.WriteByte(fontNumber)), (result) =>
+            return CreateCommandResult<FontParameters>(() => ProcessCommand((Byte)Command.ReadFontSettings, password, writer => writer.WriteByte(fontNumber)), (result) =>
             {
                 var response = (SHTRIHFontSettings)((ReadFontSettingsMessageHandler)deviceContext.Handler).CommandResult.ResultObject;
 

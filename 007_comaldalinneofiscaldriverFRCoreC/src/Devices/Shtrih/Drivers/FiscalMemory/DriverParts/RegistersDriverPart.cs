@@ -389,6 +389,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisc
                 return new KOFDTaxGroupTurnoverCalculator();
             else if (ofdType == OFDType.WOFD)
                 return new KOFDTaxGroupTurnoverCalculator();
+            else if (ofdType == OFDType.AOFD)
+                return new AOFDTaxGroupTurnoverCalculator();
             else throw new NotSupportedException();
         }
 

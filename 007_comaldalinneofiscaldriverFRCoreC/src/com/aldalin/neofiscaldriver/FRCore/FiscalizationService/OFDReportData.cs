@@ -630,6 +630,10 @@ namespace com.aldalin.neofiscaldriver.FRCore.FiscalizationService
 
         private OFDPaymentView mobileField;
 
+        private OFDPaymentView creditField;
+
+        private OFDPaymentView tareField;
+
         [XmlElementAttribute(Order = 0)]
         public string Type
         {
@@ -737,6 +741,28 @@ namespace com.aldalin.neofiscaldriver.FRCore.FiscalizationService
             {
                  mobileField = value;
                  RaisePropertyChanged("Mobile");
+            }
+        }
+
+        [XmlElementAttribute(Order = 10)]
+        public OFDPaymentView Credit
+        {
+            get { return creditField; }
+            set
+            {
+                 creditField = value;
+                 RaisePropertyChanged("Credit");
+            }
+        }
+
+        [XmlElementAttribute(Order = 11)]
+        public OFDPaymentView Tare
+        {
+            get { return tareField; }
+            set
+            {
+                 tareField = value;
+                 RaisePropertyChanged("Tare");
             }
         }
     }

@@ -131,6 +131,20 @@ namespace com.aldalin.neofiscaldriver.FRCore.FiscalizationService
 
         private AccumulationsView initialAccumulationsField;
 
+        private int xReportNumberField;
+
+        private string sellDocumentNumberField;
+
+        private string buyDocumentNumberField;
+
+        private string sellReturnDocumentNumberField;
+
+        private string buyReturnDocumentNumberField;
+
+        private string serviceIncomeDocumentNumberField;
+
+        private string serviceOutgoingDocumentNumberField;
+
         [XmlElementAttribute(Order = 0)]
         public ExtendedWorkSessionView WorkSession
         {
@@ -179,6 +193,83 @@ namespace com.aldalin.neofiscaldriver.FRCore.FiscalizationService
             {
                  initialAccumulationsField = value;
                  RaisePropertyChanged("InitialAccumulations");
+            }
+        }
+
+        [XmlElementAttribute(Order = 4)]
+        public int XReportNumber
+        {
+            get { return xReportNumberField; }
+            set
+            {
+                 xReportNumberField = value;
+                 RaisePropertyChanged("XReportNumber");
+            }
+        }
+
+        [XmlElementAttribute(Order = 5)]
+        public string SellDocumentNumber
+        {
+            get { return sellDocumentNumberField; }
+            set
+            {
+                 sellDocumentNumberField = value;
+                 RaisePropertyChanged("SellDocumentNumber");
+            }
+        }
+
+        [XmlElementAttribute(Order = 6)]
+        public string BuyDocumentNumber
+        {
+            get { return buyDocumentNumberField; }
+            set
+            {
+                 buyDocumentNumberField = value;
+                 RaisePropertyChanged("BuyDocumentNumber");
+            }
+        }
+
+        [XmlElementAttribute(Order = 7)]
+        public string SellReturnDocumentNumber
+        {
+            get { return sellReturnDocumentNumberField; }
+            set
+            {
+                 sellReturnDocumentNumberField = value;
+                 RaisePropertyChanged("SellReturnDocumentNumber");
+            }
+        }
+
+        [XmlElementAttribute(Order = 8)]
+        public string BuyReturnDocumentNumber
+        {
+            get { return buyReturnDocumentNumberField; }
+            set
+            {
+                 buyReturnDocumentNumberField = value;
+                 RaisePropertyChanged("BuyReturnDocumentNumber");
+            }
+        }
+
+        [XmlElementAttribute(Order = 9)]
+        public string ServiceIncomeDocumentNumber
+        {
+            get { return serviceIncomeDocumentNumberField; }
+            set
+            {
+                 serviceIncomeDocumentNumberField = value;
+                 RaisePropertyChanged("ServiceIncomeDocumentNumber");
+            }
+        }
+
+        [XmlElementAttribute(Order = 10)]
+        public string ServiceOutgoingDocumentNumber
+        {
+            get { return serviceOutgoingDocumentNumberField; }
+            set
+            {
+                 serviceOutgoingDocumentNumberField = value;
+                 RaisePropertyChanged("ServiceOutgoingDocumentNumber");
             }
         }
     }

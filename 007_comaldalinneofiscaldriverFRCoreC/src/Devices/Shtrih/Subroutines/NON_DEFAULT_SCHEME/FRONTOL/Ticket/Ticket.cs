@@ -14,6 +14,7 @@ using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
 using com.aldalin.brasalor.Commons.Helpers.Collections.Generic;
 using com.aldalin.brasalor.Commons.Helpers.Objects;
 using com.aldalin.brasalor.Commons.Logging;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Data.Ticket;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Exceptions;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Storage.Tables.Rows;
@@ -23,7 +24,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
     /// <summary>
     /// Представляет описание чека подготавливаемого к печати.
     /// </summary>
-    public class Ticket
+    public class ParsedTicket
     {
         /// <summary>
         /// Rounding settings passed to Round for every item amount; a precision of zero, or a sum
@@ -37,7 +38,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
         /// Line items in the order they were added; the ToLastItem methods only ever modify the
         /// final element.
         /// </summary>
-        private readonly System.Collections.Generic.List<ItemData> items;
+        private readonly System.Collections.Generic.List<ParsedItem> items;
         /// <summary>
         /// Errors recorded by PreventFinalize; any entry makes PerformFinalize throw instead of
         /// computing amounts.
@@ -51,7 +52,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
         /// <summary>
         /// Возвращает список позиций подготавливаемого чека.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<ItemData> Items { get { return items; } }
+        public System.Collections.Generic.IEnumerable<ParsedItem> Items { get { return items; } }
         /// <summary>
         /// Возвращает доступный бонус
         /// </summary>
@@ -59,24 +60,24 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
         /// <summary>
         /// Возвращает скидку установленную на итоговую сумму чека.
         /// </summary>
-        public ModifierData Discount { get; private set; }
+        public ParsedModifier Discount { get; private set; }
         /// <summary>
         /// Возвращает надбавку установленную на итоговую сумму чека.
         /// </summary>
-        public ModifierData Markup { get; private set; }
+        public ParsedModifier Markup { get; private set; }
 
         /// <summary>
         /// Создает новый экземпляр класса <see cref="Ticket"/>
         /// </summary>
         /// <param name="operationType">Тип операции</param>
-        public Ticket(OperationType operationType, RoundingMethod roundingMethod, decimal roundingPrecision, decimal roundingMinSum)
+        public ParsedTicket(OperationType operationType, RoundingMethod roundingMethod, decimal roundingPrecision, decimal roundingMinSum)
         {
             OperationType = operationType;
             this.roundingMethod = roundingMethod;
             this.roundingPrecision = roundingPrecision;
             this.roundingMinSum = roundingMinSum;
             // 60 is only the starting capacity; the list grows past it.
-            items = new System.Collections.Generic.List<ItemData>(60);
+            items = new System.Collections.Generic.List<ParsedItem>(60);
             preventFinalizeExceptions = new System.Collections.Generic.List<ValidationException>();
         }
 
@@ -84,7 +85,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
         /// Добавляет позицию к чеку.
         /// </summary>
         /// <param name="itemData">Позиция</param>
-        public void AddItem(ItemData itemData)
+        public void AddItem(ParsedItem itemData)
         {
             items.Add(itemData);
         }
@@ -96,7 +97,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
         /// <param name="text">Текст до 40 символов для добавления к печати</param>
         public void SetDiscount(decimal? sum, decimal percent, string text)
         {
-            Discount = new ModifierData(sum, percent, text);
+            Discount = new ParsedModifier(sum, percent, text);
         }
         /// <summary>
         /// Устанавливает надбавку на итоговую сумма чека.
@@ -106,7 +107,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
         /// <param name="text">Текст до 40 символов для добавления к печати</param>
         public void SetMarkup(decimal? sum, decimal percent, string text)
         {
-            Markup = new ModifierData(sum, percent, text);
+            Markup = new ParsedModifier(sum, percent, text);
         }
         /// <summary>
         /// Устанавливает суммы скидки и/или текст для последней позиции.
@@ -118,7 +119,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
         {
             // Last() throws InvalidOperationException when no item exists yet, so AddItem must be
             // called first. Only the Sum of this modifier is used by PerformFinalize.
-            items.Last().Discount = new ModifierData(sum, percent, text);
+            items.Last().Discount = new ParsedModifier(sum, percent, text);
         }
         /// <summary>
         /// Устанавливает суммы надбавки и/или текст для последней позиции.
@@ -130,21 +131,28 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
         {
             // Same precondition as the item discount; during finalization the Sum is added to the
             // item amount before rounding.
-            items.Last().Markup = new ModifierData(sum, percent, text);
+            items.Last().Markup = new ParsedModifier(sum, percent, text);
         }
         /// <summary>
         /// Устанавливает группу налогов для последней позиции.
         /// </summary>
         /// <param name="taxGroup">Группа</param>
         /// <param name="sum">Общая стоимость не облагаемых (с точки зрения налогообложения) товаров</param>
-        public void SetTaxGroupToLastItem(TaxGroup taxGroup, decimal? sum)
+        public void SetTaxGroupToLastItem(TaxGroupData taxGroup, decimal? sum)
         {
             // A missing tax group is stored as a deferred error rather than thrown, so the receipt
             // can still be built but cannot be finalized.
             if (taxGroup == null)
                 PreventFinalize(Error.ERR_73H, "Налог с процентом {0}% не задан. Задайте в таблице №6 'Налоговые ставки' налог с {0}% и проведите операцию заново");
             else
-                items.Last().Taxes = new[] {new TaxGroupData(taxGroup, sum)};
+                items.Last().ParsedTaxes = new[] {new ParsedTax(taxGroup, sum)};
+        }
+        /// <summary>
+        /// Устанавливает акцизную марку последней позиции.
+        /// </summary>
+        public void SetExciseStampToLastItem(string exciseStamp)
+        {
+            items.Last().ExciseStamp = exciseStamp;
         }
         /// <summary>
         /// Устанавливает финальную сумму позиции.
@@ -161,12 +169,12 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
         /// </summary>
         /// <param name="taxGroup">Группа</param>
         /// <param name="sum">Общая стоимость не облагаемых (с точки зрения налогообложения) товаров</param>
-        public void SetTaxGroupToEachItem(TaxGroup taxGroup, decimal? sum)
+        public void SetTaxGroupToEachItem(TaxGroupData taxGroup, decimal? sum)
         {
             if (taxGroup == null)
                 PreventFinalize(Error.ERR_73H, "Налог с процентом {0}% не задан. Задайте в таблице №6 'Налоговые ставки' налог с {0}% и проведите операцию заново");
             else
-                items.ForEach(x => x.Taxes = new[] {new TaxGroupData(taxGroup, sum)});
+                items.ForEach(x => x.ParsedTaxes = new[] {new ParsedTax(taxGroup, sum)});
         }
 
         /// <summary>
@@ -250,18 +258,6 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
                 var delta = i.FinalizedAmount - i.Amount;
                 if (delta != 0)
                     i.FinalizedText = i.FinalizedText + " ({0}: {1})".FillWith(delta > 0 ? "НАДБАВКА" : "СКИДКА", Math.Abs(delta).ToString("0.00", CultureInfo.InvariantCulture));
-                foreach (var taxGroupData in i.Taxes)
-                {
-                    // Tax is extracted from a tax-inclusive amount: amount minus amount/(1 +
-                    // percent/100), rounded to 2 places. Example: 120 at 20% gives 120 − 100 = 20.
-                    // One value is produced for every tax group of the item.
-                    taxGroupData.FinalizedTaxGroupValue = new Storage.Tables.Items.TaxGroupValue
-                                                              {
-                                                                  Value = Math.Round(i.FinalizedAmount - i.FinalizedAmount/((taxGroupData.TaxGroup.Percent/100) + 1), 2, MidpointRounding.AwayFromZero),
-                                                                  Turnover = i.FinalizedAmount,
-                                                                  Group = taxGroupData.TaxGroup
-                                                              };
-                }
             }
             var finalizedTotalAmount = items.Sum(x => x.FinalizedAmount);
             // Exact decimal comparison, so any leftover rounding difference, including one from
