@@ -199,6 +199,35 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services
 
         #endregion
 
+        #region "Команды с COM-порта хоста"
+
+        public byte[] Process(byte[] command)
+        {
+            return deviceManager == null ? null : TO_BYTES(deviceManager.Process(new CommonMessage(command)));
+        }
+
+        public byte[] Fetch()
+        {
+            return deviceManager == null ? null : TO_BYTES(deviceManager.FetchNotProcessed());
+        }
+
+        public bool Persist(byte[] command)
+        {
+            return deviceManager != null && deviceManager.Received(new CommonMessage(command));
+        }
+
+        public bool Delete(byte[] command)
+        {
+            return deviceManager != null && deviceManager.Accepted(new CommonMessage(command));
+        }
+
+        private static byte[] TO_BYTES(CommonMessage message)
+        {
+            return message == null ? null : new[] { message.Code }.Concat(message.Parameters).ToArray();
+        }
+
+        #endregion
+
         #region "Прочие методы"
 
         public Boolean IsInitialized()

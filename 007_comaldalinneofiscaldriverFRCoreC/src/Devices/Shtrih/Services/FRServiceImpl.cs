@@ -6,6 +6,8 @@ using com.aldalin.neofiscaldriver.DeviceDrivers.Protocol.Configurations;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Configuration;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Configurations;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Events;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Emulators.Commands.Persisters;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Emulators.Commands.Processors;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.DataExtractors.Configuration;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Configuration;
@@ -16,7 +18,7 @@ using com.aldalin.neofiscaldriver.FRServiceContracts.Classes.Enums;
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services
 {
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
-    public class FRServiceImpl : IFRService, IDisposable
+    public class FRServiceImpl : IFRService, IDisposable, ICommandProcessor, ICommandPersister
     {
         #region Поля
         FRServiceFacade facade;
@@ -367,6 +369,26 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services
                                               ushort endLineNumber)
         {
            return facade.PrintGraphicData(password, startLineNumber, endLineNumber);
+        }
+
+        public byte[] Process(byte[] command)
+        {
+            return facade.Process(command);
+        }
+
+        public byte[] Fetch()
+        {
+            return facade.Fetch();
+        }
+
+        public bool Persist(byte[] command)
+        {
+            return facade.Persist(command);
+        }
+
+        public bool Delete(byte[] command)
+        {
+            return facade.Delete(command);
         }
 
         public void Dispose()
