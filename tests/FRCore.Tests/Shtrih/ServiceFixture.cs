@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Configuration;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Enums;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Enums.Drivers;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Configuration;
+using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Configurations;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.DataExtractors.Configuration;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Configuration;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers.RemoteSettings;
+using OFDServer;
+
+namespace FRCore.Tests.Shtrih
+{
+    // The fiscal service as the program builds it (FRServiceImpl, FILE printer) over a new fiscal memory, registered at
+    // the OFD stand-in on 127.0.0.1; Send hands a Shtrih command on as the host port does.
+    public class ServiceFixture : IDisposable
+    {
+        public const string Token = "TEST-TOKEN";
+
+        public readonly OFDService Ofd;
+        public readonly FRServiceImpl Service;
+        private readonly ServiceHost host;
+
+        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true)
+        {
+            Clean();
+            Directory.CreateDirectory("Data");
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Ofd = new OFDService(new Options { Url = "http://127.0.0.1:" + port + "/FiscalizationService", OFDType = ofdType, SilentTimeout = TimeSpan.FromSeconds(3) });
+            host = Program.Host(Ofd);
+            host.Open();
+
+            Service = new FRServiceImpl(HardwareFootprintSourceType.FILE, new BehaviourConfiguration { Scheme = BehaviourScheme.GetByCode(scheme), Settings = "" },
+                new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
+                false, false, false, PrintAddressType.LONG, "30",
+                new DeviceDriversConfiguration { Printer = PrinterDriverType.FILE }, null,
+                new FiscalizationConfiguration
+                {
+                    PaymentTypeNumbers = new[] { 1, 2, 3, 4 }, FSCServiceUrl = new Uri(Ofd.Options.Url), ProxyType = ProxyType.NONE,
+                    ContinuousDocumentNumberParts = new[] { ContinuousDocumentNumberPart.DOCUMENT_NUMBER },
+                    AllowedRegisterOperationTimeout = 10, AllowedXReportTimeout = 10, AllowedCloseWorkSessionTimeout = 10, SettingsSynchronizationTimeout = 600,
+                    BillContentMinWidth = 32, BillContentMaxWidth = 48
+                }, null,
+                new SettingsConfiguration { Applyers = new IRemoteSettingApplyer[] { new OFDUrlSettingApplyer(), new AllowedOfflinePeriodSettingApplyer() } },
+                new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 1 },
+                new QRCodeMarkConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto });
+            Service.InitializeService();
+            if (initialize && !Service.IsInitialized())
+            {
+                var response = Service.Initialize(Token);
+                if (!Service.ConfirmInitialization(Token))
+                    throw new InvalidOperationException("initialization refused: " + response.Description);
+            }
+        }
+
+        /// <summary>Command code, password 30 and parameter bytes, as the POS sends them; returns code, error and data.</summary>
+        public byte[] Send(byte code, params byte[] parameters)
+        {
+            var command = new[] { code }.Concat(new byte[] { 30, 0, 0, 0 }).Concat(parameters).ToArray();
+            Service.Persist(command);
+            var reply = Service.Process(command);
+            Service.Delete(command);
+            return reply;
+        }
+
+        public void Dispose()
+        {
+            Service.Dispose();
+            host.Abort();
+            Clean();
+        }
+
+        private static void Clean()
+        {
+            DbContext.Deinitialize();
+            if (Directory.Exists("Data")) Directory.Delete("Data", true);
+        }
+    }
+}
