@@ -11,6 +11,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver
     using System.IO;
     using System.Linq;
     using System.ServiceModel;
+    using System.Threading;
     using System.Windows.Forms;
 
     using com.aldalin.brasalor.Commons.Logging;
@@ -59,8 +60,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver
             StartService(ShowState);
             try
             {
-                Console.CancelKeyPress += (sender, e) => { e.Cancel = true; Application.Exit(); };
-                AppDomain.CurrentDomain.ProcessExit += (sender, e) => StopService();
+                ExitOnSignals();
                 using (trayIcon = CreateTrayIcon())
                 {
                     Application.Run();
@@ -111,7 +111,8 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver
                     ProxyCustomHttpAddress = string.IsNullOrEmpty(settings.FiscalizationProxyCustomHttpAddress) ? null : new Uri(settings.FiscalizationProxyCustomHttpAddress),
                     FSCServiceUrl = new Uri(appSettings["FSCServiceUrl"]),
                     ContinuousDocumentNumberParts = new[] { ContinuousDocumentNumberPart.DOCUMENT_NUMBER },
-                    AllowedRegisterOperationTimeout = 10, AllowedXReportTimeout = 10, AllowedCloseWorkSessionTimeout = 10, SettingsSynchronizationTimeout = 600,
+                    // the OFD request times, ms
+                    AllowedRegisterOperationTimeout = 10000, AllowedXReportTimeout = 10000, AllowedCloseWorkSessionTimeout = 10000, SettingsSynchronizationTimeout = 600,
                     BillContentMinWidth = 32, BillContentMaxWidth = 48
                 },
                 stateChanged,
@@ -131,6 +132,10 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver
         /// <summary>Stops the host COM port, closes the IFRService host and disposes of the fiscal service.</summary>
         public static void StopService()
         {
+            if (service != null)
+            {
+                Log.Info("Остановка сервиса");
+            }
             if (deviceEmulator != null)
             {
                 deviceEmulator.Dispose();
@@ -146,6 +151,27 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver
                 service.Dispose();
                 service = null;
             }
+        }
+
+        /// <summary>Under Mono, SIGTERM and SIGINT end the message loop as the exit item of the tray menu does.</summary>
+        private static void ExitOnSignals()
+        {
+            var unixSignal = Type.GetType("Mono.Unix.UnixSignal, Mono.Posix, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756");
+            if (unixSignal == null)
+            {
+                return;
+            }
+            var signum = unixSignal.Assembly.GetType("Mono.Unix.Native.Signum");
+            var signals = Array.CreateInstance(unixSignal, 2);
+            signals.SetValue(Activator.CreateInstance(unixSignal, Enum.Parse(signum, "SIGTERM")), 0);
+            signals.SetValue(Activator.CreateInstance(unixSignal, Enum.Parse(signum, "SIGINT")), 1);
+            var waitAny = unixSignal.GetMethod("WaitAny", new[] { signals.GetType() });
+            new Thread(() =>
+            {
+                waitAny.Invoke(null, new object[] { signals });
+                Log.Info("Получен сигнал завершения");
+                Application.Exit();
+            }) { IsBackground = true, Name = "Signals" }.Start();
         }
 
         public static NotifyIcon CreateTrayIcon()

@@ -6,6 +6,7 @@
  * <code> and the parameter bytes are hex ("11", "00 01" or "0001"); the password is a number,
  * sent as 4 bytes little-endian, "-" for the commands without one (0xFC). Exit code 0 when the
  * reply's error byte is 00. Under Mono a pty needs LD_PRELOAD=stubs/ptyshim/ptyshim.so.
+ * mono POSClient.exe wcf <url> <operation> [arguments] calls IFRService instead (Wcf.cs).
  */
 using System;
 using System.Collections.Generic;
@@ -20,9 +21,12 @@ namespace POSClient
 
         public static int Main(string[] args)
         {
+            if (args.Length >= 3 && args[0] == "wcf")
+                return Wcf.Call(args.Skip(1).ToArray());
+
             if (args.Length < 4)
             {
-                Console.Error.WriteLine("usage: POSClient.exe <port> <baud> <code> <password|-> [parameter bytes as hex]");
+                Console.Error.WriteLine("usage: POSClient.exe <port> <baud> <code> <password|-> [parameter bytes as hex] | wcf <url> <operation> [arguments]");
                 return 2;
             }
 
