@@ -30,7 +30,7 @@ namespace FRCore.Tests.Shtrih
         public readonly FRServiceImpl Service;
         private readonly ServiceHost host;
 
-        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10)
+        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, RoundingConfiguration rounding = null)
         {
             Clean();
             Directory.CreateDirectory("Data");
@@ -43,7 +43,7 @@ namespace FRCore.Tests.Shtrih
             host.Open();
 
             Service = new FRServiceImpl(HardwareFootprintSourceType.FILE, new BehaviourConfiguration { Scheme = BehaviourScheme.GetByCode(scheme), Settings = "" },
-                new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
+                rounding ?? new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
                 false, false, false, PrintAddressType.LONG, "30",
                 new DeviceDriversConfiguration { Printer = PrinterDriverType.FILE }, null,
                 new FiscalizationConfiguration
