@@ -25,11 +25,15 @@ namespace FRCore.Tests.Fiscalization
         [InlineData("193")]
         [InlineData("900")]
         [InlineData("silent")]
-        public void CashInCompletesOfflineWhenTheOFDFailsOrIsSilent(string answer)
+        [InlineData("unreachable")]
+        public void CashInCompletesOfflineWhenTheOFDFailsOrIsSilentOrUnreachable(string answer)
         {
             using (var fixture = new ServiceFixture(allowedTimeout: TIMEOUT))
             {
-                fixture.Ofd.Answer = answer;
+                if (answer == "unreachable")
+                    fixture.AbortOfd();
+                else
+                    fixture.Ofd.Answer = answer;
 
                 Assert.Equal(new byte[] { 0x50, 0x00, 30, 1, 0 }, fixture.Send(0x50, N(10000, 5)));
 

@@ -75,6 +75,12 @@ namespace FRCore.Tests.Shtrih
             return reply;
         }
 
+        /// <summary>Takes the OFD stand-in off the network: the program's calls find no listener.</summary>
+        public void AbortOfd()
+        {
+            host.Abort();
+        }
+
         public void Dispose()
         {
             Service.Dispose();
