@@ -90,7 +90,7 @@ namespace FRCore.Tests.Fiscalization
         }
 
         [Fact]
-        public void ServerBlockCodeCompletesTheOperationOfflineAndRefusesTheNext()
+        public void ServerBlockCodeCompletesTheOperationOfflineAndRefusesTheNextUntilTheOFDAnswersAgain()
         {
             using (var fixture = new ServiceFixture(allowedTimeout: TIMEOUT))
             {
@@ -102,6 +102,11 @@ namespace FRCore.Tests.Fiscalization
                 // the refusal (271) of a blocked KKM reaches the POS as an unhandled error, as every failed fiscalization does
                 Assert.Equal(new byte[] { 0x50, Error.ERR_39H.Code }, fixture.Send(0x50, N(10000, 5)));
                 Assert.Equal(1, DbContext.Filter<SyncQueueItem>().Count());
+
+                // the OFD's next answer to the settings synchronization lifts the block
+                fixture.Ofd.Answer = OFDService.OK;
+                Assert.True(SpinWait.SpinUntil(() => new KKMManager().Mode != Mode.SERVER_BLOCKED, TimeSpan.FromSeconds(20)));
+                Assert.Equal(0x00, fixture.Send(0x50, N(500, 5))[1]);
             }
         }
 
