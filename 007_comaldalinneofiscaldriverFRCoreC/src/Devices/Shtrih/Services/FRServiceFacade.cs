@@ -645,7 +645,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services
 
         public CommandResult LoadGraphicData(int password, UInt16 lineNumber, Boolean[] graphicData)
         {
-            return CreateCommandResult(() => ProcessCommand((Byte)Command.LoadGraphicData, password, writer => writer.WriteUInt16(lineNumber).WriteBitArray(graphicData)));
+            return CreateCommandResult(() => ProcessCommand((Byte)Command.LoadGraphicData, password, writer => writer.WriteByte((Byte)lineNumber).WriteBitArray(graphicData)));
         }
 
         public CommandResult PrintGraphicData(int password, UInt16 startLineNumber, UInt16 endLineNumber)

@@ -1,5 +1,6 @@
 using com.aldalin.brasalor.Commons.Helpers.Objects;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH.Responses;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Entities;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Attributes;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
@@ -33,10 +34,11 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
 
         protected override FrCommandResult SendCommand()
         {
+            var fontSettings = Context.Printer.ReadFontSettings(Context.EmulatorFonts.GetFont(FontNumber));
             return new FrCommandResult
             {
                 ResultCode = Error.ERR_00H.Code,
-                ResultObject = Context.Printer.ReadFontSettings(Context.EmulatorFonts.GetFont(FontNumber))
+                ResultObject = new SHTRIHFontSettings { PrintableAreaWidth = fontSettings.PrintableAreaWidth, CharacterWidth = fontSettings.CharacterWidth, CharacterHeight = fontSettings.CharacterHeight, TotalFontsCount = FONTS_COUNT }
             };
         }
 
@@ -45,7 +47,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
         /// </summary>
         protected override CommonMessage ReturnSuccessMessage()
         {
-            var fontSettings = CommandResult.ResultObject as IFontSettings;
+            var fontSettings = CommandResult.ResultObject as SHTRIHFontSettings;
             if (fontSettings == null)
                 return new CommonMessage(ReceivedMessage.Code, CommandResult.ResultCode);
 
