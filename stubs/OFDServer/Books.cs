@@ -138,7 +138,8 @@ namespace OFDServer
             if (operation.Index < 0)
                 return operation.Type == MONEY_PLACEMENTS[0] ? operation.Amount : -operation.Amount;
 
-            decimal cash = (operation.Payments.TryGetValue("CashPayment", out decimal sum) ? sum : 0m) - operation.Change;
+            // the cash payment's sum is what stays in the till (the amount taken less the change)
+            decimal cash = operation.Payments.TryGetValue("CashPayment", out decimal sum) ? sum : 0m;
             return operation.Index == 0 || operation.Index == 3 ? cash : -cash;
         }
 

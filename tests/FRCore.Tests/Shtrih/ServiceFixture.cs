@@ -30,7 +30,7 @@ namespace FRCore.Tests.Shtrih
         public readonly FRServiceImpl Service;
         private readonly ServiceHost host;
 
-        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true)
+        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10)
         {
             Clean();
             Directory.CreateDirectory("Data");
@@ -50,7 +50,7 @@ namespace FRCore.Tests.Shtrih
                 {
                     PaymentTypeNumbers = new[] { 1, 2, 3, 4 }, FSCServiceUrl = new Uri(Ofd.Options.Url), ProxyType = ProxyType.NONE,
                     ContinuousDocumentNumberParts = new[] { ContinuousDocumentNumberPart.DOCUMENT_NUMBER },
-                    AllowedRegisterOperationTimeout = 10, AllowedXReportTimeout = 10, AllowedCloseWorkSessionTimeout = 10, SettingsSynchronizationTimeout = 600,
+                    AllowedRegisterOperationTimeout = allowedTimeout, AllowedXReportTimeout = allowedTimeout, AllowedCloseWorkSessionTimeout = allowedTimeout, SettingsSynchronizationTimeout = 600,
                     BillContentMinWidth = 32, BillContentMaxWidth = 48
                 }, null,
                 new SettingsConfiguration { Applyers = new IRemoteSettingApplyer[] { new OFDUrlSettingApplyer(), new AllowedOfflinePeriodSettingApplyer() } },
