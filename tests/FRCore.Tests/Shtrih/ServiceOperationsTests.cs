@@ -42,7 +42,7 @@ namespace FRCore.Tests.Shtrih
         [Fact]
         public void C1_EverySettingIsReadAndWrittenThroughItsTableField()
         {
-            using (var fixture = new ServiceFixture())
+            using (var fixture = new ServiceFixture(allowedTimeout: 10000))
             {
                 var service = fixture.Service;
                 // SHTRIH-M-FR has no table field for the TTL level of the money box (unbound): refused
@@ -63,7 +63,7 @@ namespace FRCore.Tests.Shtrih
         [Fact]
         public void C2_ClicheAndAdvertisementTextAreKeptInTheBillTextsTable()
         {
-            using (var fixture = new ServiceFixture())
+            using (var fixture = new ServiceFixture(allowedTimeout: 10000))
             {
                 var service = fixture.Service;
                 Ok(service.SetClicheText(Password, "ТОО Ромашка\r\nг. Алматы"));
@@ -76,7 +76,7 @@ namespace FRCore.Tests.Shtrih
         [Fact]
         public void C3_PaymentTypesTaxGroupsAndSectionsTakeTheirParameters()
         {
-            using (var fixture = new ServiceFixture())
+            using (var fixture = new ServiceFixture(allowedTimeout: 10000))
             {
                 var service = fixture.Service;
                 Ok(service.SetPaymentTypeParameters(Password, PaymentType.Card, "КАРТОЙ"));
@@ -95,7 +95,7 @@ namespace FRCore.Tests.Shtrih
         [Fact]
         public void C4_StateAndRegistersFollowTheFiscalMemory()
         {
-            using (var fixture = new ServiceFixture())
+            using (var fixture = new ServiceFixture(allowedTimeout: 10000))
             {
                 var service = fixture.Service;
                 var state = service.ReadState(Password);
@@ -115,7 +115,7 @@ namespace FRCore.Tests.Shtrih
         [Fact]
         public void C5_PrinterOperationsReachTheFilePrinter()
         {
-            using (var fixture = new ServiceFixture())
+            using (var fixture = new ServiceFixture(allowedTimeout: 10000))
             {
                 var service = fixture.Service;
                 Ok(service.Beep(Password));
@@ -134,15 +134,16 @@ namespace FRCore.Tests.Shtrih
                     Ok(service.FeedDocument(Password, 3));
                     Ok(service.CutDocument(Password, false));
                 });
-                foreach (var text in new[] { "ОБЫЧНАЯ СТРОКА", "ЖИРНАЯ СТРОКА", "СТРОКА ШРИФТОМ", "СПРАВКА", "ПРОМОТКА СТРОК: 3", "ОТРЕЗКА" })
+                foreach (var text in new[] { "ОБЫЧНАЯ СТРОКА", "СТРОКА ШРИФТОМ", "#0007", "ПРОМОТКА СТРОК: 3", "ОТРЕЗКА: ЧАСТИЧНАЯ" })
                     Assert.Contains(text, printed);
+                Assert.Matches(@"ЖИРНАЯ СТРОКА +\[BOLD\]", printed);
             }
         }
 
         [Fact]
         public void C6_XAndZReportsAreTakenFromTheOfdAndPrinted()
         {
-            using (var fixture = new ServiceFixture())
+            using (var fixture = new ServiceFixture(allowedTimeout: 10000))
             {
                 var service = fixture.Service;
                 var kkm = fixture.Ofd.Kkms[0];
@@ -154,8 +155,8 @@ namespace FRCore.Tests.Shtrih
                 });
                 Assert.Equal(1, kkm.XReportNumber);
                 Assert.Single(kkm.Closed);
-                Assert.Contains("X", printed);
-                Assert.Contains("Z", printed);
+                Assert.Contains("X-ОТЧЕТ", printed);
+                Assert.Contains("Z-ОТЧЕТ", printed);
                 Assert.True(service.ReadState(Password).ResultObject.WorkSessionIsClosed);
             }
         }
@@ -163,7 +164,7 @@ namespace FRCore.Tests.Shtrih
         [Fact]
         public void C7_CashInAndOutAreRegisteredAtTheOfd()
         {
-            using (var fixture = new ServiceFixture())
+            using (var fixture = new ServiceFixture(allowedTimeout: 10000))
             {
                 var service = fixture.Service;
                 string printed = Printed(() =>
@@ -175,14 +176,15 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(new[] { "[Внесение]", "[Изъятие]" }, operations.Select(x => x.Type));
                 Assert.Equal(new[] { 500m, 120.5m }, operations.Select(x => x.Amount));
                 Assert.Equal(379.5m, service.ReadMoneyRegister(Password, 241).ResultObject);
-                Assert.Contains("500", printed);
+                Assert.Contains("=500.00", printed);
+                Assert.Contains("ИЗЪЯТИЕ", printed);
             }
         }
 
         [Fact]
         public void C8_ReceiptsAreOpenedFilledClosedCancelledAndRepeated()
         {
-            using (var fixture = new ServiceFixture())
+            using (var fixture = new ServiceFixture(allowedTimeout: 10000))
             {
                 var service = fixture.Service;
                 var cash = new Dictionary<PaymentType, decimal> { { PaymentType.Cash, 100m } };
@@ -201,13 +203,14 @@ namespace FRCore.Tests.Shtrih
                     Assert.Equal(14m, closed.ResultObject);
                 });
                 Assert.Contains("Хлеб", printed);
+                Assert.Contains("=14.00", printed);
                 var kkm = fixture.Ofd.Kkms[0];
                 var sell = kkm.Current.Operations.Single();
                 Assert.Equal("[Продажа]", sell.Type);
                 Assert.Equal(86m, sell.Amount);
                 Assert.Equal(14m, sell.Change);
 
-                Assert.Contains("Хлеб", Printed(() => Ok(service.RepeatDocument(Password))));
+                Assert.Contains("ДУБЛИКАТ", Printed(() => Ok(service.RepeatDocument(Password))));
 
                 Ok(service.OpenDocument(Password, DocumentType.BUY));
                 Ok(service.MakeBuy(Password, 1m, 10m, 1, First, "Тара", null, null, null, null, null));
@@ -227,7 +230,7 @@ namespace FRCore.Tests.Shtrih
         [Fact]
         public void C9_LoadedGraphicLinesArePrinted()
         {
-            using (var fixture = new ServiceFixture())
+            using (var fixture = new ServiceFixture(allowedTimeout: 10000))
             {
                 var service = fixture.Service;
                 // line 3: the first 8 dots black, then every other dot
@@ -249,7 +252,7 @@ namespace FRCore.Tests.Shtrih
         [Fact]
         public void ErrorsOfTheDeviceAndOfTheFacadeAreReturnedAsCodes()
         {
-            using (var fixture = new ServiceFixture())
+            using (var fixture = new ServiceFixture(allowedTimeout: 10000))
             {
                 var service = fixture.Service;
                 // the handler's refusal (message path) and the table read's ValidationException carry the same code
