@@ -79,8 +79,8 @@ namespace FRCore.Tests.Shtrih
             using (var fixture = new ServiceFixture(allowedTimeout: 10000))
             {
                 var service = fixture.Service;
-                Ok(service.SetPaymentTypeParameters(Password, PaymentType.Card, "КАРТОЙ"));
-                Assert.Equal("КАРТОЙ", service.GetPaymentTypeParameters(Password, PaymentType.Card).ResultObject.PrintableName);
+                Ok(service.SetPaymentTypeParameters(Password, PaymentType.Mobile, "МОБИЛЬНЫЙ"));
+                Assert.Equal("МОБИЛЬНЫЙ", service.GetPaymentTypeParameters(Password, PaymentType.Mobile).ResultObject.PrintableName);
 
                 Ok(service.SetTaxGroupParameters(Password, TaxGroup.SECOND, 12m, "НДС 12%"));
                 var tax = service.GetTaxGroupParameters(Password, TaxGroup.SECOND).ResultObject;
@@ -209,6 +209,7 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal("[Продажа]", sell.Type);
                 Assert.Equal(86m, sell.Amount);
                 Assert.Equal(14m, sell.Change);
+                Assert.Equal(Tuple.Create(12m, 8.57m), sell.Items[0].Taxes.Single());
 
                 Assert.Contains("ДУБЛИКАТ", Printed(() => Ok(service.RepeatDocument(Password))));
 
@@ -219,11 +220,14 @@ namespace FRCore.Tests.Shtrih
 
                 Ok(service.OpenDocument(Password, DocumentType.SELLRETURN));
                 Ok(service.MakeSellReturn(Password, 1m, 38m, 1, First, "Хлеб", null, null, null, null, null));
-                Ok(service.CloseDocument(Password, new Dictionary<PaymentType, decimal> { { PaymentType.Cash, 38m } }, 0m, First, "", null, null, null, null));
+                Ok(service.CloseDocument(Password, new Dictionary<PaymentType, decimal> { { PaymentType.Mobile, 38m } }, 0m, First, "", null, null, null, null));
                 Ok(service.OpenDocument(Password, DocumentType.BUYRETURN));
-                Ok(service.MakeBuyReturn(Password, 1m, 10m, 1, First, "Тара", null, null, null, null, null));
-                Ok(service.CloseDocument(Password, new Dictionary<PaymentType, decimal> { { PaymentType.Cash, 10m } }, 0m, First, "", null, null, null, null));
+                Ok(service.MakeBuyReturn(Password, 1m, 10m, 1, new HashSet<TaxGroup>(), "Тара", null, null, null, null, null));
+                Ok(service.CloseDocument(Password, new Dictionary<PaymentType, decimal> { { PaymentType.Cash, 10m } }, 10m, First, "", null, null, null, null));
                 Assert.Equal(new[] { "[Продажа]", "[Возврат продажи]", "[Возврат покупки]" }, kkm.Current.Operations.Select(x => x.Type));
+                Assert.Equal(38m, kkm.Current.Operations[1].Payments["MobilePayment"]);
+                // 10% off the whole receipt at its close (taxes then given for the receipt only)
+                Assert.Equal(9m, kkm.Current.Operations[2].Amount);
             }
         }
 
