@@ -268,8 +268,10 @@ namespace FRCore.Tests.Shtrih
                 // a payment type the table has no row for, a value of a wrong type: exceptions
                 Assert.Equal(Error.ERR_FFH.Code, service.GetPaymentTypeParameters(Password, PaymentType.TARE).Code);
                 Assert.Equal(Error.ERR_FFH.Code, service.SetSetting(Password, Setting.ClicheEnabled, "yes").Code);
-                // no receipt open
-                Assert.NotEqual(Error.ERR_00H.Code, service.DocumentSubtotal(Password).Code);
+                // no receipt open: the handler's mode check, and no subtotal
+                var subtotal = service.DocumentSubtotal(Password);
+                Assert.Equal(Error.ERR_73H.Code, subtotal.Code);
+                Assert.Equal(0m, subtotal.ResultObject);
             }
             using (var fixture = new ServiceFixture(initialize: false))
             {
