@@ -70,6 +70,9 @@ namespace FRCore.Tests.Shtrih
                 Ok(service.SetAdvertisementText(Password, "Спасибо за покупку"));
                 Assert.Equal("ТОО Ромашка\nг. Алматы\n", service.GetClicheText(Password).ResultObject);
                 Assert.Equal("Спасибо за покупку\n", service.GetAdvertisementText(Password).ResultObject);
+                // the cliche heads the next bill
+                string printed = Printed(() => Ok(service.MakeServiceIncome(Password, 1m)));
+                Assert.Matches("ТОО Ромашка +\\[DEFAULT\\]\\s+г. Алматы ", printed);
             }
         }
 
