@@ -53,7 +53,7 @@ namespace FRCore.Tests.Shtrih
                     var read = service.GetSetting(Password, setting);
                     Ok(read);
                     object value = read.ResultObject is bool flag ? (object)!flag
-                        : read.ResultObject is PaperCutType ? (object)PaperCutType.Partial : (object)(byte)1;
+                        : read.ResultObject is PaperCutType ? (object)PaperCutType.Partial : (object)(byte)((byte)read.ResultObject == 1 ? 2 : 1);
                     Ok(service.SetSetting(Password, setting, value));
                     Assert.Equal(value, service.GetSetting(Password, setting).ResultObject);
                 }
