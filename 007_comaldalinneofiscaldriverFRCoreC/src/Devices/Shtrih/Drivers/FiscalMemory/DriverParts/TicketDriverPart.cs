@@ -72,6 +72,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisc
 
         public void Close(CloseMessageData data)
         {
+            // позиции запроса - только данные позиций и модификаторов; данные закрытия хранятся для повтора
             AbstractComplexOperationRequest request = RequestCreator.Create(data);
             RequestCreator.Add(data);
             request.OperationDateTime = DateTimeOffset.Now;
