@@ -30,7 +30,7 @@ namespace FRCore.Tests.Shtrih
         public readonly FRServiceImpl Service;
         private readonly ServiceHost host;
 
-        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true)
+        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, RoundingConfiguration rounding = null)
         {
             Clean();
             Directory.CreateDirectory("Data");
@@ -43,14 +43,14 @@ namespace FRCore.Tests.Shtrih
             host.Open();
 
             Service = new FRServiceImpl(HardwareFootprintSourceType.FILE, new BehaviourConfiguration { Scheme = BehaviourScheme.GetByCode(scheme), Settings = "" },
-                new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
+                rounding ?? new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
                 false, false, false, PrintAddressType.LONG, "30",
                 new DeviceDriversConfiguration { Printer = PrinterDriverType.FILE }, null,
                 new FiscalizationConfiguration
                 {
                     PaymentTypeNumbers = new[] { 1, 2, 3, 4 }, FSCServiceUrl = new Uri(Ofd.Options.Url), ProxyType = ProxyType.NONE,
                     ContinuousDocumentNumberParts = new[] { ContinuousDocumentNumberPart.DOCUMENT_NUMBER },
-                    AllowedRegisterOperationTimeout = 10, AllowedXReportTimeout = 10, AllowedCloseWorkSessionTimeout = 10, SettingsSynchronizationTimeout = 600,
+                    AllowedRegisterOperationTimeout = allowedTimeout, AllowedXReportTimeout = allowedTimeout, AllowedCloseWorkSessionTimeout = allowedTimeout, SettingsSynchronizationTimeout = 600,
                     BillContentMinWidth = 32, BillContentMaxWidth = 48
                 }, null,
                 new SettingsConfiguration { Applyers = new IRemoteSettingApplyer[] { new OFDUrlSettingApplyer(), new AllowedOfflinePeriodSettingApplyer() } },
@@ -73,6 +73,12 @@ namespace FRCore.Tests.Shtrih
             var reply = Service.Process(command);
             Service.Delete(command);
             return reply;
+        }
+
+        /// <summary>Takes the OFD stand-in off the network: the program's calls find no listener.</summary>
+        public void AbortOfd()
+        {
+            host.Abort();
         }
 
         public void Dispose()
