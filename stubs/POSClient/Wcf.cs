@@ -32,7 +32,9 @@ namespace POSClient
                 var result = operation.Invoke(factory.CreateChannel(), values);
                 Console.WriteLine("{0}: {1}", args[1], Describe(result));
                 var code = result == null ? null : result.GetType().GetProperty("Code");
-                return result is bool ? ((bool)result ? 0 : 1) : code != null && (int)code.GetValue(result) != 0 ? 1 : 0;
+                var status = result == null ? null : result.GetType().GetField("Status");
+                return result is bool ? ((bool)result ? 0 : 1)
+                    : (code != null && (int)code.GetValue(result) != 0) || (status != null && (int)status.GetValue(result) != 0) ? 1 : 0;
             }
         }
 
@@ -65,7 +67,9 @@ namespace POSClient
         {
             if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum || value is decimal)
                 return Convert.ToString(value, CultureInfo.InvariantCulture) ?? "null";
-            return "{ " + string.Join(", ", value.GetType().GetProperties().Select(x => x.Name + " = " + Describe(x.GetValue(value)))) + " }";
+            var members = value.GetType().GetProperties().Select(x => x.Name + " = " + Describe(x.GetValue(value)))
+                .Concat(value.GetType().GetFields().Select(x => x.Name + " = " + Describe(x.GetValue(value))));
+            return "{ " + string.Join(", ", members) + " }";
         }
     }
 }
