@@ -39,7 +39,17 @@ namespace POSClient
             using (var port = new SerialPort(args[0], int.Parse(args[1]), Parity.None, 8, StopBits.One) { ReadTimeout = 1000 })
             {
                 port.Open();
-                var reply = Send(port, command);
+                byte[] reply;
+                try
+                {
+                    reply = Send(port, command);
+                }
+                catch (InvalidOperationException ex)
+                {
+                    // e.g. a KKM not initialized yet takes no command
+                    Console.Error.WriteLine("{0}: {1}", Hex(command), ex.Message);
+                    return 3;
+                }
                 Console.WriteLine("sent:  {0}", Hex(command));
                 Console.WriteLine("reply: {0}", Hex(reply));
                 Console.WriteLine("command {0:X2}h, error {1:X2}h, data: {2}", reply[0], reply[1], Hex(reply.Skip(2)));
