@@ -57,9 +57,9 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver
 
             // The fiscal service is started here, before the tray icon appears, and disposed of
             // after the message loop ends.
-            StartService(ShowState);
             try
             {
+                StartService(ShowState);
                 ExitOnSignals();
                 using (trayIcon = CreateTrayIcon())
                 {
