@@ -94,6 +94,11 @@ namespace OFDServer
                 if (!Books.KINDS.ContainsKey(request.Name))
                     return Result(FAILED, "Неизвестная операция " + request.Name);
 
+                // a request sent again (the same client GUID: repeated after a crash) gets the document it registered
+                ExtendedBill registered = kkm.Documents.Values.FirstOrDefault(x => x.ClientSystemGUID == request.Text("ClientSystemGUID"));
+                if (registered != null)
+                    return Result(OK, null, registered);
+
                 Operation operation = Books.ReadOperation(request);
                 int documentNumber = ++kkm.DocumentNumber;
 

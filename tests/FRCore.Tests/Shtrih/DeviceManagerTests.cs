@@ -1,4 +1,11 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Emulators;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Emulators.Configurations;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing;
 using Xunit;
 
 namespace FRCore.Tests.Shtrih
@@ -7,6 +14,52 @@ namespace FRCore.Tests.Shtrih
     [Collection("FiscalMemory")]
     public class DeviceManagerTests
     {
+        private const byte OK = 0x00;
+
+        // the FILE printer opens Data\Printer\PrinterOutput.txt, which Mono's path mapping reads as Data/Printer
+        private const string PrinterOutput = "Data/Printer/PrinterOutput.txt";
+
+        private static readonly Encoding Cp1251 = Encoding.GetEncoding(1251);
+
+        private static byte[] Number(ulong value, int length)
+        {
+            return Enumerable.Range(0, length).Select(i => (byte)(value >> (8 * i))).ToArray();
+        }
+
+        private static byte[] Join(params byte[][] parts)
+        {
+            return parts.SelectMany(x => x).ToArray();
+        }
+
+        private static ulong Read(byte[] reply, int offset, int length)
+        {
+            return Enumerable.Range(0, length).Aggregate(0UL, (sum, i) => sum | ((ulong)reply[offset + i] << (8 * i)));
+        }
+
+        private static ServiceFixture Start(string scheme = "DEFAULT", ServiceFixture previous = null, TicketRequestCreatorType creator = null)
+        {
+            var fixture = new ServiceFixture(scheme, allowedTimeout: 10000, previous: previous, ticketRequestCreator: creator);
+            Directory.CreateDirectory("Data/Printer");
+            return fixture;
+        }
+
+        // quantity (thousandths), price (hundredths), section 1, no taxes, text
+        private static byte[] Item(ulong quantity, ulong price, string text = "")
+        {
+            return Join(Number(quantity, 5), Number(price, 5), new byte[] { 1, 0, 0, 0, 0 }, Cp1251.GetBytes(text));
+        }
+
+        // four payment sums (cash, card, ...), no percent modifier, no taxes, text
+        private static byte[] Payments(ulong cash, ulong card = 0, string text = "")
+        {
+            return Join(Number(cash, 5), Number(card, 5), Number(0, 5), Number(0, 5), Number(0, 2), new byte[4], Cp1251.GetBytes(text));
+        }
+
+        private static byte Mode(ServiceFixture fixture)
+        {
+            return fixture.Send(0x10)[5];
+        }
+
         [Fact]
         public void StateRequestRepliesWithTheUserAndRefusesAWrongPassword()
         {
@@ -19,6 +72,206 @@ namespace FRCore.Tests.Shtrih
 
                 byte[] refused = fixture.Service.Process(new byte[] { 0x11, 31, 0, 0, 0 });
                 Assert.Equal(new byte[] { 0x11, Error.ERR_4FH.Code }, refused);
+            }
+        }
+
+        [Fact]
+        public void DeviceInfoBeepMoneyBoxAndExchangeSettings()
+        {
+            new DeviceEmulator(new DeviceEmulatorConfiguration(null, null, "host", 19200, 150));
+            using (var fixture = Start())
+            {
+                Assert.Equal(new byte[] { 0x10, OK, 30 }, fixture.Send(0x10).Take(3));
+                Assert.Equal(4, Mode(fixture));
+
+                byte[] type = fixture.Service.Process(new byte[] { 0xFC });
+                Assert.Equal("ШТРИХ-М-ФР-KZ", Cp1251.GetString(type, 8, type.Length - 8));
+                Assert.StartsWith("Компьютерная система", Cp1251.GetString(fixture.Send(0xFE), 2, 20));
+
+                Assert.Equal(new byte[] { 0x15, OK, 3, 150 }, fixture.Send(0x15, 0));
+                Assert.Equal(new byte[] { 0x15, Error.ERR_36H.Code }, fixture.Send(0x15, 1));
+
+                Assert.Equal(new byte[] { 0x13, OK, 30 }, fixture.Send(0x13));
+                Assert.Equal(new byte[] { 0x28, OK, 30 }, fixture.Send(0x28, 0));
+            }
+        }
+
+        [Fact]
+        public void DateAndTimeAreSetAndConfirmed()
+        {
+            using (var fixture = Start())
+            {
+                Assert.Equal(new byte[] { 0x23, Error.ERR_73H.Code }, fixture.Send(0x23, 18, 12, 26));
+                Assert.Equal(new byte[] { 0x22, OK }, fixture.Send(0x22, 18, 12, 26));
+                Assert.Equal(6, Mode(fixture));
+                Assert.Equal(new byte[] { 0x23, OK }, fixture.Send(0x23, 18, 12, 26));
+                Assert.Equal(4, Mode(fixture));
+                Assert.Equal(new byte[] { 0x21, OK }, fixture.Send(0x21, 13, 30, 0));
+            }
+        }
+
+        [Fact]
+        public void TablesAreDescribedWrittenAndKeptForTheNextStart()
+        {
+            var first = Start();
+            byte[] table = first.Send(0x2D, 5);
+            Assert.Equal(OK, table[1]);
+            Assert.Equal(new byte[] { 4, 0, 1 }, table.Skip(table.Length - 3));
+            byte[] field = first.Send(0x2E, 1, 1);
+            Assert.Equal(OK, field[1]);
+
+            Assert.Equal(new byte[] { 0x1E, OK }, first.Send(0x1E, Join(new byte[] { 5, 2, 0, 1 }, Cp1251.GetBytes("КАРТА"))));
+            Assert.Equal(new byte[] { 0x1E, Error.ERR_4FH.Code }, first.Service.Process(new byte[] { 0x1E, 1, 0, 0, 0, 5, 2, 0, 1, 0x41 }));
+
+            using (var next = Start(previous: first))
+            {
+                byte[] value = next.Send(0x1F, 5, 2, 0, 1);
+                Assert.Equal("КАРТА", Cp1251.GetString(value, 2, 5));
+            }
+        }
+
+        [Fact]
+        public void ShiftAndNonFiscalDocumentOpen()
+        {
+            using (var fixture = Start())
+            {
+                Assert.Equal(new byte[] { 0xE0, OK, 30 }, fixture.Send(0xE0));
+                Assert.Equal(new byte[] { 0xE2, OK, 30 }, fixture.Send(0xE2));
+            }
+        }
+
+        [Fact]
+        public void ReceiptIsRegisteredPrintedAndReturnsTheChange()
+        {
+            using (var fixture = Start())
+            {
+                Assert.Equal(new byte[] { 0x8D, OK, 30 }, fixture.Send(0x8D, 0));
+                Assert.Equal(8, Mode(fixture));
+                Assert.Equal(new byte[] { 0x80, OK, 30 }, fixture.Send(0x80, Item(2000, 15000, "Хлеб")));
+                Assert.Equal(new byte[] { 0x86, OK, 30 }, fixture.Send(0x86, Join(Number(1000, 5), new byte[4], Cp1251.GetBytes("скидка"))));
+                Assert.Equal(new byte[] { 0x80, OK, 30 }, fixture.Send(0x80, Item(1000, 1000, "Соль")));
+                Assert.Equal(new byte[] { 0x87, OK, 30 }, fixture.Send(0x87, Join(Number(500, 5), new byte[4])));
+                Assert.Equal(30500UL, Read(fixture.Send(0x89), 3, 5));
+
+                byte[] closed = fixture.Send(0x85, Payments(50000));
+                Assert.Equal(new byte[] { 0x85, OK, 30 }, closed.Take(3));
+                Assert.Equal(19500UL, Read(closed, 3, 5));
+                Assert.Equal(2, Mode(fixture));
+
+                var bill = fixture.Ofd.Kkms[0].Documents.Values.Single();
+                Assert.Equal(305m, bill.Amount);
+                Assert.Equal(305m, fixture.Ofd.Kkms[0].CashSum);
+                string printed = File.ReadAllText(PrinterOutput);
+                Assert.Contains("Хлеб", printed);
+                Assert.Matches(@"СДАЧА\s+=195\.00", printed);
+                Assert.Contains("[ГРАФИКА:", printed);
+
+                // registers: cash payments of sales in the shift (193), cash in the till (241), documents (152)
+                Assert.Equal(30500UL, Read(fixture.Send(0x1A, 193), 3, 6));
+                Assert.Equal(30500UL, Read(fixture.Send(0x1A, 241), 3, 6));
+                Assert.Equal(1UL, Read(fixture.Send(0x1B, 152), 3, 2));
+            }
+        }
+
+        [Fact]
+        public void CancelledReceiptIsNotRegistered()
+        {
+            using (var fixture = Start())
+            {
+                fixture.Send(0x8D, 0);
+                fixture.Send(0x80, Item(1000, 1000));
+                Assert.Equal(new byte[] { 0x88, OK, 30 }, fixture.Send(0x88));
+                Assert.NotEqual(8, Mode(fixture));
+                Assert.Empty(fixture.Ofd.Kkms[0].Documents);
+                Assert.Equal(new byte[] { 0x88, Error.ERR_73H.Code }, fixture.Send(0x88));
+                Assert.Equal(new byte[] { 0x8C, Error.ERR_56H.Code }, fixture.Send(0x8C));
+            }
+        }
+
+        [Fact]
+        public void LastDocumentIsRepeatedAndADocumentCopiedByNumber()
+        {
+            using (var fixture = Start())
+            {
+                Assert.Equal(new byte[] { 0x8C, Error.ERR_73H.Code }, fixture.Send(0x8C));
+                fixture.Send(0x80, Item(1000, 1000, "Соль"));
+                fixture.Send(0x85, Payments(1000));
+
+                Assert.Equal(new byte[] { 0x8C, OK }, fixture.Send(0x8C));
+                DocumentCopyPrinter.Print("1");
+                string printed = File.ReadAllText(PrinterOutput);
+                Assert.Equal(3, printed.Split(new[] { "Соль" }, StringSplitOptions.None).Length - 1);
+                // each copy is framed by two banners
+                Assert.Equal(4, printed.Split(new[] { "[ДУБЛИКАТ]" }, StringSplitOptions.None).Length - 1);
+            }
+        }
+
+        [Fact]
+        public void FiscalMemorySumsAfterTheShiftIsClosed()
+        {
+            using (var fixture = Start())
+            {
+                fixture.Send(0x80, Item(1000, 10000));
+                fixture.Send(0x85, Payments(10000));
+                Assert.Equal(new byte[] { 0x62, Error.ERR_73H.Code }, fixture.Send(0x62, 0));
+                fixture.Send(0x41);
+
+                byte[] sums = fixture.Send(0x62, 0);
+                Assert.Equal(new byte[] { 0x62, OK, 30 }, sums.Take(3));
+                Assert.Equal(10000UL, Read(sums, 3, 8));
+                Assert.Equal(0UL, Read(sums, 11, 6));
+            }
+        }
+
+        [Fact]
+        public void AdkResetsTheSummaryAndTakesTheDecimalPoint()
+        {
+            using (var fixture = Start("ADK", creator: TicketRequestCreatorType.PRIMARY))
+            {
+                Assert.Equal(new byte[] { 0x20, Error.ERR_73H.Code }, fixture.Send(0x20, 2));
+                Assert.Equal(OK, fixture.Send(0x27)[1]);
+                Assert.Equal(7, Mode(fixture));
+                Assert.Equal(OK, fixture.Send(0x20, 2)[1]);
+            }
+        }
+
+        [Fact]
+        public void ReceiptInterruptedByACrashIsCompletedOnTheNextStart()
+        {
+            var first = Start();
+            first.Send(0x80, Item(1000, 10000, "Хлеб"));
+            byte[] close = Join(new byte[] { 0x85, 30, 0, 0, 0 }, Payments(10000));
+            first.Service.Persist(close);
+            Assert.Equal(OK, first.Service.Process(close)[1]);
+
+            using (var next = Start(previous: first))
+            {
+                Assert.Single(next.Ofd.Kkms[0].Documents);
+                Assert.Equal(2, File.ReadAllText(PrinterOutput).Split(new[] { "Хлеб" }, StringSplitOptions.None).Length - 1);
+                Assert.Equal(new byte[] { 0x10, OK, 30 }, next.Send(0x10).Take(3));
+                Assert.Equal(2, Mode(next));
+            }
+        }
+
+        [Fact]
+        public void ReceiptRulesRefuseWrongSequencesAndPayments()
+        {
+            using (var fixture = Start())
+            {
+                Assert.Equal(new byte[] { 0x85, Error.ERR_73H.Code }, fixture.Send(0x85, Payments(100)));
+                Assert.Equal(new byte[] { 0x80, Error.ERR_4FH.Code }, fixture.Service.Process(Join(new byte[] { 0x80, 99, 0, 0, 0 }, Item(1000, 100))));
+
+                fixture.Send(0x8D, 0);
+                Assert.Equal(new byte[] { 0x85, Error.ERR_73H.Code }, fixture.Send(0x85, Payments(100)));
+                fixture.Send(0x80, Item(1000, 10000));
+                Assert.Equal(new byte[] { 0x1E, Error.ERR_73H.Code }, fixture.Send(0x1E, 5, 2, 0, 1, 0x41));
+                fixture.Send(0x86, Join(Number(100, 5), new byte[4]));
+                Assert.Equal(new byte[] { 0x87, Error.ERR_73H.Code }, fixture.Send(0x87, Join(Number(100, 5), new byte[4])));
+
+                Assert.Equal(new byte[] { 0x85, Error.ERR_45H.Code }, fixture.Send(0x85, Payments(5000)));
+                Assert.Equal(new byte[] { 0x85, Error.ERR_4DH.Code }, fixture.Send(0x85, Payments(0, 20000)));
+                Assert.Equal(OK, fixture.Send(0x85, Payments(0, 9900))[1]);
+                Assert.Equal(new byte[] { 0xE0, Error.ERR_73H.Code }, fixture.Send(0xE0));
             }
         }
     }

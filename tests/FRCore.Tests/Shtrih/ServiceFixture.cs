@@ -30,17 +30,21 @@ namespace FRCore.Tests.Shtrih
         public readonly FRServiceImpl Service;
         private readonly ServiceHost host;
 
-        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10)
+        /// <param name="previous">a fixture whose service is stopped here (as a crash ends the process): the new service
+        /// starts over the same ./Data and OFD stand-in</param>
+        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, ServiceFixture previous = null,
+            TicketRequestCreatorType ticketRequestCreator = null)
         {
-            Clean();
+            if (previous != null) previous.Service.Dispose();
+            else Clean();
             Directory.CreateDirectory("Data");
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            Ofd = new OFDService(new Options { Url = "http://127.0.0.1:" + port + "/FiscalizationService", OFDType = ofdType, SilentTimeout = TimeSpan.FromSeconds(3) });
-            host = Program.Host(Ofd);
-            host.Open();
+            Ofd = previous != null ? previous.Ofd : new OFDService(new Options { Url = "http://127.0.0.1:" + port + "/FiscalizationService", OFDType = ofdType, SilentTimeout = TimeSpan.FromSeconds(3) });
+            host = previous != null ? previous.host : Program.Host(Ofd);
+            if (previous == null) host.Open();
 
             Service = new FRServiceImpl(HardwareFootprintSourceType.FILE, new BehaviourConfiguration { Scheme = BehaviourScheme.GetByCode(scheme), Settings = "" },
                 new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
@@ -51,7 +55,8 @@ namespace FRCore.Tests.Shtrih
                     PaymentTypeNumbers = new[] { 1, 2, 3, 4 }, FSCServiceUrl = new Uri(Ofd.Options.Url), ProxyType = ProxyType.NONE,
                     ContinuousDocumentNumberParts = new[] { ContinuousDocumentNumberPart.DOCUMENT_NUMBER },
                     AllowedRegisterOperationTimeout = allowedTimeout, AllowedXReportTimeout = allowedTimeout, AllowedCloseWorkSessionTimeout = allowedTimeout, SettingsSynchronizationTimeout = 600,
-                    BillContentMinWidth = 32, BillContentMaxWidth = 48
+                    BillContentMinWidth = 32, BillContentMaxWidth = 48,
+                    TicketRequestCreatorType = ticketRequestCreator
                 }, null,
                 new SettingsConfiguration { Applyers = new IRemoteSettingApplyer[] { new OFDUrlSettingApplyer(), new AllowedOfflinePeriodSettingApplyer() } },
                 new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 1 },
