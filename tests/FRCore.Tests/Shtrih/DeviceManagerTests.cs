@@ -36,9 +36,10 @@ namespace FRCore.Tests.Shtrih
             return Enumerable.Range(0, length).Aggregate(0UL, (sum, i) => sum | ((ulong)reply[offset + i] << (8 * i)));
         }
 
-        private static ServiceFixture Start(string scheme = "DEFAULT", ServiceFixture previous = null, TicketRequestCreatorType creator = null)
+        private static ServiceFixture Start(string scheme = "DEFAULT", ServiceFixture previous = null, TicketRequestCreatorType creator = null,
+            bool parseTextBlock = false)
         {
-            var fixture = new ServiceFixture(scheme, allowedTimeout: 10000, previous: previous, ticketRequestCreator: creator);
+            var fixture = new ServiceFixture(scheme, allowedTimeout: 10000, previous: previous, ticketRequestCreator: creator, parseTextBlock: parseTextBlock);
             Directory.CreateDirectory("Data/Printer");
             return fixture;
         }
@@ -143,26 +144,30 @@ namespace FRCore.Tests.Shtrih
         [Fact]
         public void ReceiptIsRegisteredPrintedAndReturnsTheChange()
         {
-            using (var fixture = Start())
+            using (var fixture = Start(parseTextBlock: true))
             {
                 Assert.Equal(new byte[] { 0x8D, OK, 30 }, fixture.Send(0x8D, 0));
                 Assert.Equal(8, Mode(fixture));
-                Assert.Equal(new byte[] { 0x80, OK, 30 }, fixture.Send(0x80, Item(2000, 15000, "Хлеб")));
+                // text block: [excise stamp|physical label|product id|barcode|unit code]name
+                Assert.Equal(new byte[] { 0x80, OK, 30 }, fixture.Send(0x80, Item(2000, 15000, "[|||4870000000001|796]Хлеб")));
                 Assert.Equal(new byte[] { 0x86, OK, 30 }, fixture.Send(0x86, Join(Number(1000, 5), new byte[4], Cp1251.GetBytes("скидка"))));
                 Assert.Equal(new byte[] { 0x80, OK, 30 }, fixture.Send(0x80, Item(1000, 1000, "Соль")));
                 Assert.Equal(new byte[] { 0x87, OK, 30 }, fixture.Send(0x87, Join(Number(500, 5), new byte[4])));
                 Assert.Equal(30500UL, Read(fixture.Send(0x89), 3, 5));
 
-                byte[] closed = fixture.Send(0x85, Payments(50000));
+                // text block: [e-mail|phone|BIN|tag]
+                byte[] closed = fixture.Send(0x85, Payments(50000, 0, "[buyer@example.kz|||T-1]"));
                 Assert.Equal(new byte[] { 0x85, OK, 30 }, closed.Take(3));
                 Assert.Equal(19500UL, Read(closed, 3, 5));
                 Assert.Equal(2, Mode(fixture));
 
                 var bill = fixture.Ofd.Kkms[0].Documents.Values.Single();
                 Assert.Equal(305m, bill.Amount);
+                Assert.Equal("T-1", bill.Tag);
                 Assert.Equal(305m, fixture.Ofd.Kkms[0].CashSum);
                 string printed = File.ReadAllText(PrinterOutput);
                 Assert.Contains("Хлеб", printed);
+                Assert.DoesNotContain("4870000000001", printed);
                 Assert.Matches(@"СДАЧА\s+=195\.00", printed);
                 Assert.Contains("[ГРАФИКА:", printed);
 
@@ -170,6 +175,12 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(30500UL, Read(fixture.Send(0x1A, 193), 3, 6));
                 Assert.Equal(30500UL, Read(fixture.Send(0x1A, 241), 3, 6));
                 Assert.Equal(1UL, Read(fixture.Send(0x1B, 152), 3, 2));
+
+                // a return of sale opened by its item
+                Assert.Equal(new byte[] { 0x82, OK, 30 }, fixture.Send(0x82, Item(1000, 1000, "Соль")));
+                Assert.Equal(OK, fixture.Send(0x85, Payments(1000))[1]);
+                Assert.Equal("Сторно прихода", fixture.Ofd.Kkms[0].Documents["2"].OperationType);
+                Assert.Equal(295m, fixture.Ofd.Kkms[0].CashSum);
             }
         }
 

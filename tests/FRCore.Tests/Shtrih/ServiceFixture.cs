@@ -33,7 +33,7 @@ namespace FRCore.Tests.Shtrih
         /// <param name="previous">a fixture whose service is stopped here (as a crash ends the process): the new service
         /// starts over the same ./Data and OFD stand-in</param>
         public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, ServiceFixture previous = null,
-            TicketRequestCreatorType ticketRequestCreator = null)
+            TicketRequestCreatorType ticketRequestCreator = null, bool parseTextBlock = false)
         {
             if (previous != null) previous.Service.Dispose();
             else Clean();
@@ -56,7 +56,7 @@ namespace FRCore.Tests.Shtrih
                     ContinuousDocumentNumberParts = new[] { ContinuousDocumentNumberPart.DOCUMENT_NUMBER },
                     AllowedRegisterOperationTimeout = allowedTimeout, AllowedXReportTimeout = allowedTimeout, AllowedCloseWorkSessionTimeout = allowedTimeout, SettingsSynchronizationTimeout = 600,
                     BillContentMinWidth = 32, BillContentMaxWidth = 48,
-                    TicketRequestCreatorType = ticketRequestCreator
+                    TicketRequestCreatorType = ticketRequestCreator, ShouldParseTextBlock = parseTextBlock
                 }, null,
                 new SettingsConfiguration { Applyers = new IRemoteSettingApplyer[] { new OFDUrlSettingApplyer(), new AllowedOfflinePeriodSettingApplyer() } },
                 new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 1 },
