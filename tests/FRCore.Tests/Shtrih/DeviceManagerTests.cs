@@ -261,6 +261,7 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(2, File.ReadAllText(PrinterOutput).Split(new[] { "Хлеб" }, StringSplitOptions.None).Length - 1);
                 Assert.Equal(new byte[] { 0x10, OK, 30 }, next.Send(0x10).Take(3));
                 Assert.Equal(2, Mode(next));
+                Assert.Equal(10000UL, Read(next.Send(0x1A, 241), 3, 6));
             }
         }
 
