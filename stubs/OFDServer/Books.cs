@@ -138,8 +138,8 @@ namespace OFDServer
             if (operation.Index < 0)
                 return operation.Type == MONEY_PLACEMENTS[0] ? operation.Amount : -operation.Amount;
 
-            // the cash payment's sum is what stays in the till (the amount taken less the change)
-            decimal cash = operation.Payments.TryGetValue("CashPayment", out decimal sum) ? sum : 0m;
+            // what is paid beyond the amount goes back as change (the program sends the cash payment already less it)
+            decimal cash = (operation.Payments.TryGetValue("CashPayment", out decimal sum) ? sum : 0m) - Math.Max(0m, operation.Payments.Values.Sum() - operation.Amount);
             return operation.Index == 0 || operation.Index == 3 ? cash : -cash;
         }
 

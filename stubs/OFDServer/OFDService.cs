@@ -95,7 +95,8 @@ namespace OFDServer
                     return Result(FAILED, "Неизвестная операция " + request.Name);
 
                 // a request sent again (the same client GUID: repeated after a crash) gets the document it registered
-                ExtendedBill registered = kkm.Documents.Values.FirstOrDefault(x => x.ClientSystemGUID == request.Text("ClientSystemGUID"));
+                string guid = request.Text("ClientSystemGUID");
+                ExtendedBill registered = string.IsNullOrEmpty(guid) ? null : kkm.Documents.Values.FirstOrDefault(x => x.ClientSystemGUID == guid);
                 if (registered != null)
                     return Result(OK, null, registered);
 

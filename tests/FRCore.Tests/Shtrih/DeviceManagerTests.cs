@@ -192,10 +192,11 @@ namespace FRCore.Tests.Shtrih
                 fixture.Send(0x8D, 0);
                 fixture.Send(0x80, Item(1000, 1000));
                 Assert.Equal(new byte[] { 0x88, OK, 30 }, fixture.Send(0x88));
-                Assert.NotEqual(8, Mode(fixture));
+                Assert.Equal(4, Mode(fixture));
                 Assert.Empty(fixture.Ofd.Kkms[0].Documents);
                 Assert.Equal(new byte[] { 0x88, Error.ERR_73H.Code }, fixture.Send(0x88));
-                Assert.Equal(new byte[] { 0x8C, Error.ERR_56H.Code }, fixture.Send(0x8C));
+                // the shift was not opened: a new receipt is taken
+                Assert.Equal(new byte[] { 0x80, OK, 30 }, fixture.Send(0x80, Item(1000, 1000)));
             }
         }
 

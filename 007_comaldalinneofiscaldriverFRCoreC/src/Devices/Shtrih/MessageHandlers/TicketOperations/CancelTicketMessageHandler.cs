@@ -23,7 +23,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
         {
             base.ValidationSuccessful();
 
-            NextMode = Context.FiscalMemory.WorkSession.IsOpen ? Mode.MODE_2 : Mode.MODE_3;
+            // аннулированный первый чек смены смену не открывает
+            NextMode = Context.FiscalMemory.WorkSession.IsClosed ? Mode.MODE_4 : Context.FiscalMemory.WorkSession.IsOpen ? Mode.MODE_2 : Mode.MODE_3;
             Context.Ticket.Cancel();
             Context.BillPrinterHelper.Clear();
         }
