@@ -79,7 +79,8 @@ namespace FRCore.Tests.Shtrih
         [Fact]
         public void DeviceInfoBeepMoneyBoxAndExchangeSettings()
         {
-            new DeviceEmulator(new DeviceEmulatorConfiguration(null, null, "host", 19200, 150));
+            // the host port's listener (not started here) gives the exchange settings
+            using (new DeviceEmulator(new DeviceEmulatorConfiguration(null, null, "host", 19200, 150)))
             using (var fixture = Start())
             {
                 Assert.Equal(new byte[] { 0x10, OK, 30 }, fixture.Send(0x10).Take(3));
