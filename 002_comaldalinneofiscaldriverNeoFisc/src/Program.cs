@@ -106,7 +106,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver
                         PermittedContextCashiers = settings.FiscalizationCashierIDConfiguration, DefaultContextCashier = settings.FiscalizationCashierDefaultID
                     },
                     PaymentTypeNumbers = settings.FiscalizationPaymentTypeNumbers.Split(';').Select(int.Parse).ToArray(),
-                    TicketRequestCreatorType = TicketRequestCreatorType.GetByCode(appSettings["FiscalizationConfiguration.TicketRequestCreator"] ?? "SECONDARY"),
+                    TicketRequestCreatorType = TicketRequestCreatorType.GetByCode(appSettings["FiscalizationConfiguration.TicketRequestCreator"]),
                     ProxyType = ProxyType.GetByCode(settings.FiscalizationProxyType),
                     ProxyCustomHttpAddress = string.IsNullOrEmpty(settings.FiscalizationProxyCustomHttpAddress) ? null : new Uri(settings.FiscalizationProxyCustomHttpAddress),
                     FSCServiceUrl = new Uri(appSettings["FSCServiceUrl"]),
