@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -6,6 +7,7 @@ using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Emulators;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Emulators.Configurations;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Printing;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Events.Args;
 using Xunit;
 
 namespace FRCore.Tests.Shtrih
@@ -234,6 +236,19 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(10000UL, Read(sums, 3, 8));
                 Assert.Equal(0UL, Read(sums, 11, 6));
             }
+        }
+
+        [Fact]
+        public void ShiftOpenedAndClosedReachTheStateHandler()
+        {
+            var states = new List<string>();
+            using (var fixture = new ServiceFixture(allowedTimeout: 10000, stateChanged: e => states.Add((e as IHasWorkSessionState)?.WorkSession.ToString())))
+            {
+                Directory.CreateDirectory("Data/Printer");
+                fixture.Send(0x50, Number(10000, 5));
+                fixture.Send(0x41);
+            }
+            Assert.Equal(new[] { "№1 открыта", "№1 закрыта" }, states.Where(x => x != null));
         }
 
         [Fact]

@@ -10,6 +10,7 @@ using com.aldalin.neofiscaldriver.DeviceDrivers.Enums.Drivers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Configuration;
 using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Configurations;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Events;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.DataExtractors.Configuration;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services;
@@ -33,7 +34,8 @@ namespace FRCore.Tests.Shtrih
         /// <param name="previous">a fixture whose service is stopped here (as a crash ends the process): the new service
         /// starts over the same ./Data and OFD stand-in</param>
         public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, RoundingConfiguration rounding = null,
-            ServiceFixture previous = null, TicketRequestCreatorType ticketRequestCreator = null, bool parseTextBlock = false)
+            ServiceFixture previous = null, TicketRequestCreatorType ticketRequestCreator = null, bool parseTextBlock = false,
+            StateChangedEventHandler stateChanged = null)
         {
             if (previous != null) previous.Service.Dispose();
             else Clean();
@@ -57,7 +59,7 @@ namespace FRCore.Tests.Shtrih
                     AllowedRegisterOperationTimeout = allowedTimeout, AllowedXReportTimeout = allowedTimeout, AllowedCloseWorkSessionTimeout = allowedTimeout, SettingsSynchronizationTimeout = 600,
                     BillContentMinWidth = 32, BillContentMaxWidth = 48,
                     TicketRequestCreatorType = ticketRequestCreator, ShouldParseTextBlock = parseTextBlock
-                }, null,
+                }, stateChanged,
                 new SettingsConfiguration { Applyers = new IRemoteSettingApplyer[] { new OFDUrlSettingApplyer(), new AllowedOfflinePeriodSettingApplyer() } },
                 new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 1 },
                 new QRCodeMarkConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto });

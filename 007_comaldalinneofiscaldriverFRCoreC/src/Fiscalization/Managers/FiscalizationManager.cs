@@ -76,8 +76,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers
 
             CountersManager = new CountersManager();
 
-            KKMManager = new KKMManager();
-            WorkSessionManager = new WorkSessionManager(CountersManager);
+            KKMManager = new KKMManager { StateChanged = deviceContext.StateChanged };
+            WorkSessionManager = new WorkSessionManager(CountersManager) { StateChanged = deviceContext.StateChanged };
 
             OnlineRequestProcessor = new OnlineFiscalizationProcessor(deviceContext.FiscalizationConfiguration, KKMManager);
             OfflineRequestProcessor = new OfflineFiscalizationProcessor(deviceContext, CountersManager, KKMManager, WorkSessionManager, registersDriverPart);

@@ -3,6 +3,8 @@ using System.Linq;
 using com.aldalin.brasalor.Commons.Validation.Assertions;
 using com.aldalin.brasalor.FSCCommons.Classes.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Events;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Events.Args;
 using com.aldalin.neofiscaldriver.FRCore.FiscalizationService;
 using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities;
 using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Enums;
@@ -15,6 +17,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers
     public class KKMManager
     {
         private KKMInfo kkmInfo;
+
+        public StateChangedEventHandler StateChanged { get; set; }
 
         private KKMInfo KKMInfo
         {
@@ -81,6 +85,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers
             KKMInfo.Mode = mode;
             KKMInfo.ModeChangedDateTime = DateTimeOffset.Now;
             DbContext.Save(KKMInfo);
+
+            StateChanged?.Invoke(new KKMStateChangedEventArgs(new KKMState(mode)));
         }
 
         public void SetOFDUrl(string ofdUrl)

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Events;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Events.Args;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Helpers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Requests.Commons;
@@ -21,6 +23,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers
         private WorkSession workSession;
 
         private CountersManager CountersManager { get; }
+
+        public StateChangedEventHandler StateChanged { get; set; }
 
         public WorkSessionManager(CountersManager countersManager)
         {
@@ -89,6 +93,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers
 
             WorkSession.ClosureDateTime = request.ClosingDateTime;
             DbContext.Save(WorkSession);
+            OnStateChanged();
 
             CountersManager.ZReportNumber.Value += 1;
             CountersManager.LastReportDateTime.Value = request.ClosingDateTime;
@@ -102,6 +107,12 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers
             WorkSession.FirstDocumentNumber = CountersManager.DocumentNumber.Value + 1;
 
             DbContext.Save(WorkSession);
+            OnStateChanged();
+        }
+
+        private void OnStateChanged()
+        {
+            StateChanged?.Invoke(new WorkSessionStateChangedEventArgs(new WorkSessionState(Number, IsOpen)));
         }
     }
 }

@@ -1,3 +1,5 @@
+using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Enums;
+
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Events.Args
 {
     /// <summary>
@@ -5,5 +7,16 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisc
     /// </summary>
     public class KKMState
     {
+        public Mode Mode { get; private set; }
+
+        public KKMState(Mode mode)
+        {
+            Mode = mode;
+        }
+
+        public override string ToString()
+        {
+            return Mode.ToString();
+        }
     }
 }

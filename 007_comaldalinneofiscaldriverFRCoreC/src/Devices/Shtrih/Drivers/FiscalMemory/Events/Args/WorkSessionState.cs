@@ -5,5 +5,19 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisc
     /// </summary>
     public class WorkSessionState
     {
+        public int Number { get; private set; }
+
+        public bool IsOpen { get; private set; }
+
+        public WorkSessionState(int number, bool isOpen)
+        {
+            Number = number;
+            IsOpen = isOpen;
+        }
+
+        public override string ToString()
+        {
+            return "№" + Number + (IsOpen ? " открыта" : " закрыта");
+        }
     }
 }
