@@ -34,7 +34,7 @@ namespace POSClient
                 var code = result == null ? null : result.GetType().GetProperty("Code");
                 var status = result == null ? null : result.GetType().GetField("Status");
                 return result is bool ? ((bool)result ? 0 : 1)
-                    : (code != null && (int)code.GetValue(result) != 0) || (status != null && (int)status.GetValue(result) != 0) ? 1 : 0;
+                    : (code != null && (int)code.GetValue(result) != 0) || (status != null && status.GetValue(result).ToString() != "OK") ? 1 : 0;
             }
         }
 
