@@ -7,6 +7,7 @@ using System.ServiceModel;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Configuration;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Enums;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Enums.Drivers;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Protocol.Configurations;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Configuration;
 using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Configurations;
@@ -30,7 +31,11 @@ namespace FRCore.Tests.Shtrih
         public readonly FRServiceImpl Service;
         private readonly ServiceHost host;
 
-        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true)
+        /// <param name="deviceDrivers">printer and money box (default: the FILE printer)</param>
+        /// <param name="deviceProtocol">the device COM port of a serial printer</param>
+        /// <param name="qrCode">the receipt's QR code settings (default: scale Auto over the whole graphic line)</param>
+        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true,
+            DeviceDriversConfiguration deviceDrivers = null, ProtocolConfiguration deviceProtocol = null, QRCodeConfiguration qrCode = null)
         {
             Clean();
             Directory.CreateDirectory("Data");
@@ -45,7 +50,7 @@ namespace FRCore.Tests.Shtrih
             Service = new FRServiceImpl(HardwareFootprintSourceType.FILE, new BehaviourConfiguration { Scheme = BehaviourScheme.GetByCode(scheme), Settings = "" },
                 new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
                 false, false, false, PrintAddressType.LONG, "30",
-                new DeviceDriversConfiguration { Printer = PrinterDriverType.FILE }, null,
+                deviceDrivers ?? new DeviceDriversConfiguration { Printer = PrinterDriverType.FILE }, deviceProtocol,
                 new FiscalizationConfiguration
                 {
                     PaymentTypeNumbers = new[] { 1, 2, 3, 4 }, FSCServiceUrl = new Uri(Ofd.Options.Url), ProxyType = ProxyType.NONE,
@@ -54,7 +59,7 @@ namespace FRCore.Tests.Shtrih
                     BillContentMinWidth = 32, BillContentMaxWidth = 48
                 }, null,
                 new SettingsConfiguration { Applyers = new IRemoteSettingApplyer[] { new OFDUrlSettingApplyer(), new AllowedOfflinePeriodSettingApplyer() } },
-                new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 1 },
+                qrCode ?? new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 1 },
                 new QRCodeMarkConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto });
             Service.InitializeService();
             if (initialize && !Service.IsInitialized())

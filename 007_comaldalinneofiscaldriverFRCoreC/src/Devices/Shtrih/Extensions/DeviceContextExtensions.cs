@@ -25,6 +25,9 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Extensions
             var configuration = source.ContextCashierConfiguration;
             var handler = source.Handler as IPasswordRequiredMessageHandler;
 
+            if (configuration == null)
+                return null;
+
             if (handler != null && handler.User != null && !string.IsNullOrEmpty(configuration.PermittedContextCashiers))
             {
                 foreach (var item in configuration.PermittedContextCashiers.Split('|'))

@@ -503,11 +503,6 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
 
         public static void Deinitialize()
             {
-            if (ProtocolImplementation != null)
-                {
-                ProtocolImplementation.Dispose();
-                ProtocolImplementation = null;
-                }
             if (TableStorageDriver != null)
                 {
                 ((IDisposable)TableStorageDriver).Dispose();
@@ -527,6 +522,11 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
                 {
                 FilePrinterAdapter.Dispose();
                 FilePrinterAdapter = null;
+                }
+            if (ProtocolImplementation != null)
+                {
+                ProtocolImplementation.Dispose();
+                ProtocolImplementation = null;
                 }
             }
         }

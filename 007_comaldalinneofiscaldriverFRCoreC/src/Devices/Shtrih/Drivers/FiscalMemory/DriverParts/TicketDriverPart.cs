@@ -56,7 +56,6 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisc
         {
             RequestCreator.Clear();
             RegistersDriverPart.ResetRegisters(RegisterPlace.IN_TICKET);
-            RequestCreator.Add(data);
         }
 
         public void Trade(TradeMessageData data)
@@ -73,9 +72,9 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisc
 
         public void Close(CloseMessageData data)
         {
-            RequestCreator.Add(data);
-
+            // позиции запроса создаются из данных продаж и модификаторов; данные закрытия хранятся для повтора
             AbstractComplexOperationRequest request = RequestCreator.Create(data);
+            RequestCreator.Add(data);
             request.OperationDateTime = DateTimeOffset.Now;
 
             BillData billData = DeviceContext.BillPrinterHelper.ProvideCommonBillData(request, DeviceContext.Ticket.CloseTicket);

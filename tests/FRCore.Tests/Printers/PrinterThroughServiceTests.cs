@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Configuration;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Enums;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Enums.Drivers;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.DataExtractors.Configuration;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
+using DeviceDrivers.Tests.Devices;
+using FRCore.Tests.Shtrih;
+using Xunit;
+
+namespace FRCore.Tests.Printers
+{
+    /// <summary>
+    /// The program set to a serial printer (DevicePrinterDriverType, money box DEFAULT) with the model's simulator on the
+    /// device port: the POS opens a shift, sells on a receipt, takes an X report, asks for the state and opens the drawer;
+    /// the simulator's paper shows what was printed, and paper out on the simulator reaches the POS in the state flags.
+    /// </summary>
+    [Collection("FiscalMemory")]
+    public class PrinterThroughServiceTests
+    {
+        static byte[] Number(ulong value, int length)
+        {
+            return BitConverter.GetBytes(value).Take(length).ToArray();
+        }
+
+        static byte[] Text(string text)
+        {
+            var bytes = Encoding.GetEncoding(1251).GetBytes(text);
+            return bytes.Concat(new byte[40 - bytes.Length]).ToArray();
+        }
+
+        static void Ok(byte[] reply)
+        {
+            Assert.True(reply.Length > 1 && reply[1] == Error.ERR_00H.Code, BitConverter.ToString(reply));
+        }
+
+        [Theory]
+        [InlineData("DEFAULT"), InlineData("EPSONT88IV"), InlineData("CITIZENCTS310II"), InlineData("SENORGTP180"), InlineData("BIXOLONSRP350III")]
+        [InlineData("BIRCHBPT3B"), InlineData("PIRIT"), InlineData("RONGTARP328"), InlineData("NCR7197"), InlineData("MEBIUS3K")]
+        [InlineData("ATOL77F"), InlineData("AURAFR01"), InlineData("FPG1000FKZ"), InlineData("PRIM88")]
+        public void PrintsReceiptAndXReportReportsPaperOutAndOpensDrawer(string model)
+        {
+            using (var device = new SimulatedDevice(model))
+            using (var fixture = new ServiceFixture(deviceProtocol: device.Configuration, deviceDrivers: new DeviceDriversConfiguration
+                {
+                    Printer = PrinterDriverType.GetByCode(model), MoneyBox = MoneyBoxDriverType.DEFAULT, PrinterSettings = new Dictionary<string, string>()
+                }, qrCode: new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 0.4f }))
+            {
+                Ok(fixture.Send(0xE0));
+                Ok(fixture.Send(0x8D, 0));
+                Ok(fixture.Send(0x80, Number(2000, 5).Concat(Number(5000, 5)).Concat(new byte[] { 1, 0, 0, 0, 0 }).Concat(Text("Хлеб ржаной")).ToArray()));
+                Ok(fixture.Send(0x85, Number(10000, 5).Concat(new byte[15 + 2 + 4]).Concat(Text("")).ToArray()));
+                Ok(fixture.Send(0x40));
+                Ok(fixture.Send(0x28, 0));
+
+                // the cash payment opens the drawer too: the POS's own pulse comes after the report
+                string paper = "";
+                for (int i = 0; i < 50 && !(paper.IndexOf("X-ОТЧЕТ") > 0 && paper.LastIndexOf("[drawer") > paper.IndexOf("X-ОТЧЕТ")); i++, Thread.Sleep(100))
+                    paper = System.IO.File.ReadAllText(device.OutputPath);
+                int item = paper.IndexOf("Хлеб ржаной"), report = paper.IndexOf("X-ОТЧЕТ", item + 1);
+                Assert.True(item > 0 && report > item && paper.LastIndexOf("[drawer") > report, paper);
+                Assert.DoesNotContain("Отказ печати", paper);
+                Assert.True(paper.IndexOf("[cut", item) > item && paper.IndexOf("[cut", item) < report && paper.IndexOf("[cut", report) > report, paper);
+
+                byte[] state = fixture.Send(0x11);
+                Assert.True((state[13] & 0x80) != 0 && state[16] == 0, BitConverter.ToString(state));
+                device.SetState("paper-out");
+                for (int i = 0; i < 20 && (state[13] & 0x80) != 0; i++, Thread.Sleep(300))
+                    state = fixture.Send(0x11);
+                Assert.True((state[13] & 0x80) == 0 && state[16] == SubMode.SUBMODE_1.Number, BitConverter.ToString(state));
+            }
+        }
+    }
+}
