@@ -8,6 +8,8 @@ using com.aldalin.neofiscaldriver.DeviceDrivers.Enums;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Enums.Drivers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.DataExtractors.Configuration;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
 using DeviceDrivers.Tests.Devices;
 using FRCore.Tests.Shtrih;
 using Xunit;
@@ -72,6 +74,32 @@ namespace FRCore.Tests.Printers
                 for (int i = 0; i < 20 && (state[13] & 0x80) != 0; i++, Thread.Sleep(300))
                     state = fixture.Send(0x11);
                 Assert.True((state[13] & 0x80) == 0 && state[16] == SubMode.SUBMODE_1.Number, BitConverter.ToString(state));
+            }
+        }
+        /// <summary>
+        /// DEFAULT: a money-box setting the POS writes reaches the Shtrih printer's table (0x1E), and copying the tables
+        /// from the device (0x1F for every field) brings its values into the program's tables, also over a field only
+        /// the program had changed
+        /// </summary>
+        [Fact]
+        public void DefaultPrinterTakesMoneyBoxSettingsAndTablesAreCopiedFromIt()
+        {
+            using (var device = new SimulatedDevice("DEFAULT"))
+            using (var fixture = new ServiceFixture(deviceProtocol: device.Configuration, deviceDrivers: new DeviceDriversConfiguration
+                {
+                    Printer = PrinterDriverType.DEFAULT, MoneyBox = MoneyBoxDriverType.DEFAULT, PrinterSettings = new Dictionary<string, string>()
+                }))
+            {
+                // table 1 row 1 field 10: money-box impulse; table 6 row 1 field 1: tax rate A (program only)
+                Ok(fixture.Send(0x1E, 1, 1, 0, 10, 50));
+                Ok(fixture.Send(0x1E, 6, 1, 0, 1, 0x20, 0x03));
+                decimal progress = 0;
+                TablesTransferManager.LoadFromDevice(x => progress = x);
+
+                var tables = new TablesManager(EmulatorType.SHTRIH_M_FR_KZ);
+                Assert.Equal(100, progress);
+                Assert.Equal(50, tables.SettingsTable.MoneyBoxOpenImpulsePeriod);
+                Assert.Equal(new byte[] { 0, 0 }, tables[6].GetField(1, 1).ReadValue());
             }
         }
     }
