@@ -26,7 +26,9 @@ namespace DeviceDrivers.Tests
                 var printer = new PrinterDriver(adapter, true, true);
                 Assert.True(printer.IsReady);
                 printer.PrintFontString(PrinterFont.NORMAL, "Хлеб ржаной 2 x 50.00");
+                printer.PrintGraphic(new com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Storage.Graphic(Enumerable.Repeat(Enumerable.Repeat((byte)0x0F, 64).ToArray(), 60).ToArray()));
                 printer.PrintFontString(PrinterFont.BOLD, "ИТОГ =100.00");
+                printer.PrintFontString(PrinterFont.NORMAL, "line 3");
                 printer.PerformKnifeCut();
             }
 

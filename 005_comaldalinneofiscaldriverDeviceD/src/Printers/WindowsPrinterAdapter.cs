@@ -14,8 +14,10 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
     /// </summary>
     public class WindowsPrinterAdapter : IPrinterAdapter
     {
-        // Точек на дюйм у чековых принтеров; единица страницы GDI - 1/100 дюйма
+        // Точек на дюйм у чековых принтеров; страница размечается в пунктах (1/72 дюйма): в этой единице
+        // текст и изображения ложатся одинаково и в GDI, и в печати Mono (CUPS)
         const float PRINTER_DPI = 203f;
+        const float PAGE_UNITS_PER_INCH = 72f;
         const int GRAPHIC_LINE_WIDTH = 64;
 
         readonly string printerName;
@@ -25,7 +27,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
         readonly Font totalFont;
         readonly Font barcodeFont;
         readonly List<Action<Graphics, PointF>> billElements = new List<Action<Graphics, PointF>>();
-        readonly List<float> billElementHeights = new List<float>();
+        readonly List<Func<Graphics, float>> billElementHeights = new List<Func<Graphics, float>>();
 
         public bool IsReady { get { return !ErrorCondition && !IsPrinting; } }
         public bool ErrorCondition { get { return !IsOnline; } }
@@ -96,7 +98,15 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
             return new FontSettings((ushort)printableAreaWidth, (byte)Math.Ceiling(character.Width), (byte)Math.Ceiling(character.Height));
         }
 
-        void AddElement(float height, Action<Graphics, PointF> draw)
+        /// <summary>
+        /// Высота строки шрифта, измеренная на странице принтера (печать Mono рисует шрифт крупнее его метрик)
+        /// </summary>
+        static float LineHeight(Graphics graphics, Font font)
+        {
+            return graphics.MeasureString("W", font, PointF.Empty, StringFormat.GenericTypographic).Height;
+        }
+
+        void AddElement(Func<Graphics, float> height, Action<Graphics, PointF> draw)
         {
             billElements.Add(draw);
             billElementHeights.Add(height);
@@ -105,18 +115,18 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
         public void PrintFontString(PrinterFont font, string text)
         {
             Font selectedFont = SelectFont(font);
-            AddElement(selectedFont.GetHeight(100f), (graphics, position) =>
+            AddElement(graphics => LineHeight(graphics, selectedFont), (graphics, position) =>
                 graphics.DrawString(text, selectedFont, Brushes.Black, position, StringFormat.GenericTypographic));
         }
 
         public void FeedNPrintLines(byte linesCount)
         {
-            AddElement(normalFont.GetHeight(100f) * linesCount, (graphics, position) => { });
+            AddElement(graphics => LineHeight(graphics, normalFont) * linesCount, (graphics, position) => { });
         }
 
         public void FeedNDotRows(byte rowsCount)
         {
-            AddElement(rowsCount * 100f / PRINTER_DPI, (graphics, position) => { });
+            AddElement(graphics => rowsCount * PAGE_UNITS_PER_INCH / PRINTER_DPI, (graphics, position) => { });
         }
 
         public void PerformKnifeCut(PrinterCutMode cutMode)
@@ -150,8 +160,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
                 }
             }
 
-            float scale = 100f / PRINTER_DPI;
-            AddElement(bitmap.Height * scale, (graphics, position) =>
+            float scale = PAGE_UNITS_PER_INCH / PRINTER_DPI;
+            AddElement(graphics => bitmap.Height * scale, (graphics, position) =>
                 graphics.DrawImage(bitmap, position.X, position.Y, bitmap.Width * scale, bitmap.Height * scale));
         }
 
@@ -161,7 +171,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
         public void PrintBarcode(byte[] barcode)
         {
             string code = barcode.ToUInt64().ToString("000000000000");
-            AddElement(barcodeFont.GetHeight(100f), (graphics, position) =>
+            AddElement(graphics => LineHeight(graphics, barcodeFont), (graphics, position) =>
                 graphics.DrawString(code, barcodeFont, Brushes.Black, position, StringFormat.GenericTypographic));
         }
 
@@ -187,11 +197,15 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
                 int next = 0;
                 document.PrintPage += (sender, e) =>
                 {
-                    float y = e.MarginBounds.Top;
-                    while (next < elements.Count && (y + heights[next] <= e.MarginBounds.Bottom || y == e.MarginBounds.Top))
+                    // поля страницы заданы в 1/100 дюйма
+                    e.Graphics.PageUnit = GraphicsUnit.Point;
+                    float top = e.MarginBounds.Top * PAGE_UNITS_PER_INCH / 100f, bottom = e.MarginBounds.Bottom * PAGE_UNITS_PER_INCH / 100f;
+                    float left = e.MarginBounds.Left * PAGE_UNITS_PER_INCH / 100f;
+                    float y = top;
+                    while (next < elements.Count && (y + heights[next](e.Graphics) <= bottom || y == top))
                     {
-                        elements[next](e.Graphics, new PointF(e.MarginBounds.Left, y));
-                        y += heights[next];
+                        elements[next](e.Graphics, new PointF(left, y));
+                        y += heights[next](e.Graphics);
                         next++;
                     }
                     e.HasMorePages = next < elements.Count;

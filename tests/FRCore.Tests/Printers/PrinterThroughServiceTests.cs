@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -40,6 +42,16 @@ namespace FRCore.Tests.Printers
             Assert.True(reply.Length > 1 && reply[1] == Error.ERR_00H.Code, BitConverter.ToString(reply));
         }
 
+        /// <summary> Opens a shift, sells 2 x 50.00 on a receipt paid in cash and takes an X report. </summary>
+        static void SellAndReport(ServiceFixture fixture)
+        {
+            Ok(fixture.Send(0xE0));
+            Ok(fixture.Send(0x8D, 0));
+            Ok(fixture.Send(0x80, Number(2000, 5).Concat(Number(5000, 5)).Concat(new byte[] { 1, 0, 0, 0, 0 }).Concat(Text("Хлеб ржаной")).ToArray()));
+            Ok(fixture.Send(0x85, Number(10000, 5).Concat(new byte[15 + 2 + 4]).Concat(Text("")).ToArray()));
+            Ok(fixture.Send(0x40));
+        }
+
         [Theory]
         [InlineData("DEFAULT"), InlineData("EPSONT88IV"), InlineData("CITIZENCTS310II"), InlineData("SENORGTP180"), InlineData("BIXOLONSRP350III")]
         [InlineData("BIRCHBPT3B"), InlineData("PIRIT"), InlineData("RONGTARP328"), InlineData("NCR7197"), InlineData("MEBIUS3K")]
@@ -52,11 +64,7 @@ namespace FRCore.Tests.Printers
                     Printer = PrinterDriverType.GetByCode(model), MoneyBox = MoneyBoxDriverType.DEFAULT, PrinterSettings = new Dictionary<string, string>()
                 }, qrCode: new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 0.4f }))
             {
-                Ok(fixture.Send(0xE0));
-                Ok(fixture.Send(0x8D, 0));
-                Ok(fixture.Send(0x80, Number(2000, 5).Concat(Number(5000, 5)).Concat(new byte[] { 1, 0, 0, 0, 0 }).Concat(Text("Хлеб ржаной")).ToArray()));
-                Ok(fixture.Send(0x85, Number(10000, 5).Concat(new byte[15 + 2 + 4]).Concat(Text("")).ToArray()));
-                Ok(fixture.Send(0x40));
+                SellAndReport(fixture);
                 Ok(fixture.Send(0x28, 0));
 
                 // the cash payment opens the drawer too: the POS's own pulse comes after the report
@@ -101,6 +109,41 @@ namespace FRCore.Tests.Printers
                 Assert.Equal(50, tables.SettingsTable.MoneyBoxOpenImpulsePeriod);
                 Assert.Equal(new byte[] { 0, 0 }, tables[6].GetField(1, 1).ReadValue());
             }
+        }
+        /// <summary>
+        /// WINDOWS on the CUPS printer "PDF" of cups-pdf (see DeviceDrivers.Tests' WindowsPrinterTests): the receipt and
+        /// the report, each ended by its cut, land as two PDFs in ~/PDF (Cyrillic is not read back from them)
+        /// </summary>
+        [Fact]
+        public void WindowsPrinterPrintsReceiptAndXReportAsPdfs()
+        {
+            var output = new DirectoryInfo(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF"));
+            var started = DateTime.Now.AddSeconds(-1);
+            using (var fixture = new ServiceFixture(deviceDrivers: new DeviceDriversConfiguration
+                {
+                    Printer = PrinterDriverType.WINDOWS, MoneyBox = MoneyBoxDriverType.DEFAULT,
+                    PrinterSettings = new Dictionary<string, string> { { "PrinterName", "PDF" }, { "BillWidth", "42" }, { "FontName", "DejaVu Sans Mono" } }
+                }, qrCode: new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 0.4f }))
+            {
+                SellAndReport(fixture);
+                Assert.Equal(0, fixture.Send(0x11)[16]);
+            }
+
+            FileInfo[] pdfs = new FileInfo[0];
+            for (int i = 0; i < 100 && pdfs.Length < 2; i++, Thread.Sleep(200))
+                pdfs = output.Exists ? output.GetFiles("*.pdf").Where(x => x.LastWriteTime >= started).OrderBy(x => x.LastWriteTime).ToArray() : pdfs;
+            Assert.Equal(2, pdfs.Length);
+            var receipt = PdfText(pdfs[0]);
+            Assert.True(receipt.Contains("2.000 X 50.00") && receipt.Contains("=100.00"), receipt);
+            Assert.Contains("0001", PdfText(pdfs[1]));
+        }
+
+        static string PdfText(FileInfo pdf)
+        {
+            var gs = Process.Start(new ProcessStartInfo("gs", "-q -sDEVICE=txtwrite -o - \"" + pdf.FullName + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            string text = gs.StandardOutput.ReadToEnd();
+            gs.WaitForExit();
+            return text;
         }
     }
 }
