@@ -94,6 +94,12 @@ namespace OFDServer
                 if (!Books.KINDS.ContainsKey(request.Name))
                     return Result(FAILED, "Неизвестная операция " + request.Name);
 
+                // a request sent again (the same client GUID: repeated after a crash) gets the document it registered
+                string guid = request.Text("ClientSystemGUID");
+                ExtendedBill registered = string.IsNullOrEmpty(guid) ? null : kkm.Documents.Values.FirstOrDefault(x => x.ClientSystemGUID == guid);
+                if (registered != null)
+                    return Result(OK, null, registered);
+
                 Operation operation = Books.ReadOperation(request);
                 int documentNumber = ++kkm.DocumentNumber;
 

@@ -72,7 +72,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.Fisc
 
         public void Close(CloseMessageData data)
         {
-            // позиции запроса создаются из данных продаж и модификаторов; данные закрытия хранятся для повтора
+            // позиции запроса - только данные позиций и модификаторов; данные закрытия хранятся для повтора
             AbstractComplexOperationRequest request = RequestCreator.Create(data);
             RequestCreator.Add(data);
             request.OperationDateTime = DateTimeOffset.Now;
