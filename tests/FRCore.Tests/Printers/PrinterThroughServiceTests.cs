@@ -19,7 +19,7 @@ using Xunit;
 namespace FRCore.Tests.Printers
 {
     /// <summary>
-    /// The program set to a serial printer (DevicePrinterDriverType, money box DEFAULT) with the model's simulator on the
+    /// The program set to a serial printer (its PrinterDriverType, money box DEFAULT) with the model's simulator on the
     /// device port: the POS opens a shift, sells on a receipt, takes an X report, asks for the state and opens the drawer;
     /// the simulator's paper shows what was printed, and paper out on the simulator reaches the POS in the state flags.
     /// </summary>
@@ -70,7 +70,7 @@ namespace FRCore.Tests.Printers
                 // the cash payment opens the drawer too: the POS's own pulse comes after the report
                 string paper = "";
                 for (int i = 0; i < 50 && !(paper.IndexOf("X-ОТЧЕТ") > 0 && paper.LastIndexOf("[drawer") > paper.IndexOf("X-ОТЧЕТ")); i++, Thread.Sleep(100))
-                    paper = System.IO.File.ReadAllText(device.OutputPath);
+                    paper = File.ReadAllText(device.OutputPath);
                 int item = paper.IndexOf("Хлеб ржаной"), report = paper.IndexOf("X-ОТЧЕТ", item + 1);
                 Assert.True(item > 0 && report > item && paper.LastIndexOf("[drawer") > report, paper);
                 Assert.DoesNotContain("Отказ печати", paper);
@@ -84,6 +84,7 @@ namespace FRCore.Tests.Printers
                 Assert.True((state[13] & 0x80) == 0 && state[16] == SubMode.SUBMODE_1.Number, BitConverter.ToString(state));
             }
         }
+
         /// <summary>
         /// DEFAULT: a money-box setting the POS writes reaches the Shtrih printer's table (0x1E), and copying the tables
         /// from the device (0x1F for every field) brings its values into the program's tables, also over a field only
@@ -110,6 +111,7 @@ namespace FRCore.Tests.Printers
                 Assert.Equal(new byte[] { 0, 0 }, tables[6].GetField(1, 1).ReadValue());
             }
         }
+
         /// <summary>
         /// WINDOWS on the CUPS printer "PDF" of cups-pdf (see DeviceDrivers.Tests' WindowsPrinterTests): the receipt and
         /// the report, each ended by its cut, land as two PDFs in ~/PDF (Cyrillic is not read back from them)
@@ -131,7 +133,7 @@ namespace FRCore.Tests.Printers
 
             FileInfo[] pdfs = new FileInfo[0];
             for (int i = 0; i < 100 && pdfs.Length < 2; i++, Thread.Sleep(200))
-                pdfs = output.Exists ? output.GetFiles("*.pdf").Where(x => x.LastWriteTime >= started).OrderBy(x => x.LastWriteTime).ToArray() : pdfs;
+                pdfs = output.Exists ? output.GetFiles("*.pdf").Where(x => x.LastWriteTime >= started).OrderBy(x => x.LastWriteTime).ThenBy(x => x.Name.Length).ThenBy(x => x.Name).ToArray() : pdfs;
             Assert.Equal(2, pdfs.Length);
             var receipt = PdfText(pdfs[0]);
             Assert.True(receipt.Contains("2.000 X 50.00") && receipt.Contains("=100.00"), receipt);
