@@ -40,6 +40,7 @@ namespace DeviceDrivers.Tests
             var text = Process.Start(new ProcessStartInfo("gs", "-q -sDEVICE=txtwrite -o - \"" + pdf.FullName + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             string content = text.StandardOutput.ReadToEnd();
             text.WaitForExit();
+            pdf.Delete();
             // the PDF's fonts carry no Unicode map for Cyrillic: the Latin and digits are read back
             Assert.True(content.IndexOf("=100.00") > content.IndexOf("2 x 50.00") && content.IndexOf("2 x 50.00") >= 0, content);
         }

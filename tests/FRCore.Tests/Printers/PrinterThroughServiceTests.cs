@@ -138,6 +138,8 @@ namespace FRCore.Tests.Printers
             var receipt = PdfText(pdfs[0]);
             Assert.True(receipt.Contains("2.000 X 50.00") && receipt.Contains("=100.00"), receipt);
             Assert.Contains("0001", PdfText(pdfs[1]));
+            foreach (var pdf in pdfs)
+                pdf.Delete();
         }
 
         static string PdfText(FileInfo pdf)
