@@ -23,7 +23,9 @@ namespace LibUsbDotNet
 
         internal UsbEndpointWriter(string path)
         {
-            stream = new FileStream(path, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
+            // a file grows at its end; a pty (a device simulator's line) cannot seek
+            stream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite);
+            if (stream.CanSeek) { stream.Seek(0, SeekOrigin.End); }
         }
 
         public ErrorCode Write(byte[] buffer, int offset, int count, int timeout, out int transferLength)

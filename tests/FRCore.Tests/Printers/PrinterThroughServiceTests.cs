@@ -56,9 +56,13 @@ namespace FRCore.Tests.Printers
         [InlineData("DEFAULT"), InlineData("EPSONT88IV"), InlineData("CITIZENCTS310II"), InlineData("SENORGTP180"), InlineData("BIXOLONSRP350III")]
         [InlineData("BIRCHBPT3B"), InlineData("PIRIT"), InlineData("RONGTARP328"), InlineData("NCR7197"), InlineData("MEBIUS3K")]
         [InlineData("ATOL77F"), InlineData("AURAFR01"), InlineData("FPG1000FKZ"), InlineData("PRIM88")]
+        [InlineData("TG2480H")]
         public void PrintsReceiptAndXReportReportsPaperOutAndOpensDrawer(string model)
         {
+            // TG2480H (USB, no drawer of its own): the LibUsbDotNet stand-in carries its endpoints over the simulator's line
+            bool usb = model == "TG2480H";
             using (var device = new SimulatedDevice(model))
+            using (new UsbDevice(usb ? device.PortName : null))
             using (var fixture = new ServiceFixture(deviceProtocol: device.Configuration, deviceDrivers: new DeviceDriversConfiguration
                 {
                     Printer = PrinterDriverType.GetByCode(model), MoneyBox = MoneyBoxDriverType.DEFAULT, PrinterSettings = new Dictionary<string, string>()
@@ -68,11 +72,11 @@ namespace FRCore.Tests.Printers
                 Ok(fixture.Send(0x28, 0));
 
                 // the cash payment opens the drawer too: the POS's own pulse comes after the report
-                string paper = "";
-                for (int i = 0; i < 50 && !(paper.IndexOf("X-ОТЧЕТ") > 0 && paper.LastIndexOf("[drawer") > paper.IndexOf("X-ОТЧЕТ")); i++, Thread.Sleep(100))
+                string paper = "", last = usb ? "[cut" : "[drawer";
+                for (int i = 0; i < 50 && !(paper.IndexOf("X-ОТЧЕТ") > 0 && paper.LastIndexOf(last) > paper.IndexOf("X-ОТЧЕТ")); i++, Thread.Sleep(100))
                     paper = File.ReadAllText(device.OutputPath);
                 int item = paper.IndexOf("Хлеб ржаной"), report = paper.IndexOf("X-ОТЧЕТ", item + 1);
-                Assert.True(item > 0 && report > item && paper.LastIndexOf("[drawer") > report, paper);
+                Assert.True(item > 0 && report > item && paper.LastIndexOf(last) > report && paper.Contains("[drawer") != usb, paper);
                 Assert.DoesNotContain("Отказ печати", paper);
                 Assert.True(paper.IndexOf("[cut", item) > item && paper.IndexOf("[cut", item) < report && paper.IndexOf("[cut", report) > report, paper);
 
@@ -140,6 +144,22 @@ namespace FRCore.Tests.Printers
             Assert.Contains("0001", PdfText(pdfs[1]));
             foreach (var pdf in pdfs)
                 pdf.Delete();
+        }
+
+        /// <summary> The USB device the LibUsbDotNet stand-in finds (both endpoints on one path); none when null. </summary>
+        sealed class UsbDevice : IDisposable
+        {
+            public UsbDevice(string path)
+            {
+                Environment.SetEnvironmentVariable("LIBUSB_DEVICE_0DD4_01A8", path);
+                Environment.SetEnvironmentVariable("LIBUSB_DEVICE_0DD4_01A8_IN", path);
+            }
+
+            public void Dispose()
+            {
+                Environment.SetEnvironmentVariable("LIBUSB_DEVICE_0DD4_01A8", null);
+                Environment.SetEnvironmentVariable("LIBUSB_DEVICE_0DD4_01A8_IN", null);
+            }
         }
 
         static string PdfText(FileInfo pdf)
