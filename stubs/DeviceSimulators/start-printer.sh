@@ -2,11 +2,12 @@
 # Starts the stand-in device for the configured printer: a socat pty pair and the simulator on one
 # end, under the pty shim. usage: start-printer.sh <PrinterDriverType> <run-dir> [<program-side-path>]
 # Prints the path the program must use as DeviceCOMPortName (the third argument where given) (nothing for the printers without a
-# serial device: FILE, POS, WINDOWS, TG2480H). What the device prints goes to
+# device line: FILE, POS, WINDOWS). For the USB printer TG2480H the path is the line the LibUsbDotNet stand-in must
+# carry its endpoints over: LIBUSB_DEVICE_0DD4_01A8=<path> LIBUSB_DEVICE_0DD4_01A8_IN=<path>. What the device prints goes to
 # <run-dir>/printer-<type>.txt; the process ids to <run-dir>/printer-socat.pid, printer-simulator.pid.
 set -e
 type="$1"; run="$2"; port="${3:-$2/printer-program}"; here=$(cd "$(dirname "$0")" && pwd)
-case "$type" in FILE|POS|WINDOWS|TG2480H) exit 0 ;; esac
+case "$type" in FILE|POS|WINDOWS) exit 0 ;; esac
 exe=$(ls "$here"/bin/*/DeviceSimulators.exe | head -n 1)
 mkdir -p "$run"
 [ -f "$here/../ptyshim/ptyshim.so" ] || "$here/../ptyshim/build.sh"
