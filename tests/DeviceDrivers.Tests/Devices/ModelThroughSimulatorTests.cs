@@ -17,7 +17,6 @@ using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PRIM;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.RONGTA.RP328;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP180;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH.Enums;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Protocol.Configurations;
 using Xunit;
 using MoneyBoxes = com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.MoneyBoxes;
@@ -26,7 +25,7 @@ namespace DeviceDrivers.Tests.Devices
 {
     /// <summary>
     /// Each serial model's printer adapter and money-box driver, created as FRCore's DeviceDriversManager creates
-    /// them (empty printer settings, money box DEFAULT, impulse 50/100 ms), against its simulator: a receipt and a
+    /// them (empty printer settings, money box DEFAULT, impulse 50/100 ms; DEFAULT is a Shtrih-M register, access password 30), against its simulator: a receipt and a
     /// report (text and bold), cuts, the state the adapter reports (paper out from the simulator's state switch)
     /// and the drawer, checked on the simulator's print log.
     /// </summary>
@@ -51,6 +50,12 @@ namespace DeviceDrivers.Tests.Devices
         {
             switch (model)
             {
+                case "DEFAULT":
+                {
+                    var protocol = new SHTRIHProtocolImplementation(configuration);
+                    var driver = new SHTRIHDeviceDriver(protocol, 30);
+                    return new Model { Protocol = protocol, Printer = new SHTRIH_M_FR_PrinterAdapter(driver), MoneyBox = new SHTRIHCashDrawerAdapter(driver) };
+                }
                 case "PRIM88":
                 {
                     var protocol = new PRIM88ProtocolImplementation(configuration);
@@ -146,7 +151,7 @@ namespace DeviceDrivers.Tests.Devices
         [InlineData("NCR7197"), InlineData("MEBIUS3K")]
         [InlineData("ATOL77F"), InlineData("AURAFR01")]
         [InlineData("FPG1000FKZ")]
-        [InlineData("PRIM88")]
+        [InlineData("PRIM88"), InlineData("DEFAULT")]
         public void PrintsCutsReportsStateAndOpensDrawer(string modelName)
         {
             using (var device = new SimulatedDevice(modelName))
@@ -180,36 +185,6 @@ namespace DeviceDrivers.Tests.Devices
                 Until(() => printer.PaperOut);
                 Assert.True(printer.PaperOut);
                 Assert.False(printer.IsReady);
-            }
-        }
-
-        /// <summary>
-        /// DEFAULT (a Shtrih-M register as printer, access password 30): the device driver and money-box adapter the
-        /// manager creates; the SHTRIH printer adapters are not built yet (IGraphic.Split), so their calls are made on
-        /// the device driver, and paper out is read from the short state as the adapter reads it
-        /// </summary>
-        [Fact]
-        public void ShtrihPrintsCutsReportsStateAndOpensDrawer()
-        {
-            using (var device = new SimulatedDevice("DEFAULT"))
-            using (var protocol = new SHTRIHProtocolImplementation(device.Configuration))
-            {
-                var driver = new SHTRIHDeviceDriver(protocol, 30);
-                Assert.True(driver.PerformShortStateRequest().FRStateFlags.OpticalSensorCheckRoll);
-
-                driver.PrintString("Хлеб 2 x 50.00");
-                driver.PrintBoldString("ИТОГ =100.00");
-                driver.PerformKnifeCut(SHTRIHCutType.FullCut);
-                new SHTRIHCashDrawerAdapter(driver).OpenMoneyBox(0);
-
-                var paper = device.Paper("drawer");
-                Assert.NotEqual(LineOf(paper, "Хлеб 2 x 50.00").Replace("Хлеб 2 x 50.00", ""), LineOf(paper, "ИТОГ =100.00").Replace("ИТОГ =100.00", ""));
-                Assert.True(paper.IndexOf("[cut", paper.IndexOf("ИТОГ =100.00")) > 0, paper);
-                Assert.Contains("[drawer", paper);
-                Assert.True(driver.PerformShortStateRequest().FRStateFlags.MoneyBox);
-
-                device.SetState("paper-out");
-                Assert.False(driver.PerformShortStateRequest().FRStateFlags.OpticalSensorCheckRoll);
             }
         }
     }
