@@ -146,6 +146,40 @@ namespace FRCore.Tests.Printers
                 pdf.Delete();
         }
 
+        /// <summary>
+        /// POS (OPOS) through the Microsoft.PointOfService stand-in, whose receipt station is a file: the receipt and the
+        /// report, each with its cut
+        /// </summary>
+        [Fact]
+        public void OposPrinterPrintsReceiptAndXReport()
+        {
+            var output = Path.Combine(Path.GetTempPath(), "opos-" + Guid.NewGuid().ToString("N") + ".txt");
+            Environment.SetEnvironmentVariable("POS_PRINTER_TestPrinter", output);
+            try
+            {
+                using (var fixture = new ServiceFixture(deviceDrivers: new DeviceDriversConfiguration
+                    {
+                        Printer = PrinterDriverType.POS, MoneyBox = MoneyBoxDriverType.DEFAULT,
+                        PrinterSettings = new Dictionary<string, string> { { "LogicDeviceName", "TestPrinter" } }
+                    }, qrCode: new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 0.4f }))
+                {
+                    SellAndReport(fixture);
+                    Assert.Equal(0, fixture.Send(0x11)[16]);
+                }
+
+                var paper = File.ReadAllText(output);
+                int item = paper.IndexOf("Хлеб ржаной"), report = paper.IndexOf("X-ОТЧЕТ", item + 1);
+                Assert.True(item > 0 && report > item && paper.IndexOf("[CUT", item) < report && paper.IndexOf("[CUT", report) > report, paper);
+                Assert.Contains("[BITMAP", paper);
+                Assert.DoesNotContain("Отказ печати", paper);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("POS_PRINTER_TestPrinter", null);
+                File.Delete(output);
+            }
+        }
+
         /// <summary> The USB device the LibUsbDotNet stand-in finds (both endpoints on one path); none when null. </summary>
         sealed class UsbDevice : IDisposable
         {

@@ -46,7 +46,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
             {
             InitializeDevicePart(emulatorType, deviceDriversConfiguration, protocolConfiguration, deviceAccessPassword, tablesManager);
 
-            FilePrinterAdapter = (PrinterAdapter as FilePrinterAdapter) ?? new FilePrinterAdapter(new System.IO.DirectoryInfo(@"Data\Printer"));
+            FilePrinterAdapter = (PrinterAdapter as FilePrinterAdapter) ?? new FilePrinterAdapter(new System.IO.DirectoryInfo(System.IO.Path.Combine("Data", "Printer")));
 
             PrinterDriver = new PrinterDriver(PrinterAdapter, deviceDriversConfiguration.AcceptMultilineText, deviceDriversConfiguration.SplitTextOnOverflow);
             FilePrinterDriver = new PrinterDriver((IPrinterAdapter)FilePrinterAdapter, deviceDriversConfiguration.AcceptMultilineText, deviceDriversConfiguration.SplitTextOnOverflow);
@@ -179,7 +179,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
             {
             ProtocolImplementation = null;
             TableStorageDriver = null;
-            PrinterAdapter = new FilePrinterAdapter(new System.IO.DirectoryInfo(@"Data\Printer"));
+            PrinterAdapter = new FilePrinterAdapter(new System.IO.DirectoryInfo(System.IO.Path.Combine("Data", "Printer")));
             MoneyBoxDriver = new SimpleMoneyBoxDriver();
             }
 
@@ -255,7 +255,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
                                                          deviceDriversConfiguration.PrinterSettings.ValueOrDefault("CommandTimeout").SafelyParseInt() ?? 60,
                                                          deviceDriversConfiguration.PrinterSettings.ValueOrDefault("ReconnectCount").SafelyParseInt() ?? 5,
                                                          deviceDriversConfiguration.PrinterSettings.ValueOrDefault("ReconnectTimeout").SafelyParseInt() ?? 3,
-                                                         new System.IO.DirectoryInfo(@"Data\Printer"));
+                                                         new System.IO.DirectoryInfo(System.IO.Path.Combine("Data", "Printer")));
             MoneyBoxDriver = new SimpleMoneyBoxDriver();
             }
 
