@@ -36,8 +36,8 @@ namespace FRCore.Tests.Shtrih
         /// <param name="deviceDrivers">printer and money box (default: the FILE printer)</param>
         /// <param name="deviceProtocol">the device COM port of a serial printer</param>
         /// <param name="qrCode">the receipt's QR code settings (default: scale Auto over the whole graphic line)</param>
-        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, ServiceFixture previous = null,
-            TicketRequestCreatorType ticketRequestCreator = null, bool parseTextBlock = false,
+        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, RoundingConfiguration rounding = null,
+            ServiceFixture previous = null, TicketRequestCreatorType ticketRequestCreator = null, bool parseTextBlock = false,
             DeviceDriversConfiguration deviceDrivers = null, ProtocolConfiguration deviceProtocol = null, QRCodeConfiguration qrCode = null)
         {
             if (previous != null) previous.Service.Dispose();
@@ -52,7 +52,7 @@ namespace FRCore.Tests.Shtrih
             if (previous == null) host.Open();
 
             Service = new FRServiceImpl(HardwareFootprintSourceType.FILE, new BehaviourConfiguration { Scheme = BehaviourScheme.GetByCode(scheme), Settings = "" },
-                new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
+                rounding ?? new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
                 false, false, false, PrintAddressType.LONG, "30",
                 deviceDrivers ?? new DeviceDriversConfiguration { Printer = PrinterDriverType.FILE }, deviceProtocol,
                 new FiscalizationConfiguration
@@ -83,6 +83,12 @@ namespace FRCore.Tests.Shtrih
             var reply = Service.Process(command);
             Service.Delete(command);
             return reply;
+        }
+
+        /// <summary>Takes the OFD stand-in off the network: the program's calls find no listener.</summary>
+        public void AbortOfd()
+        {
+            host.Abort();
         }
 
         public void Dispose()
