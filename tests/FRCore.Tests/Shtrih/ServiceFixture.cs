@@ -7,6 +7,7 @@ using System.ServiceModel;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Configuration;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Enums;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Enums.Drivers;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Protocol.Configurations;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Configuration;
 using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Configurations;
@@ -33,8 +34,12 @@ namespace FRCore.Tests.Shtrih
 
         /// <param name="previous">a fixture whose service is stopped here (as a crash ends the process): the new service
         /// starts over the same ./Data and OFD stand-in</param>
+        /// <param name="deviceDrivers">printer and money box (default: the FILE printer)</param>
+        /// <param name="deviceProtocol">the device COM port of a serial printer</param>
+        /// <param name="qrCode">the receipt's QR code settings (default: scale Auto over the whole graphic line)</param>
         public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, RoundingConfiguration rounding = null,
             ServiceFixture previous = null, TicketRequestCreatorType ticketRequestCreator = null, bool parseTextBlock = false,
+            DeviceDriversConfiguration deviceDrivers = null, ProtocolConfiguration deviceProtocol = null, QRCodeConfiguration qrCode = null,
             StateChangedEventHandler stateChanged = null)
         {
             if (previous != null) previous.Service.Dispose();
@@ -51,7 +56,7 @@ namespace FRCore.Tests.Shtrih
             Service = new FRServiceImpl(HardwareFootprintSourceType.FILE, new BehaviourConfiguration { Scheme = BehaviourScheme.GetByCode(scheme), Settings = "" },
                 rounding ?? new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
                 false, false, false, PrintAddressType.LONG, "30",
-                new DeviceDriversConfiguration { Printer = PrinterDriverType.FILE }, null,
+                deviceDrivers ?? new DeviceDriversConfiguration { Printer = PrinterDriverType.FILE }, deviceProtocol,
                 new FiscalizationConfiguration
                 {
                     PaymentTypeNumbers = new[] { 1, 2, 3, 4 }, FSCServiceUrl = new Uri(Ofd.Options.Url), ProxyType = ProxyType.NONE,
@@ -61,7 +66,7 @@ namespace FRCore.Tests.Shtrih
                     TicketRequestCreatorType = ticketRequestCreator, ShouldParseTextBlock = parseTextBlock
                 }, stateChanged,
                 new SettingsConfiguration { Applyers = new IRemoteSettingApplyer[] { new OFDUrlSettingApplyer(), new AllowedOfflinePeriodSettingApplyer() } },
-                new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 1 },
+                qrCode ?? new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 1 },
                 new QRCodeMarkConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto });
             Service.InitializeService();
             if (initialize && !Service.IsInitialized())
