@@ -20,7 +20,9 @@ host=$(setting HostCOMPortName)
 rm -f "$host" "$run/pos"
 socat pty,raw,echo=0,link="$host" pty,raw,echo=0,link="$run/pos" &
 pids+=($!)
-stubs/DeviceSimulators/start-printer.sh "$(setting DevicePrinterDriverType)" "$run" "$(setting DeviceCOMPortName)"
+device=$(stubs/DeviceSimulators/start-printer.sh "$(setting DevicePrinterDriverType)" "$run" "$(setting DeviceCOMPortName)")
+# the USB printer TG2480H reaches its simulator through the LibUsbDotNet stand-in
+export LIBUSB_DEVICE_0DD4_01A8=$device LIBUSB_DEVICE_0DD4_01A8_IN=$device
 rm -rf "$bin/Data"
 echo "POS port: $run/pos; IFRService: $(sed -n 's/.*endpoint address="\([^"]*\)".*/\1/p' "$bin/NeoFiscalDriver.exe.config")"
 cd "$bin"

@@ -66,7 +66,7 @@ namespace FRCore.Tests.Printers
             using (var fixture = new ServiceFixture(deviceProtocol: device.Configuration, deviceDrivers: new DeviceDriversConfiguration
                 {
                     Printer = PrinterDriverType.GetByCode(model), MoneyBox = MoneyBoxDriverType.DEFAULT, PrinterSettings = new Dictionary<string, string>()
-                }, qrCode: new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 0.4f }))
+                }))
             {
                 SellAndReport(fixture);
                 Ok(fixture.Send(0x28, 0));
@@ -129,7 +129,7 @@ namespace FRCore.Tests.Printers
                 {
                     Printer = PrinterDriverType.WINDOWS, MoneyBox = MoneyBoxDriverType.DEFAULT,
                     PrinterSettings = new Dictionary<string, string> { { "PrinterName", "PDF" }, { "BillWidth", "42" }, { "FontName", "DejaVu Sans Mono" } }
-                }, qrCode: new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 0.4f }))
+                }))
             {
                 SellAndReport(fixture);
                 Assert.Equal(0, fixture.Send(0x11)[16]);
@@ -161,7 +161,7 @@ namespace FRCore.Tests.Printers
                     {
                         Printer = PrinterDriverType.POS, MoneyBox = MoneyBoxDriverType.DEFAULT,
                         PrinterSettings = new Dictionary<string, string> { { "LogicDeviceName", "TestPrinter" } }
-                    }, qrCode: new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 0.4f }))
+                    }))
                 {
                     SellAndReport(fixture);
                     Assert.Equal(0, fixture.Send(0x11)[16]);

@@ -36,10 +36,9 @@ namespace FRCore.Tests.Shtrih
         /// starts over the same ./Data and OFD stand-in</param>
         /// <param name="deviceDrivers">printer and money box (default: the FILE printer)</param>
         /// <param name="deviceProtocol">the device COM port of a serial printer</param>
-        /// <param name="qrCode">the receipt's QR code settings (default: scale Auto over the whole graphic line)</param>
         public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, RoundingConfiguration rounding = null,
             ServiceFixture previous = null, TicketRequestCreatorType ticketRequestCreator = null, bool parseTextBlock = false,
-            DeviceDriversConfiguration deviceDrivers = null, ProtocolConfiguration deviceProtocol = null, QRCodeConfiguration qrCode = null,
+            DeviceDriversConfiguration deviceDrivers = null, ProtocolConfiguration deviceProtocol = null,
             StateChangedEventHandler stateChanged = null)
         {
             if (previous != null) previous.Service.Dispose();
@@ -66,7 +65,7 @@ namespace FRCore.Tests.Shtrih
                     TicketRequestCreatorType = ticketRequestCreator, ShouldParseTextBlock = parseTextBlock
                 }, stateChanged,
                 new SettingsConfiguration { Applyers = new IRemoteSettingApplyer[] { new OFDUrlSettingApplyer(), new AllowedOfflinePeriodSettingApplyer() } },
-                qrCode ?? new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 1 },
+                new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 0.4f },
                 new QRCodeMarkConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto });
             Service.InitializeService();
             if (initialize && !Service.IsInitialized())
