@@ -32,8 +32,11 @@ namespace FRCore.Tests.Shtrih
 
         /// <param name="previous">a fixture whose service is stopped here (as a crash ends the process): the new service
         /// starts over the same ./Data and OFD stand-in</param>
+        /// <param name="schemeSettings">the behaviour scheme's settings string (BehaviourConfiguration.Settings)</param>
+        /// <param name="printer">printer and money box (default: the FILE printer)</param>
         public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, ServiceFixture previous = null,
-            TicketRequestCreatorType ticketRequestCreator = null, bool parseTextBlock = false)
+            TicketRequestCreatorType ticketRequestCreator = null, bool parseTextBlock = false, string schemeSettings = "",
+            bool printXReportToFile = false, bool printZReportToFile = false, DeviceDriversConfiguration printer = null)
         {
             if (previous != null) previous.Service.Dispose();
             else Clean();
@@ -46,10 +49,10 @@ namespace FRCore.Tests.Shtrih
             host = previous != null ? previous.host : Program.Host(Ofd);
             if (previous == null) host.Open();
 
-            Service = new FRServiceImpl(HardwareFootprintSourceType.FILE, new BehaviourConfiguration { Scheme = BehaviourScheme.GetByCode(scheme), Settings = "" },
+            Service = new FRServiceImpl(HardwareFootprintSourceType.FILE, new BehaviourConfiguration { Scheme = BehaviourScheme.GetByCode(scheme), Settings = schemeSettings },
                 new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
-                false, false, false, PrintAddressType.LONG, "30",
-                new DeviceDriversConfiguration { Printer = PrinterDriverType.FILE }, null,
+                false, printXReportToFile, printZReportToFile, PrintAddressType.LONG, "30",
+                printer ?? new DeviceDriversConfiguration { Printer = PrinterDriverType.FILE }, null,
                 new FiscalizationConfiguration
                 {
                     PaymentTypeNumbers = new[] { 1, 2, 3, 4 }, FSCServiceUrl = new Uri(Ofd.Options.Url), ProxyType = ProxyType.NONE,

@@ -1,0 +1,175 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Configuration;
+using com.aldalin.neofiscaldriver.DeviceDrivers.Enums.Drivers;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
+using Xunit;
+
+namespace FRCore.Tests.Shtrih
+{
+    // Cash in/out, X/Z and section/tax reports, printing commands from the POS: replies, the OFD stand-in's books and
+    // what the FILE printer wrote (Data\Printer\PrinterOutput.txt, which Mono reads as Data/Printer).
+    [Collection("FiscalMemory")]
+    public class ReportsAndPrintingTests
+    {
+        internal const byte OK = 0x00;
+        internal const string PrinterOutput = "Data/Printer/PrinterOutput.txt";
+
+        internal static byte[] Le(ulong value, int size)
+        {
+            return Enumerable.Range(0, size).Select(i => (byte)(value >> (8 * i))).ToArray();
+        }
+
+        internal static byte[] Cat(params byte[][] parts)
+        {
+            return parts.SelectMany(x => x).ToArray();
+        }
+
+        internal static byte[] Text(string text, int size = 40)
+        {
+            var bytes = Encoding.GetEncoding(1251).GetBytes(text);
+            return bytes.Concat(new byte[Math.Max(0, size - bytes.Length)]).Take(size).ToArray();
+        }
+
+        internal static ulong Read(byte[] reply, int offset, int length)
+        {
+            return Enumerable.Range(0, length).Aggregate(0UL, (sum, i) => sum | ((ulong)reply[offset + i] << (8 * i)));
+        }
+
+        internal static ServiceFixture Start(bool xToFile = false, bool zToFile = false, DeviceDriversConfiguration printer = null)
+        {
+            var fixture = new ServiceFixture(allowedTimeout: 10000, printXReportToFile: xToFile, printZReportToFile: zToFile, printer: printer);
+            Directory.CreateDirectory("Data/Printer");
+            return fixture;
+        }
+
+        // open shift, open receipt, sell 1 x 100.00 in section 1, close paid 100.00 in cash
+        internal static void Receipt(ServiceFixture f, string item = "Хлеб")
+        {
+            Assert.Equal(OK, f.Send(0xE0)[1]);
+            Assert.Equal(OK, f.Send(0x8D, 0)[1]);
+            Assert.Equal(OK, f.Send(0x80, Cat(Le(1000, 5), Le(10000, 5), new byte[] { 1, 0, 0, 0, 0 }, Text(item)))[1]);
+            Close(f);
+        }
+
+        internal static void Close(ServiceFixture f)
+        {
+            Assert.Equal(OK, f.Send(0x85, Cat(Le(10000, 5), Le(0, 5), Le(0, 5), Le(0, 5), Le(0, 2), new byte[4], Text("")))[1]);
+        }
+
+        private static byte[] Refused(byte code, byte error)
+        {
+            return new[] { code, error };
+        }
+
+        [Fact]
+        public void CashInAndOutAreRegisteredAtTheOfdAndPrintServiceBills()
+        {
+            using (var f = Start())
+            {
+                Assert.Equal(OK, f.Send(0xE0)[1]);
+                Assert.Equal(new byte[] { 0x50, OK, 30, 1, 0 }, f.Send(0x50, Le(5000, 5)));
+                Assert.Equal(new byte[] { 0x51, OK, 30, 2, 0 }, f.Send(0x51, Le(2000, 5)));
+
+                var kkm = f.Ofd.Kkms[0];
+                Assert.Equal(30m, kkm.CashSum);
+                Assert.Equal(new[] { "[Внесение]", "[Изъятие]" }, kkm.Current.Operations.Select(x => x.Type));
+                Assert.Equal(3000UL, Read(f.Send(0x1A, 241), 3, 6));
+                string printed = File.ReadAllText(PrinterOutput);
+                Assert.Matches(@"(?s)ИТОГ +=50\.00.*ВНЕСЕНИЕ +#1.*ИТОГ +=20\.00.*ИЗЪЯТИЕ +#2", printed);
+
+                // a zero sum, and cash in while a receipt is open
+                Assert.Equal(Refused(0x50, Error.ERR_8EH.Code), f.Send(0x50, Le(0, 5)));
+                Assert.Equal(OK, f.Send(0x8D, 0)[1]);
+                Assert.Equal(Refused(0x51, Error.ERR_73H.Code), f.Send(0x51, Le(100, 5)));
+                Assert.Equal(2, kkm.Current.Operations.Count);
+            }
+        }
+
+        [Fact]
+        public void XSectionsAndTaxesReportsComeFromTheOfdAndArePrinted()
+        {
+            using (var f = Start())
+            {
+                Assert.Equal(OK, f.Send(0xE0)[1]);
+                // no operation in the shift yet
+                Assert.Equal(Refused(0x40, Error.ERR_73H.Code), f.Send(0x40));
+                Assert.Equal(OK, f.Send(0x8D, 0)[1]);
+                Assert.Equal(OK, f.Send(0x80, Cat(Le(2000, 5), Le(5000, 5), new byte[] { 1, 0, 0, 0, 0 }, Text("Соль")))[1]);
+                Close(f);
+                // reports need the administrator's password
+                Assert.Equal(Refused(0x40, Error.ERR_4FH.Code), f.Service.Process(new byte[] { 0x40, 1, 0, 0, 0 }));
+
+                Assert.Equal(new byte[] { 0x40, OK, 30 }, f.Send(0x40));
+                Assert.Equal(new byte[] { 0x42, OK, 30 }, f.Send(0x42));
+                Assert.Equal(new byte[] { 0x43, OK, 30 }, f.Send(0x43));
+                Assert.Equal(3, f.Ofd.Kkms[0].XReportNumber);
+
+                string printed = File.ReadAllText(PrinterOutput);
+                Assert.Matches(@"(?s)X-ОТЧЕТ.*ОТЧЕТ ПО СЕКЦИЯМ.*СЕКЦИЯ '1'.*0001 ПРОДАЖ +100\.00.*ОТЧЕТ ПО НАЛОГАМ.*ОТЧЕТ БЕЗ ГАШЕНИЯ", printed);
+                Assert.Matches(@"(?s)ОТЧЕТ ПО СЕКЦИЯМ\s.*СМЕНА №1.*ПРОДАЖ +100\.00.*ОТЧЕТ ПО НАЛОГАМ\s.*НАЛОГ А +12\.00%", printed.Substring(printed.IndexOf("ОТЧЕТ БЕЗ ГАШЕНИЯ")));
+
+                // after the Z report the shift is closed: sections and taxes reports are refused
+                Assert.Equal(OK, f.Send(0x41)[1]);
+                Assert.Equal(Refused(0x42, Error.ERR_73H.Code), f.Send(0x42));
+                Assert.Equal(Refused(0x43, Error.ERR_73H.Code), f.Send(0x43));
+            }
+        }
+
+        [Fact]
+        public void ZReportClosesTheShiftAtTheOfdResetsTheRegistersAndIsPrinted()
+        {
+            using (var f = Start())
+            {
+                Receipt(f);
+                Assert.Equal(OK, f.Send(0x50, Le(5000, 5))[1]);
+                Assert.Equal(10000UL, Read(f.Send(0x1A, 193), 3, 6));
+
+                Assert.Equal(new byte[] { 0x41, OK, 30 }, f.Send(0x41));
+
+                var kkm = f.Ofd.Kkms[0];
+                Assert.Null(kkm.Current);
+                Assert.Equal(1, kkm.ZReportNumber);
+                Assert.Single(kkm.Closed);
+                Assert.Equal(0UL, Read(f.Send(0x1A, 193), 3, 6));
+                Assert.Equal(4, f.Send(0x10)[5]);
+                Assert.Matches(@"(?s)Z-ОТЧЕТ.*СМЕНА №1.*ОТЧЕТ С ГАШЕНИЕМ.*НАЛИЧНЫХ В КАССЕ +150\.00", File.ReadAllText(PrinterOutput));
+
+                // the shift is closed already
+                Assert.Equal(Refused(0x41, Error.ERR_73H.Code), f.Send(0x41));
+            }
+        }
+
+        [Fact]
+        public void XAndZReportsGoToTheFileWhenConfiguredReceiptsToThePrinter()
+        {
+            const string Device = "Data/receipt.prn";
+            Environment.SetEnvironmentVariable("POS_PRINTER_Receipt", Device);
+            try
+            {
+                var pos = new DeviceDriversConfiguration
+                {
+                    Printer = PrinterDriverType.POS,
+                    PrinterSettings = new System.Collections.Generic.Dictionary<string, string> { { "LogicDeviceName", "Receipt" } }
+                };
+                using (var f = Start(true, true, pos))
+                {
+                    Receipt(f);
+                    Assert.Equal(OK, f.Send(0x40)[1]);
+                    Assert.Equal(OK, f.Send(0x41)[1]);
+
+                    Assert.Contains("Хлеб", File.ReadAllText(Device));
+                    Assert.DoesNotContain("ОТЧЕТ", File.ReadAllText(Device));
+                    Assert.Matches(@"(?s)X-ОТЧЕТ.*Z-ОТЧЕТ", File.ReadAllText(PrinterOutput));
+                    Assert.DoesNotContain("Хлеб", File.ReadAllText(PrinterOutput));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("POS_PRINTER_Receipt", null);
+            }
+        }
+    }
+}
