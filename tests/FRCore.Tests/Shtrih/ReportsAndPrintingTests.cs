@@ -171,5 +171,63 @@ namespace FRCore.Tests.Shtrih
                 Environment.SetEnvironmentVariable("POS_PRINTER_Receipt", null);
             }
         }
-    }
+    
+        [Fact]
+        public void StringsHeaderAndGraphicsArePrintedAndBufferedIntoAnOpenReceipt()
+        {
+            using (var f = Start())
+            {
+                // flags bit 1: receipt tape; a string for the control tape alone is not printed
+                Assert.Equal(new byte[] { 0x17, OK, 30 }, f.Send(0x17, Cat(new byte[] { 2 }, Text("Строка"))));
+                Assert.Equal(new byte[] { 0x17, OK, 30 }, f.Send(0x17, Cat(new byte[] { 1 }, Text("Контрольная"))));
+                Assert.Equal(new byte[] { 0x12, OK, 30 }, f.Send(0x12, Cat(new byte[] { 2 }, Text("Жирная", 20))));
+                Assert.Equal(new byte[] { 0x2F, OK, 30 }, f.Send(0x2F, Cat(new byte[] { 2, 2 }, Text("Шрифт 2"))));
+                // document header: title (30) and document number (2); the reply carries the continuous document number
+                Assert.Equal(new byte[] { 0x18, OK, 30, 0, 0 }, f.Send(0x18, Cat(Text("НАКЛАДНАЯ", 30), Le(7, 2))));
+
+                // graphic lines 1 and 2 (40 bytes each) printed by 0xC1 (byte line numbers) and 0xC3 (two-byte ones)
+                Assert.Equal(new byte[] { 0xC0, OK, 30 }, f.Send(0xC0, Cat(new byte[] { 1 }, Enumerable.Repeat((byte)0xAA, 40).ToArray())));
+                Assert.Equal(new byte[] { 0xC0, OK, 30 }, f.Send(0xC0, Cat(new byte[] { 2 }, Enumerable.Repeat((byte)0x55, 40).ToArray())));
+                Assert.Equal(new byte[] { 0xC1, OK, 30 }, f.Send(0xC1, 1, 2));
+                Assert.Equal(new byte[] { 0xC3, OK, 30 }, f.Send(0xC3, Cat(Le(1, 2), Le(2, 2))));
+                // barcode and graphic line go to printers that have them (the FILE printer has neither)
+                Assert.Equal(new byte[] { 0xC2, OK, 30 }, f.Send(0xC2, Le(123456789012, 5)));
+                Assert.Equal(new byte[] { 0xC5, OK, 30 }, f.Send(0xC5, Cat(Le(3, 2), Enumerable.Repeat((byte)0xFF, 40).ToArray())));
+                Assert.Equal(2, Directory.GetFiles("Data/Printer", "*.png").Length);
+
+                string printed = File.ReadAllText(PrinterOutput);
+                Assert.Matches(@"Строка +\[NORMAL\]\r?\nЖирная +\[BOLD\]\r?\nШрифт 2 +\[SHTRIH_2\]", printed);
+                Assert.DoesNotContain("Контрольная", printed);
+                Assert.Matches(@"НАКЛАДНАЯ +#0007", printed);
+                Assert.Equal(2, printed.Split(new[] { "[ГРАФИКА:" }, StringSplitOptions.None).Length - 1);
+
+                // while a receipt is open, strings and graphics go into the bill, before its total
+                Assert.Equal(OK, f.Send(0xE0)[1]);
+                Assert.Equal(OK, f.Send(0x8D, 0)[1]);
+                Assert.Equal(OK, f.Send(0x80, Cat(Le(1000, 5), Le(10000, 5), new byte[] { 1, 0, 0, 0, 0 }, Text("Хлеб")))[1]);
+                Assert.Equal(OK, f.Send(0x17, Cat(new byte[] { 2 }, Text("В чеке")))[1]);
+                Assert.Equal(OK, f.Send(0xC1, 1, 2)[1]);
+                Assert.Equal(printed, File.ReadAllText(PrinterOutput));
+                Close(f);
+                Assert.Matches(@"(?s)Хлеб.*В чеке.*\[ГРАФИКА:.*ИТОГ", File.ReadAllText(PrinterOutput).Substring(printed.Length));
+            }
+        }
+
+        [Fact]
+        public void CutFeedFontSettingsAndContinuePrinting()
+        {
+            using (var f = Start())
+            {
+                Assert.Equal(new byte[] { 0x25, OK, 30 }, f.Send(0x25, 1));
+                Assert.Equal(new byte[] { 0x25, OK, 30 }, f.Send(0x25, 0));
+                Assert.Equal(new byte[] { 0x29, OK, 30 }, f.Send(0x29, 2, 3));
+                Assert.Matches(@"(?s)\[ОТРЕЗКА: ЧАСТИЧНАЯ\].*\[ОТРЕЗКА: ПОЛНАЯ\].*\[ПРОМОТКА СТРОК: 3\]", File.ReadAllText(PrinterOutput));
+
+                // font 1 of the FILE printer: printable width 432 dots, character 12 x 25 dots, 7 fonts
+                Assert.Equal(new byte[] { 0x26, OK, 0xB0, 0x01, 12, 25, 7 }, f.Send(0x26, 1));
+                // nothing waits to be continued (no paper-out submode)
+                Assert.Equal(Refused(0xB0, Error.ERR_72H.Code), f.Send(0xB0));
+            }
+        }
+}
 }
