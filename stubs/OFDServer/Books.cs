@@ -26,6 +26,8 @@ namespace OFDServer
 
     public class Item
     {
+        public string Name;
+        public decimal Quantity;           // the request's thousandths as units
         public string Section;
         public decimal Sum;
         public List<Tuple<decimal, decimal>> Taxes = new List<Tuple<decimal, decimal>>();   // percent, sum
@@ -104,7 +106,8 @@ namespace OFDServer
 
             foreach (XElement element in request.List("Items"))
             {
-                var item = new Item { Section = SignedRequest.Text(element, "SectionCode") ?? "", Sum = SignedRequest.Decimal(element, "Sum") };
+                var item = new Item { Name = SignedRequest.Text(element, "Name"), Quantity = SignedRequest.Decimal(element, "Quantity") / 1000m,
+                    Section = SignedRequest.Text(element, "SectionCode") ?? "", Sum = SignedRequest.Decimal(element, "Sum") };
                 foreach (XElement tax in SignedRequest.List(element, "Taxes"))
                     item.Taxes.Add(Tuple.Create(SignedRequest.Decimal(tax, "Percent") / 1000m, SignedRequest.Decimal(tax, "Sum")));
                 AddModifier(result, SignedRequest.Child(element, "Modifier"));

@@ -1,40 +1,130 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using Xunit;
-using Xunit.Abstractions;
 using static FRCore.Tests.Shtrih.ReportsAndPrintingTests;
 
 namespace FRCore.Tests.Shtrih
 {
+    // A receipt under each POS-specific behaviour scheme (BehaviourConfiguration.Scheme, its settings string in
+    // BehaviourConfiguration.Settings): the scheme's subroutine builds the receipt the OFD stand-in registers.
     [Collection("FiscalMemory")]
     public class BehaviourSchemeTests
     {
-        private readonly ITestOutputHelper output;
-        public BehaviourSchemeTests(ITestOutputHelper output) { this.output = output; }
+        private static ServiceFixture Start(string scheme, string settings, TicketRequestCreatorType creator = null)
+        {
+            var fixture = new ServiceFixture(scheme, allowedTimeout: 10000, ticketRequestCreator: creator, schemeSettings: settings);
+            Directory.CreateDirectory("Data/Printer");
+            // QUANERIA answers the shift opening with the operator alone, the others with the error byte before it
+            Assert.Equal(30, fixture.Send(0xE0).Last());
+            return fixture;
+        }
 
+        // quantity (thousandths), price (hundredths), section 1, no taxes, text
+        private static byte[] Sale(ulong quantity, ulong price, string text)
+        {
+            return Cat(Le(quantity, 5), Le(price, 5), new byte[] { 1, 0, 0, 0, 0 }, Text(text));
+        }
+
+        // cash, three other payment types, no percent modifier, no taxes, no text
+        private static byte[] Payment(ulong cash)
+        {
+            return Cat(Le(cash, 5), Le(0, 5), Le(0, 5), Le(0, 5), Le(0, 2), new byte[4], Text(""));
+        }
+
+        private const string Begin = "RegEx.ItemsBegin=[^--- ТОВАРЫ];RegEx.ItemsEnd=[^--- ИТОГ];";
+        private const string QuantityPriceSum = @"(?<quantity>\d+) x (?<price>\d+\.\d+) = (?<sum>\d+\.\d+)";
+
+        // The POS prints the receipt's lines between open (0x8D) and its one sale of the total (0x80); the scheme takes
+        // the item (name, quantity 2, price 50.00) from the printed lines by the settings' patterns.
+        [Theory]
+        [InlineData("AURIKA", Begin + @"RegEx.Item.QuantityPrice=[(?<quantity>\d+) x (?<price>\d+\.\d+)];RegEx.Item.SectionCodeSum=[^Секция (?<section>\d+) = (?<sum>\d+\.\d+)]",
+            "Магазин|--- ТОВАРЫ ---|Хлеб белый|2 x 50.00|Секция 1 = 100.00|--- ИТОГ ---|Спасибо")]
+        [InlineData("BELNETOR", Begin + "RegEx.Item.QuantityPriceSum=[" + QuantityPriceSum + "]", "Магазин|--- ТОВАРЫ ---|Хлеб белый|2 x 50.00 = 100.00|--- ИТОГ ---|Спасибо")]
+        [InlineData("PRIVOTO", Begin + "RegEx.Item.QuantityPriceSum=[" + QuantityPriceSum + "]", "Магазин|--- ТОВАРЫ ---|Хлеб белый|2 x 50.00 = 100.00|--- ИТОГ ---|Спасибо")]
+        [InlineData("FRONTOL_v4", Begin + "RegEx.Item.QuantityPriceSum=[" + QuantityPriceSum + "]", "Магазин|--- ТОВАРЫ ---|Хлеб белый|2 x 50.00 = 100.00|--- ИТОГ ---|Спасибо")]
+        [InlineData("MPOS2", "RegEx.Item.PriceQuantitySum=[" + QuantityPriceSum + "]", "Хлеб белый|2 x 50.00 = 100.00|Спасибо")]
+        [InlineData("QUANERIA", "", "Хлеб белый|50,00 Х 2,000")]
+        public void PrintedReceiptIsParsedIntoItsItem(string scheme, string settings, string lines)
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            // the POS's own locale: QUANERIA reads "50,00 Х 2,000" by the current culture
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
+            try
+            {
+                using (var f = Start(scheme, settings))
+                {
+                    Assert.Equal(OK, f.Send(0x8D, 0)[1]);
+                    foreach (var line in lines.Split('|'))
+                        Assert.Equal(new byte[] { 0x17, OK, 30 }, f.Send(0x17, Cat(new byte[] { 2 }, Text(line))));
+                    Assert.Equal(new byte[] { 0x80, OK, 30 }, f.Send(0x80, Sale(1000, 10000, "Товар")));
+                    Assert.Equal(new byte[] { 0x85, OK, 30, 0, 0, 0, 0, 0 }, f.Send(0x85, Payment(10000)));
+
+                    var item = f.Ofd.Kkms[0].Current.Operations.Single().Items.Single();
+                    Assert.Equal("Хлеб белый", item.Name.Trim());
+                    Assert.Equal(2m, item.Quantity);
+                    Assert.Equal(100m, item.Sum);
+                    Assert.Contains("Хлеб белый", File.ReadAllText(PrinterOutput));
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        // The POS sends the items and a discount as commands; the schemes that need the primary request creator take the
+        // discounts of the receipt together into one at the close.
         [Theory]
         [InlineData("ADK")]
-        [InlineData("AURIKA")]
-        [InlineData("BELNETOR")]
-        [InlineData("FRONTOL_v4")]
-        [InlineData("HELIOS")]
         [InlineData("MARASH")]
-        [InlineData("MPOS2")]
-        [InlineData("PRIVOTO")]
-        [InlineData("QUANERIA")]
-        public void ExploreScheme(string scheme)
+        public void ReceiptFromCommandsTakesItsDiscountsAtTheClose(string scheme)
         {
-            using (var f = new ServiceFixture(scheme, allowedTimeout: 10000))
+            using (var f = Start(scheme, "", TicketRequestCreatorType.PRIMARY))
             {
-                Directory.CreateDirectory("Data/Printer");
-                Action<string, byte[]> show = (n, r) => output.WriteLine(n + ": " + BitConverter.ToString(r));
-                show("E0", f.Send(0xE0));
-                show("8D", f.Send(0x8D, 0));
-                show("80", f.Send(0x80, Cat(Le(1000, 5), Le(10000, 5), new byte[] { 1, 0, 0, 0, 0 }, Text("Bread", 40))));
-                show("85", f.Send(0x85, Cat(Le(10000, 5), Le(0, 5), Le(0, 5), Le(0, 5), Le(0, 2), new byte[4], Text("", 40))));
-                output.WriteLine("docs " + f.Ofd.Kkms[0].DocumentNumber);
-                if (File.Exists("Data/Printer/PrinterOutput.txt")) output.WriteLine(File.ReadAllText("Data/Printer/PrinterOutput.txt"));
+                Assert.Equal(OK, f.Send(0x8D, 0)[1]);
+                Assert.Equal(OK, f.Send(0x80, Sale(2000, 5000, "Хлеб белый"))[1]);
+                Assert.Equal(OK, f.Send(0x86, Cat(Le(600, 5), new byte[4], Text("скидка")))[1]);
+                Assert.Equal(OK, f.Send(0x86, Cat(Le(400, 5), new byte[4], Text("скидка")))[1]);
+                Assert.Equal(new byte[] { 0x85, OK, 30, 0, 0, 0, 0, 0 }, f.Send(0x85, Payment(9000)));
+
+                var operation = f.Ofd.Kkms[0].Current.Operations.Single();
+                Assert.Equal(90m, operation.Amount);
+                Assert.Equal("Хлеб белый", operation.Items.Single().Name);
+                Assert.Equal(Tuple.Create("[Скидка]", 10m), operation.Modifiers.Single());
+            }
+        }
+
+        // HELIOS opens the receipt by its first sale (an open command is refused) and takes the quantity and price of
+        // the sale from the line the POS prints after it.
+        [Fact]
+        public void HeliosTakesQuantityAndPriceFromThePrintedLine()
+        {
+            using (var f = Start("HELIOS", @"RegEx.QuantityPrice=[^(?<quantity>\d+) x (?<price>\d+\.\d+)$]"))
+            {
+                Assert.Equal(new byte[] { 0x8D, Error.ERR_37H.Code }, f.Send(0x8D, 0));
+                Assert.Equal(OK, f.Send(0x80, Sale(1000, 10000, "Хлеб белый"))[1]);
+                Assert.Equal(OK, f.Send(0x17, Cat(new byte[] { 2 }, Text("2 x 50.00")))[1]);
+                Assert.Equal(OK, f.Send(0x85, Payment(10000))[1]);
+
+                var item = f.Ofd.Kkms[0].Current.Operations.Single().Items.Single();
+                Assert.Equal(2m, item.Quantity);
+                Assert.Equal(100m, item.Sum);
+            }
+        }
+
+        // Under QUANERIA a document header of the sections report hides the printing after it (answered as done).
+        [Fact]
+        public void QuaneriaHidesThePrintingOfASectionsReportHeader()
+        {
+            using (var f = Start("QUANERIA", ""))
+            {
+                Assert.Equal(new byte[] { 0x18, OK, 30, 1, 0 }, f.Send(0x18, Cat(Text("ОТЧЕТ ПО СЕКЦИЯМ", 30), Le(1, 2))));
+                Assert.Equal(new byte[] { 0x17, OK }, f.Send(0x17, Cat(new byte[] { 2 }, Text("Скрытая строка"))));
+                Assert.DoesNotContain("Скрытая строка", File.Exists(PrinterOutput) ? File.ReadAllText(PrinterOutput) : "");
             }
         }
     }
