@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text;
 using System.Xml.Linq;
 using com.aldalin.neofiscaldriver.FRCore.FiscalizationService;
 
@@ -28,6 +29,7 @@ namespace OFDServer
     {
         public string Name;
         public decimal Quantity;           // the request's thousandths as units
+        public string ExciseStamp;         // the request's Base64 (UTF-8) decoded
         public string Section;
         public decimal Sum;
         public List<Tuple<decimal, decimal>> Taxes = new List<Tuple<decimal, decimal>>();   // percent, sum
@@ -107,6 +109,7 @@ namespace OFDServer
             foreach (XElement element in request.List("Items"))
             {
                 var item = new Item { Name = SignedRequest.Text(element, "Name"), Quantity = SignedRequest.Decimal(element, "Quantity") / 1000m,
+                    ExciseStamp = string.IsNullOrEmpty(SignedRequest.Text(element, "ExciseStamp")) ? null : Encoding.UTF8.GetString(Convert.FromBase64String(SignedRequest.Text(element, "ExciseStamp"))),
                     Section = SignedRequest.Text(element, "SectionCode") ?? "", Sum = SignedRequest.Decimal(element, "Sum") };
                 foreach (XElement tax in SignedRequest.List(element, "Taxes"))
                     item.Taxes.Add(Tuple.Create(SignedRequest.Decimal(tax, "Percent") / 1000m, SignedRequest.Decimal(tax, "Sum")));

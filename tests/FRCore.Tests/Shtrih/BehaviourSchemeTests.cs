@@ -14,9 +14,9 @@ namespace FRCore.Tests.Shtrih
     [Collection("FiscalMemory")]
     public class BehaviourSchemeTests
     {
-        private static ServiceFixture Start(string scheme, string settings, TicketRequestCreatorType creator = null)
+        private static ServiceFixture Start(string scheme, string settings, TicketRequestCreatorType creator = null, bool parseTextBlock = false)
         {
-            var fixture = new ServiceFixture(scheme, allowedTimeout: 10000, ticketRequestCreator: creator, schemeSettings: settings);
+            var fixture = new ServiceFixture(scheme, allowedTimeout: 10000, ticketRequestCreator: creator, parseTextBlock: parseTextBlock, schemeSettings: settings);
             Directory.CreateDirectory("Data/Printer");
             // QUANERIA answers the shift opening with the operator alone, the others with the error byte before it
             Assert.Equal(30, fixture.Send(0xE0).Last());
@@ -77,15 +77,17 @@ namespace FRCore.Tests.Shtrih
         }
 
         // The POS sends the items and a discount as commands; the schemes that need the primary request creator take the
-        // discounts of the receipt together into one at the close.
+        // discounts of the receipt together into one at the close. ADK takes the item's excise stamp from a line printed
+        // before the sale (into the sale's text block, read when text blocks are parsed).
         [Theory]
-        [InlineData("ADK")]
-        [InlineData("MARASH")]
-        public void ReceiptFromCommandsTakesItsDiscountsAtTheClose(string scheme)
+        [InlineData("ADK", "0123456789AB")]
+        [InlineData("MARASH", null)]
+        public void ReceiptFromCommandsTakesItsDiscountsAtTheClose(string scheme, string exciseStamp)
         {
-            using (var f = Start(scheme, "", TicketRequestCreatorType.PRIMARY))
+            using (var f = Start(scheme, @"RegEx.Item.ExciseStamp=[^АМ: (?<exciseStamp>\S+)$]", TicketRequestCreatorType.PRIMARY, true))
             {
                 Assert.Equal(OK, f.Send(0x8D, 0)[1]);
+                Assert.Equal(OK, f.Send(0x17, Cat(new byte[] { 2 }, Text("АМ: 0123456789AB")))[1]);
                 Assert.Equal(OK, f.Send(0x80, Sale(2000, 5000, "Хлеб белый"))[1]);
                 Assert.Equal(OK, f.Send(0x86, Cat(Le(600, 5), new byte[4], Text("скидка")))[1]);
                 Assert.Equal(OK, f.Send(0x86, Cat(Le(400, 5), new byte[4], Text("скидка")))[1]);
@@ -94,6 +96,7 @@ namespace FRCore.Tests.Shtrih
                 var operation = f.Ofd.Kkms[0].Current.Operations.Single();
                 Assert.Equal(90m, operation.Amount);
                 Assert.Equal("Хлеб белый", operation.Items.Single().Name);
+                Assert.Equal(exciseStamp, operation.Items.Single().ExciseStamp);
                 Assert.Equal(Tuple.Create("[Скидка]", 10m), operation.Modifiers.Single());
             }
         }
