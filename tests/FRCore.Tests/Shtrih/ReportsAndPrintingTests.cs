@@ -119,13 +119,15 @@ namespace FRCore.Tests.Shtrih
         }
 
         [Fact]
-        public void ZReportClosesTheShiftAtTheOfdResetsTheRegistersAndIsPrinted()
+        public void ZReportClosesTheShiftAtTheOfdResetsTheRegistersWithdrawsTheCashAndIsPrinted()
         {
             using (var f = Start())
             {
                 Receipt(f);
                 Assert.Equal(OK, f.Send(0x50, Le(5000, 5))[1]);
                 Assert.Equal(10000UL, Read(f.Send(0x1A, 193), 3, 6));
+                // table 1 "settings", row 1, field 2: the cash in the till is withdrawn when the shift is closed
+                Assert.Equal(OK, f.Send(0x1E, 1, 1, 0, 2, 1)[1]);
 
                 Assert.Equal(new byte[] { 0x41, OK, 30 }, f.Send(0x41));
 
@@ -134,6 +136,8 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(1, kkm.ZReportNumber);
                 Assert.Single(kkm.Closed);
                 Assert.Equal(0UL, Read(f.Send(0x1A, 193), 3, 6));
+                Assert.Equal(0m, kkm.CashSum);
+                Assert.Equal(0UL, Read(f.Send(0x1A, 241), 3, 6));
                 Assert.Equal(4, f.Send(0x10)[5]);
                 Assert.Matches(@"(?s)Z-ОТЧЕТ.*СМЕНА №1.*ОТЧЕТ С ГАШЕНИЕМ.*НАЛИЧНЫХ В КАССЕ +150\.00", File.ReadAllText(PrinterOutput));
 
