@@ -76,6 +76,21 @@ namespace FRCore.Tests.Shtrih
             }
         }
 
+        // Printed items that do not add up to the receipt's total refuse its close; the receipt can then be cancelled.
+        [Fact]
+        public void PrintedItemsThatDoNotAddUpToTheTotalRefuseTheClose()
+        {
+            using (var f = Start("MPOS2", "RegEx.Item.PriceQuantitySum=[" + QuantityPriceSum + "]"))
+            {
+                Assert.Equal(OK, f.Send(0x8D, 0)[1]);
+                Assert.Equal(OK, f.Send(0x17, Cat(new byte[] { 2 }, Text("2 x 40.00 = 80.00")))[1]);
+                Assert.Equal(OK, f.Send(0x80, Sale(1000, 10000, "Товар"))[1]);
+                Assert.Equal(new byte[] { 0x85, Error.ERR_FFH.Code }, f.Send(0x85, Payment(10000)));
+                Assert.Equal(new byte[] { 0x88, OK, 30 }, f.Send(0x88));
+                Assert.Equal(0, f.Ofd.Kkms[0].DocumentNumber);
+            }
+        }
+
         // The POS sends the items and a discount as commands; the schemes that need the primary request creator take the
         // discounts of the receipt together into one at the close. ADK takes the item's excise stamp from a line printed
         // before the sale (into the sale's text block, read when text blocks are parsed).
