@@ -134,12 +134,16 @@ namespace FRCore.Tests.Shtrih
             }
         }
 
-        // Under QUANERIA a document header of the sections report hides the printing after it (answered as done).
+        // Under QUANERIA a document header of the sections report hides the printing after it (answered as done), and
+        // the registers read as zero.
         [Fact]
-        public void QuaneriaHidesThePrintingOfASectionsReportHeader()
+        public void QuaneriaHidesThePrintingOfASectionsReportHeaderAndReadsZeroRegisters()
         {
             using (var f = Start("QUANERIA", ""))
             {
+                Assert.Equal(OK, f.Send(0x50, Le(5000, 5))[1]);
+                Assert.Equal(new byte[] { 0x1A, OK, 30, 0, 0, 0, 0, 0, 0 }, f.Send(0x1A, 241));
+                Assert.Equal(new byte[] { 0x1B, OK, 30, 0, 0 }, f.Send(0x1B, 152));
                 Assert.Equal(new byte[] { 0x18, OK, 30, 1, 0 }, f.Send(0x18, Cat(Text("ОТЧЕТ ПО СЕКЦИЯМ", 30), Le(1, 2))));
                 Assert.Equal(new byte[] { 0x17, OK }, f.Send(0x17, Cat(new byte[] { 2 }, Text("Скрытая строка"))));
                 Assert.DoesNotContain("Скрытая строка", File.Exists(PrinterOutput) ? File.ReadAllText(PrinterOutput) : "");
