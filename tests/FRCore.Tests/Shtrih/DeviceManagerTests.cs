@@ -79,7 +79,8 @@ namespace FRCore.Tests.Shtrih
         [Fact]
         public void DeviceInfoBeepMoneyBoxAndExchangeSettings()
         {
-            new DeviceEmulator(new DeviceEmulatorConfiguration(null, null, "host", 19200, 150));
+            // the host port's listener (not started here) gives the exchange settings
+            using (new DeviceEmulator(new DeviceEmulatorConfiguration(null, null, "host", 19200, 150)))
             using (var fixture = Start())
             {
                 Assert.Equal(new byte[] { 0x10, OK, 30 }, fixture.Send(0x10).Take(3));
@@ -192,10 +193,11 @@ namespace FRCore.Tests.Shtrih
                 fixture.Send(0x8D, 0);
                 fixture.Send(0x80, Item(1000, 1000));
                 Assert.Equal(new byte[] { 0x88, OK, 30 }, fixture.Send(0x88));
-                Assert.NotEqual(8, Mode(fixture));
+                Assert.Equal(4, Mode(fixture));
                 Assert.Empty(fixture.Ofd.Kkms[0].Documents);
                 Assert.Equal(new byte[] { 0x88, Error.ERR_73H.Code }, fixture.Send(0x88));
-                Assert.Equal(new byte[] { 0x8C, Error.ERR_56H.Code }, fixture.Send(0x8C));
+                // the shift was not opened: a new receipt is taken
+                Assert.Equal(new byte[] { 0x80, OK, 30 }, fixture.Send(0x80, Item(1000, 1000)));
             }
         }
 
