@@ -6,6 +6,7 @@
  * <code> and the parameter bytes are hex ("11", "00 01" or "0001"); the password is a number,
  * sent as 4 bytes little-endian, "-" for the commands without one (0xFC). Exit code 0 when the
  * reply's error byte is 00. Under Mono a pty needs LD_PRELOAD=stubs/ptyshim/ptyshim.so.
+ * mono POSClient.exe wcf <url> <operation> [arguments] calls IFRService instead (Wcf.cs).
  */
 using System;
 using System.Collections.Generic;
@@ -20,9 +21,12 @@ namespace POSClient
 
         public static int Main(string[] args)
         {
+            if (args.Length >= 3 && args[0] == "wcf")
+                return Wcf.Call(args.Skip(1).ToArray());
+
             if (args.Length < 4)
             {
-                Console.Error.WriteLine("usage: POSClient.exe <port> <baud> <code> <password|-> [parameter bytes as hex]");
+                Console.Error.WriteLine("usage: POSClient.exe <port> <baud> <code> <password|-> [parameter bytes as hex] | wcf <url> <operation> [arguments]");
                 return 2;
             }
 
@@ -35,7 +39,17 @@ namespace POSClient
             using (var port = new SerialPort(args[0], int.Parse(args[1]), Parity.None, 8, StopBits.One) { ReadTimeout = 1000 })
             {
                 port.Open();
-                var reply = Send(port, command);
+                byte[] reply;
+                try
+                {
+                    reply = Send(port, command);
+                }
+                catch (InvalidOperationException ex)
+                {
+                    // e.g. a KKM not initialized yet takes no command
+                    Console.Error.WriteLine("{0}: {1}", Hex(command), ex.Message);
+                    return 3;
+                }
                 Console.WriteLine("sent:  {0}", Hex(command));
                 Console.WriteLine("reply: {0}", Hex(reply));
                 Console.WriteLine("command {0:X2}h, error {1:X2}h, data: {2}", reply[0], reply[1], Hex(reply.Skip(2)));

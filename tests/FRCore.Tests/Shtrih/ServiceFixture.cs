@@ -10,6 +10,7 @@ using com.aldalin.neofiscaldriver.DeviceDrivers.Enums.Drivers;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Configuration;
 using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Configurations;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Events;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.DataExtractors.Configuration;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Services;
@@ -34,8 +35,9 @@ namespace FRCore.Tests.Shtrih
         /// starts over the same ./Data and OFD stand-in</param>
         /// <param name="schemeSettings">the behaviour scheme's settings string (BehaviourConfiguration.Settings)</param>
         /// <param name="printer">printer and money box (default: the FILE printer)</param>
-        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, ServiceFixture previous = null,
-            TicketRequestCreatorType ticketRequestCreator = null, bool parseTextBlock = false, string schemeSettings = "",
+        public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, RoundingConfiguration rounding = null,
+            ServiceFixture previous = null, TicketRequestCreatorType ticketRequestCreator = null, bool parseTextBlock = false,
+            StateChangedEventHandler stateChanged = null, string schemeSettings = "",
             bool printXReportToFile = false, bool printZReportToFile = false, DeviceDriversConfiguration printer = null)
         {
             if (previous != null) previous.Service.Dispose();
@@ -50,7 +52,7 @@ namespace FRCore.Tests.Shtrih
             if (previous == null) host.Open();
 
             Service = new FRServiceImpl(HardwareFootprintSourceType.FILE, new BehaviourConfiguration { Scheme = BehaviourScheme.GetByCode(scheme), Settings = schemeSettings },
-                new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
+                rounding ?? new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
                 false, printXReportToFile, printZReportToFile, PrintAddressType.LONG, "30",
                 printer ?? new DeviceDriversConfiguration { Printer = PrinterDriverType.FILE }, null,
                 new FiscalizationConfiguration
@@ -60,7 +62,7 @@ namespace FRCore.Tests.Shtrih
                     AllowedRegisterOperationTimeout = allowedTimeout, AllowedXReportTimeout = allowedTimeout, AllowedCloseWorkSessionTimeout = allowedTimeout, SettingsSynchronizationTimeout = 600,
                     BillContentMinWidth = 32, BillContentMaxWidth = 48,
                     TicketRequestCreatorType = ticketRequestCreator, ShouldParseTextBlock = parseTextBlock
-                }, null,
+                }, stateChanged,
                 new SettingsConfiguration { Applyers = new IRemoteSettingApplyer[] { new OFDUrlSettingApplyer(), new AllowedOfflinePeriodSettingApplyer() } },
                 new QRCodeConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto, GraphicAreaFillFactor = 1 },
                 new QRCodeMarkConfiguration { ECCLevel = QRCodeECCLevel.L, Scale = QRCodeScale.Auto });
@@ -81,6 +83,12 @@ namespace FRCore.Tests.Shtrih
             var reply = Service.Process(command);
             Service.Delete(command);
             return reply;
+        }
+
+        /// <summary>Takes the OFD stand-in off the network: the program's calls find no listener.</summary>
+        public void AbortOfd()
+        {
+            host.Abort();
         }
 
         public void Dispose()
