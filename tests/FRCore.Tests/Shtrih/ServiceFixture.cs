@@ -36,10 +36,11 @@ namespace FRCore.Tests.Shtrih
         /// starts over the same ./Data and OFD stand-in</param>
         /// <param name="deviceDrivers">printer and money box (default: the FILE printer)</param>
         /// <param name="deviceProtocol">the device COM port of a serial printer</param>
+        /// <param name="schemeSettings">the behaviour scheme's settings string (BehaviourConfiguration.Settings)</param>
         public ServiceFixture(string scheme = "DEFAULT", string ofdType = "KTC", bool initialize = true, int allowedTimeout = 10, RoundingConfiguration rounding = null,
             ServiceFixture previous = null, TicketRequestCreatorType ticketRequestCreator = null, bool parseTextBlock = false,
             DeviceDriversConfiguration deviceDrivers = null, ProtocolConfiguration deviceProtocol = null,
-            StateChangedEventHandler stateChanged = null)
+            StateChangedEventHandler stateChanged = null, string schemeSettings = "", bool printXReportToFile = false, bool printZReportToFile = false)
         {
             if (previous != null) previous.Service.Dispose();
             else Clean();
@@ -52,9 +53,9 @@ namespace FRCore.Tests.Shtrih
             host = previous != null ? previous.host : Program.Host(Ofd);
             if (previous == null) host.Open();
 
-            Service = new FRServiceImpl(HardwareFootprintSourceType.FILE, new BehaviourConfiguration { Scheme = BehaviourScheme.GetByCode(scheme), Settings = "" },
+            Service = new FRServiceImpl(HardwareFootprintSourceType.FILE, new BehaviourConfiguration { Scheme = BehaviourScheme.GetByCode(scheme), Settings = schemeSettings },
                 rounding ?? new RoundingConfiguration { RoundingTargets = new RoundingTarget[0], RoundingMethod = RoundingMethod.MATHEMATICAL }, EmulatorType.SHTRIH_M_FR_KZ,
-                false, false, false, PrintAddressType.LONG, "30",
+                false, printXReportToFile, printZReportToFile, PrintAddressType.LONG, "30",
                 deviceDrivers ?? new DeviceDriversConfiguration { Printer = PrinterDriverType.FILE }, deviceProtocol,
                 new FiscalizationConfiguration
                 {
