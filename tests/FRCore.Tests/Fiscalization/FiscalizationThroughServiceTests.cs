@@ -63,7 +63,7 @@ namespace FRCore.Tests.Fiscalization
                 Assert.Equal(new[] { 1, 2 }, new[] { counters.ZReportNumber.Value, counters.DocumentNumber.Value });
                 Assert.Equal(100m, counters.EndWorkSessionSellTotalAmount.Value);
                 Assert.IsType<CloseCurrentWorkSessionSyncQueueItem>(DbContext.Filter<SyncQueueItem>().OrderBy(x => x.Id).ToList().Last());
-                Assert.Equal(3, DbContext.Filter<SyncQueueItem>().Count());
+                Assert.Equal(3, Queued());
             }
         }
 
@@ -101,7 +101,7 @@ namespace FRCore.Tests.Fiscalization
 
                 // the refusal (271) of a blocked KKM reaches the POS as an unhandled error, as every failed fiscalization does
                 Assert.Equal(new byte[] { 0x50, Error.ERR_39H.Code }, fixture.Send(0x50, N(10000, 5)));
-                Assert.Equal(1, DbContext.Filter<SyncQueueItem>().Count());
+                Assert.Equal(1, Queued());
 
                 // the OFD's next answer to the settings synchronization lifts the block
                 fixture.Ofd.Answer = OFDService.OK;
@@ -131,7 +131,7 @@ namespace FRCore.Tests.Fiscalization
                 DbContext.ExecuteAsSingle(() => DbContext.Save(new RegisterOperationSyncQueueItem { SignedXml = "<IncomeOperationRequest/>", CreationDateTime = DateTimeOffset.Now.AddHours(-2), DocumentNumber = "1" }));
                 Assert.Equal(new byte[] { 0x50, Error.ERR_39H.Code }, fixture.Send(0x50, N(10000, 5)));
                 Assert.Equal(Mode.USER_BLOCKED, new KKMManager().Mode);
-                Assert.Equal(1, DbContext.Filter<SyncQueueItem>().Count());
+                Assert.Equal(1, Queued());
                 Assert.Equal(new byte[] { 0x50, Error.ERR_39H.Code }, fixture.Send(0x50, N(10000, 5)));
             }
         }
@@ -149,6 +149,12 @@ namespace FRCore.Tests.Fiscalization
                 Assert.Equal(Mode.ONLINE, new KKMManager().Mode);
                 Assert.Equal(5m, fixture.Ofd.Kkms.Single().Documents["1"].Amount);
             }
+        }
+
+        /// <summary>The queue's length, read under the fiscal memory's lock (the synchronization managers share its session).</summary>
+        private static int Queued()
+        {
+            return DbContext.ExecuteAsSingle(() => DbContext.Filter<SyncQueueItem>().Count());
         }
 
         /// <summary>Cash-in 100.00, then a receipt: 2 × 50.00 in section 1, tax group 1, paid 100.00 in cash.</summary>
