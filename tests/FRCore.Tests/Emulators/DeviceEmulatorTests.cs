@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -28,68 +26,34 @@ namespace FRCore.Tests.Emulators
         private static readonly byte[] Frame = { STX, 0x05, 0x10, 0x1E, 0x00, 0x00, 0x00, 0x0B };
         private static readonly byte[] Answer = { STX, 0x03, 0x10, 0x00, 0x1E, 0x0D };
 
-        private readonly string directory = Path.Combine(Path.GetTempPath(), "hostline-" + Guid.NewGuid().ToString("N"));
-        private readonly Process socat;
-        private readonly FileStream toHost, fromHost;
-        private readonly BlockingCollection<byte> received = new BlockingCollection<byte>();
+        private readonly PosLine line = new PosLine();
         private readonly ManualResetEventSlim processing = new ManualResetEventSlim(true);
         private readonly List<string> calls = new List<string>();
         private DeviceEmulator emulator;
         private byte[] interrupted;
 
-        public DeviceEmulatorTests()
-        {
-            Directory.CreateDirectory(directory);
-            socat = System.Diagnostics.Process.Start(new ProcessStartInfo("socat", string.Format("pty,raw,echo=0,link={0}/pos pty,raw,echo=0,link={0}/host", directory)) { UseShellExecute = false });
-            for (int i = 0; i < 50 && !(File.Exists(directory + "/pos") && File.Exists(directory + "/host")); i++)
-                Thread.Sleep(100);
-            toHost = new FileStream(directory + "/pos", FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
-            fromHost = new FileStream(directory + "/pos", FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
-            new Thread(() =>
-            {
-                try
-                {
-                    for (int b; (b = fromHost.ReadByte()) >= 0; )
-                        received.Add((byte)b);
-                }
-                catch (Exception)
-                {
-                }
-            }) { IsBackground = true }.Start();
-        }
-
         private void Start()
         {
-            emulator = new DeviceEmulator(new DeviceEmulatorConfiguration(this, this, directory + "/host", 9600, 1000));
+            emulator = new DeviceEmulator(new DeviceEmulatorConfiguration(this, this, line.HostPort, 9600, 1000));
             emulator.Start();
-        }
-
-        private byte[] Exchange(byte[] bytes, int replyLength)
-        {
-            toHost.Write(bytes, 0, bytes.Length);
-            toHost.Flush();
-            var reply = new List<byte>();
-            for (byte b; reply.Count < replyLength && received.TryTake(out b, 2000); )
-                reply.Add(b);
-            return reply.ToArray();
         }
 
         [Fact]
         public void EnqIsAnsweredByTheLinkStateAndTheAnswerIsRepeatedUntilAcknowledged()
         {
             Start();
-            Assert.Equal(new[] { NAK }, Exchange(new[] { ENQ }, 1));
+            Assert.Equal(new[] { NAK }, line.Exchange(new[] { ENQ }, 1));
 
             processing.Reset();
-            Assert.Equal(new[] { ACK }, Exchange(Frame, 1));
-            Assert.Equal(new[] { ACK }, Exchange(new[] { ENQ }, 1));
+            Assert.Equal(new[] { ACK }, line.Exchange(Frame, 1));
+            Assert.Equal(new[] { ACK }, line.Exchange(new[] { ENQ }, 1));
             processing.Set();
-            Assert.Equal(Answer, Exchange(new byte[0], Answer.Length));
+            Assert.Equal(Answer, line.Exchange(new byte[0], Answer.Length));
 
-            Assert.Equal(new[] { ACK }.Concat(Answer), Exchange(new[] { ENQ }, Answer.Length + 1));
-            Assert.Equal(Answer, Exchange(new[] { NAK }, Answer.Length));
-            Assert.Empty(Exchange(new[] { ACK }, 1));
-            Assert.Equal(new[] { NAK }, Exchange(new[] { ENQ }, 1));
+            Assert.Equal(new[] { ACK }.Concat(Answer), line.Exchange(new[] { ENQ }, Answer.Length + 1));
+            Assert.Equal(Answer, line.Exchange(new[] { NAK }, Answer.Length));
+            Assert.Empty(line.Exchange(new[] { ACK }, 1));
+            Assert.Equal(new[] { NAK }, line.Exchange(new[] { ENQ }, 1));
             Assert.Equal(new[] { "persist 10-1E-00-00-00", "process 10-1E-00-00-00", "delete 10-1E-00-00-00" }, calls);
         }
 
@@ -97,12 +61,12 @@ namespace FRCore.Tests.Emulators
         public void UnacknowledgedAnswerIsGivenUpAfterTheRepeatLimit()
         {
             Start();
-            Assert.Equal(new[] { ACK }.Concat(Answer), Exchange(Frame, Answer.Length + 1));
+            Assert.Equal(new[] { ACK }.Concat(Answer), line.Exchange(Frame, Answer.Length + 1));
             for (int i = 0; i < 10; i++)
-                Assert.Equal(Answer, Exchange(new[] { NAK }, Answer.Length));
+                Assert.Equal(Answer, line.Exchange(new[] { NAK }, Answer.Length));
 
-            Assert.Empty(Exchange(new[] { NAK }, 1));
-            Assert.Equal(new[] { NAK }, Exchange(new[] { ENQ }, 1));
+            Assert.Empty(line.Exchange(new[] { NAK }, 1));
+            Assert.Equal(new[] { NAK }, line.Exchange(new[] { ENQ }, 1));
             Assert.Equal("delete 10-1E-00-00-00", calls.Last());
         }
 
@@ -112,8 +76,8 @@ namespace FRCore.Tests.Emulators
             Start();
             var bad = Frame.ToArray();
             bad[bad.Length - 1] ^= 0xFF;
-            Assert.Equal(new[] { NAK }, Exchange(bad, 1));
-            Assert.Equal(new[] { NAK }, Exchange(new[] { ENQ }, 1));
+            Assert.Equal(new[] { NAK }, line.Exchange(bad, 1));
+            Assert.Equal(new[] { NAK }, line.Exchange(new[] { ENQ }, 1));
             Assert.Empty(calls);
         }
 
@@ -123,7 +87,7 @@ namespace FRCore.Tests.Emulators
             interrupted = new byte[] { 0x85, 0x1E, 0x00, 0x00, 0x00 };
             Start();
             Assert.Equal(new[] { "process 85-1E-00-00-00", "delete 85-1E-00-00-00" }, calls);
-            Assert.Equal(new[] { NAK }, Exchange(new[] { ENQ }, 1));
+            Assert.Equal(new[] { NAK }, line.Exchange(new[] { ENQ }, 1));
         }
 
         public byte[] Process(byte[] command)
@@ -159,11 +123,7 @@ namespace FRCore.Tests.Emulators
         {
             if (emulator != null)
                 emulator.Dispose();
-            socat.Kill();
-            socat.WaitForExit(5000);
-            toHost.Dispose();
-            fromHost.Dispose();
-            Directory.Delete(directory, true);
+            line.Dispose();
         }
     }
 }
