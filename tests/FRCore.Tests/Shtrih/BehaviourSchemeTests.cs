@@ -17,7 +17,6 @@ namespace FRCore.Tests.Shtrih
         private static ServiceFixture Start(string scheme, string settings, TicketRequestCreatorType creator = null, bool parseTextBlock = false)
         {
             var fixture = new ServiceFixture(scheme, allowedTimeout: 10000, ticketRequestCreator: creator, parseTextBlock: parseTextBlock, schemeSettings: settings);
-            Directory.CreateDirectory("Data/Printer");
             // QUANERIA answers the shift opening with the operator alone, the others with the error byte before it
             Assert.Equal(30, fixture.Send(0xE0).Last());
             return fixture;
@@ -67,7 +66,7 @@ namespace FRCore.Tests.Shtrih
                     Assert.Equal("Хлеб белый", item.Name.Trim());
                     Assert.Equal(2m, item.Quantity);
                     Assert.Equal(100m, item.Sum);
-                    Assert.Contains("Хлеб белый", File.ReadAllText(PrinterOutput));
+                    Assert.Contains("Хлеб белый", File.ReadAllText(ServiceFixture.PrinterOutput));
                 }
             }
             finally
@@ -146,7 +145,7 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(new byte[] { 0x1B, OK, 30, 0, 0 }, f.Send(0x1B, 152));
                 Assert.Equal(new byte[] { 0x18, OK, 30, 1, 0 }, f.Send(0x18, Cat(Text("ОТЧЕТ ПО СЕКЦИЯМ", 30), Le(1, 2))));
                 Assert.Equal(new byte[] { 0x17, OK }, f.Send(0x17, Cat(new byte[] { 2 }, Text("Скрытая строка"))));
-                Assert.DoesNotContain("Скрытая строка", File.Exists(PrinterOutput) ? File.ReadAllText(PrinterOutput) : "");
+                Assert.DoesNotContain("Скрытая строка", File.Exists(ServiceFixture.PrinterOutput) ? File.ReadAllText(ServiceFixture.PrinterOutput) : "");
             }
         }
     }

@@ -18,8 +18,6 @@ namespace FRCore.Tests.Shtrih
     {
         private const byte OK = 0x00;
 
-        // the FILE printer opens Data\Printer\PrinterOutput.txt, which Mono's path mapping reads as Data/Printer
-        private const string PrinterOutput = "Data/Printer/PrinterOutput.txt";
 
         private static readonly Encoding Cp1251 = Encoding.GetEncoding(1251);
 
@@ -42,7 +40,6 @@ namespace FRCore.Tests.Shtrih
             bool parseTextBlock = false)
         {
             var fixture = new ServiceFixture(scheme, allowedTimeout: 10000, previous: previous, ticketRequestCreator: creator, parseTextBlock: parseTextBlock);
-            Directory.CreateDirectory("Data/Printer");
             return fixture;
         }
 
@@ -168,7 +165,7 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(305m, bill.Amount);
                 Assert.Equal("T-1", bill.Tag);
                 Assert.Equal(305m, fixture.Ofd.Kkms[0].CashSum);
-                string printed = File.ReadAllText(PrinterOutput);
+                string printed = File.ReadAllText(ServiceFixture.PrinterOutput);
                 Assert.Contains("Хлеб", printed);
                 Assert.DoesNotContain("4870000000001", printed);
                 Assert.Matches(@"СДАЧА\s+=195\.00", printed);
@@ -214,7 +211,7 @@ namespace FRCore.Tests.Shtrih
 
                 Assert.Equal(new byte[] { 0x8C, OK }, fixture.Send(0x8C));
                 DocumentCopyPrinter.Print("1");
-                string printed = File.ReadAllText(PrinterOutput);
+                string printed = File.ReadAllText(ServiceFixture.PrinterOutput);
                 Assert.Equal(3, printed.Split(new[] { "Соль" }, StringSplitOptions.None).Length - 1);
                 // each copy is framed by two banners
                 Assert.Equal(4, printed.Split(new[] { "[ДУБЛИКАТ]" }, StringSplitOptions.None).Length - 1);
@@ -244,7 +241,6 @@ namespace FRCore.Tests.Shtrih
             var states = new List<string>();
             using (var fixture = new ServiceFixture(allowedTimeout: 10000, stateChanged: e => states.Add((e as IHasWorkSessionState)?.WorkSession.ToString())))
             {
-                Directory.CreateDirectory("Data/Printer");
                 fixture.Send(0x50, Number(10000, 5));
                 fixture.Send(0x41);
             }
@@ -275,7 +271,7 @@ namespace FRCore.Tests.Shtrih
             using (var next = Start(previous: first))
             {
                 Assert.Single(next.Ofd.Kkms[0].Documents);
-                Assert.Equal(2, File.ReadAllText(PrinterOutput).Split(new[] { "Хлеб" }, StringSplitOptions.None).Length - 1);
+                Assert.Equal(2, File.ReadAllText(ServiceFixture.PrinterOutput).Split(new[] { "Хлеб" }, StringSplitOptions.None).Length - 1);
                 Assert.Equal(new byte[] { 0x10, OK, 30 }, next.Send(0x10).Take(3));
                 Assert.Equal(2, Mode(next));
                 Assert.Equal(10000UL, Read(next.Send(0x1A, 241), 3, 6));

@@ -10,12 +10,11 @@ using Xunit;
 namespace FRCore.Tests.Shtrih
 {
     // Cash in/out, X/Z and section/tax reports, printing commands from the POS: replies, the OFD stand-in's books and
-    // what the FILE printer wrote (Data\Printer\PrinterOutput.txt, which Mono reads as Data/Printer).
+    // what the FILE printer wrote.
     [Collection("FiscalMemory")]
     public class ReportsAndPrintingTests
     {
         internal const byte OK = 0x00;
-        internal const string PrinterOutput = "Data/Printer/PrinterOutput.txt";
 
         internal static byte[] Le(ulong value, int size)
         {
@@ -41,7 +40,6 @@ namespace FRCore.Tests.Shtrih
         internal static ServiceFixture Start(bool xToFile = false, bool zToFile = false, DeviceDriversConfiguration printer = null)
         {
             var fixture = new ServiceFixture(allowedTimeout: 10000, printXReportToFile: xToFile, printZReportToFile: zToFile, deviceDrivers: printer);
-            Directory.CreateDirectory("Data/Printer");
             return fixture;
         }
 
@@ -77,7 +75,7 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(30m, kkm.CashSum);
                 Assert.Equal(new[] { "[Внесение]", "[Изъятие]" }, kkm.Current.Operations.Select(x => x.Type));
                 Assert.Equal(3000UL, Read(f.Send(0x1A, 241), 3, 6));
-                string printed = File.ReadAllText(PrinterOutput);
+                string printed = File.ReadAllText(ServiceFixture.PrinterOutput);
                 Assert.Matches(@"(?s)ИТОГ +=50\.00.*ВНЕСЕНИЕ +#1.*ИТОГ +=20\.00.*ИЗЪЯТИЕ +#2", printed);
 
                 // a zero sum, and cash in while a receipt is open
@@ -107,7 +105,7 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(new byte[] { 0x43, OK, 30 }, f.Send(0x43));
                 Assert.Equal(3, f.Ofd.Kkms[0].XReportNumber);
 
-                string printed = File.ReadAllText(PrinterOutput);
+                string printed = File.ReadAllText(ServiceFixture.PrinterOutput);
                 Assert.Matches(@"(?s)X-ОТЧЕТ.*ОТЧЕТ ПО СЕКЦИЯМ.*СЕКЦИЯ '1'.*0001 ПРОДАЖ +100\.00.*ОТЧЕТ ПО НАЛОГАМ.*ОТЧЕТ БЕЗ ГАШЕНИЯ", printed);
                 Assert.Matches(@"(?s)ОТЧЕТ ПО СЕКЦИЯМ\s.*СМЕНА №1.*ПРОДАЖ +100\.00.*ОТЧЕТ ПО НАЛОГАМ\s.*НАЛОГ А +12\.00%", printed.Substring(printed.IndexOf("ОТЧЕТ БЕЗ ГАШЕНИЯ")));
 
@@ -139,7 +137,7 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(0m, kkm.CashSum);
                 Assert.Equal(0UL, Read(f.Send(0x1A, 241), 3, 6));
                 Assert.Equal(4, f.Send(0x10)[5]);
-                Assert.Matches(@"(?s)Z-ОТЧЕТ.*СМЕНА №1.*ОТЧЕТ С ГАШЕНИЕМ.*НАЛИЧНЫХ В КАССЕ +150\.00", File.ReadAllText(PrinterOutput));
+                Assert.Matches(@"(?s)Z-ОТЧЕТ.*СМЕНА №1.*ОТЧЕТ С ГАШЕНИЕМ.*НАЛИЧНЫХ В КАССЕ +150\.00", File.ReadAllText(ServiceFixture.PrinterOutput));
 
                 // the shift is closed already
                 Assert.Equal(Refused(0x41, Error.ERR_73H.Code), f.Send(0x41));
@@ -166,8 +164,8 @@ namespace FRCore.Tests.Shtrih
 
                     Assert.Contains("Хлеб", File.ReadAllText(Device));
                     Assert.DoesNotContain("ОТЧЕТ", File.ReadAllText(Device));
-                    Assert.Matches(@"(?s)X-ОТЧЕТ.*Z-ОТЧЕТ", File.ReadAllText(PrinterOutput));
-                    Assert.DoesNotContain("Хлеб", File.ReadAllText(PrinterOutput));
+                    Assert.Matches(@"(?s)X-ОТЧЕТ.*Z-ОТЧЕТ", File.ReadAllText(ServiceFixture.PrinterOutput));
+                    Assert.DoesNotContain("Хлеб", File.ReadAllText(ServiceFixture.PrinterOutput));
                 }
             }
             finally
@@ -199,7 +197,7 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(new byte[] { 0xC5, OK, 30 }, f.Send(0xC5, Cat(Le(3, 2), Enumerable.Repeat((byte)0xFF, 40).ToArray())));
                 Assert.Equal(2, Directory.GetFiles("Data/Printer", "*.png").Length);
 
-                string printed = File.ReadAllText(PrinterOutput);
+                string printed = File.ReadAllText(ServiceFixture.PrinterOutput);
                 Assert.Matches(@"Строка +\[NORMAL\]\r?\nЖирная +\[BOLD\]\r?\nШрифт 2 +\[SHTRIH_2\]", printed);
                 Assert.DoesNotContain("Контрольная", printed);
                 Assert.Matches(@"НАКЛАДНАЯ +#0007", printed);
@@ -211,9 +209,9 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(OK, f.Send(0x80, Cat(Le(1000, 5), Le(10000, 5), new byte[] { 1, 0, 0, 0, 0 }, Text("Хлеб")))[1]);
                 Assert.Equal(OK, f.Send(0x17, Cat(new byte[] { 2 }, Text("В чеке")))[1]);
                 Assert.Equal(OK, f.Send(0xC1, 1, 2)[1]);
-                Assert.Equal(printed, File.ReadAllText(PrinterOutput));
+                Assert.Equal(printed, File.ReadAllText(ServiceFixture.PrinterOutput));
                 Close(f);
-                Assert.Matches(@"(?s)Хлеб.*В чеке.*\[ГРАФИКА:.*ИТОГ", File.ReadAllText(PrinterOutput).Substring(printed.Length));
+                Assert.Matches(@"(?s)Хлеб.*В чеке.*\[ГРАФИКА:.*ИТОГ", File.ReadAllText(ServiceFixture.PrinterOutput).Substring(printed.Length));
             }
         }
 
@@ -225,7 +223,7 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(new byte[] { 0x25, OK, 30 }, f.Send(0x25, 1));
                 Assert.Equal(new byte[] { 0x25, OK, 30 }, f.Send(0x25, 0));
                 Assert.Equal(new byte[] { 0x29, OK, 30 }, f.Send(0x29, 2, 3));
-                Assert.Matches(@"(?s)\[ОТРЕЗКА: ЧАСТИЧНАЯ\].*\[ОТРЕЗКА: ПОЛНАЯ\].*\[ПРОМОТКА СТРОК: 3\]", File.ReadAllText(PrinterOutput));
+                Assert.Matches(@"(?s)\[ОТРЕЗКА: ЧАСТИЧНАЯ\].*\[ОТРЕЗКА: ПОЛНАЯ\].*\[ПРОМОТКА СТРОК: 3\]", File.ReadAllText(ServiceFixture.PrinterOutput));
 
                 // font 1 of the FILE deviceDrivers: printable width 432 dots, character 12 x 25 dots, 7 fonts
                 Assert.Equal(new byte[] { 0x26, OK, 0xB0, 0x01, 12, 25, 7 }, f.Send(0x26, 1));

@@ -28,6 +28,9 @@ namespace FRCore.Tests.Shtrih
     {
         public const string Token = "TEST-TOKEN";
 
+        /// <summary>What the FILE printer wrote.</summary>
+        public const string PrinterOutput = "Data/Printer/PrinterOutput.txt";
+
         public readonly OFDService Ofd;
         public readonly FRServiceImpl Service;
         private readonly ServiceHost host;

@@ -15,9 +15,6 @@ namespace FRCore.Tests.Shtrih
     public class ServiceOperationsTests
     {
         private const int Password = 30;
-        // the FILE printer's "Data\Printer" resolves to Data/Printer under MONO_IOMAP, and the fixture has emptied Data
-        private static readonly string PrinterDirectory = Path.Combine("Data", "Printer");
-        private static readonly string PrinterOutput = Path.Combine(PrinterDirectory, "PrinterOutput.txt");
 
         private static void Ok(CommandResult result)
         {
@@ -27,10 +24,9 @@ namespace FRCore.Tests.Shtrih
         /// <summary>Runs the operations and returns what the FILE printer wrote meanwhile.</summary>
         private static string Printed(Action operations)
         {
-            Directory.CreateDirectory(PrinterDirectory);
-            long start = File.Exists(PrinterOutput) ? new FileInfo(PrinterOutput).Length : 0;
+            long start = File.Exists(ServiceFixture.PrinterOutput) ? new FileInfo(ServiceFixture.PrinterOutput).Length : 0;
             operations();
-            using (var stream = File.OpenRead(PrinterOutput))
+            using (var stream = File.OpenRead(ServiceFixture.PrinterOutput))
             {
                 stream.Position = start;
                 return new StreamReader(stream).ReadToEnd();
