@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using com.aldalin.brasalor.Commons.Logging;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Emulators.Configurations;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Messages;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Emulators
 {
@@ -201,10 +202,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Emulators
                     command = null;
                     return;
                 }
-                answer = new[] { STX, (byte)reply.Length }
-                    .Concat(reply)
-                    .Concat(new[] { reply.Aggregate((byte)reply.Length, (x, y) => (byte)(x ^ y)) })
-                    .ToArray();
+                answer = new CommonMessage(reply).ToByteArray();
                 port.Write(answer, 0, answer.Length);
             }
         }
