@@ -30,7 +30,7 @@ namespace DeviceDrivers.Tests.Devices
             for (int i = 0; i < 50 && !(File.Exists(PortName) && File.Exists(deviceEnd)); i++)
                 Thread.Sleep(100);
 
-            var bin = new DirectoryInfo(Path.GetDirectoryName(typeof(SimulatedDevice).Assembly.Location));
+            var bin = new DirectoryInfo(Path.GetDirectoryName(new Uri(typeof(SimulatedDevice).Assembly.CodeBase).LocalPath));
             var root = bin;
             while (root != null && !Directory.Exists(Path.Combine(root.FullName, "stubs/DeviceSimulators")))
                 root = root.Parent;
