@@ -1,39 +1,21 @@
-using com.aldalin.brasalor.Commons.Helpers.Objects;
 using com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers;
-using com.aldalin.neofiscaldriver.DeviceDrivers.Entities;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Attributes;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Enums;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Extensions;
-using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.PrinterOperations.Base;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Messages;
 
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandlers.PrinterOperations
 {
     [Command(0x12, "Печать жирной строки", "DEFAULT")]
-    public class PrintBoldStringMessageHandler : BasePrintStringMessageHandler
+    public class PrintBoldStringMessageHandler : PrintStringMessageHandler
     {
         public PrintBoldStringMessageHandler(DeviceContext context, CommonMessage receivedMessage)
             : base(context, receivedMessage)
         {
         }
 
-        protected override void FetchData()
+        protected override PrinterFont Font
         {
-            base.FetchData();
-            Flags = ParametersReader.ReadByte();
-            TextData = ParametersReader.ReadTextToEnd().NormalizeToText();
-        }
-
-        /// <summary>
-        /// Печать на чековой ленте (бит 1 флагов)
-        /// </summary>
-        protected override FrCommandResult SendCommand()
-        {
-            if (Flags.Bit(1))
-                Context.Printer.PrintFontString(PrinterFont.BOLD, TextData);
-
-            return new FrCommandResult { ResultCode = Error.ERR_00H.Code };
+            get { return PrinterFont.BOLD; }
         }
     }
 }

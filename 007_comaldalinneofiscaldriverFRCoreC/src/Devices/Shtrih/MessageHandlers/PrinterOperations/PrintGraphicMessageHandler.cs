@@ -22,8 +22,16 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
         protected override void FetchData()
         {
             base.FetchData();
-            StartLine = ParametersReader.ReadByte();
-            EndLine = ParametersReader.ReadByte();
+            StartLine = ReadLineNumber();
+            EndLine = ReadLineNumber();
+        }
+
+        /// <summary>
+        /// Номер линии графики: 1 байт
+        /// </summary>
+        protected virtual int ReadLineNumber()
+        {
+            return ParametersReader.ReadByte();
         }
 
         protected override FrCommandResult SendCommand()

@@ -18,6 +18,14 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
         {
         }
 
+        /// <summary>
+        /// Шрифт строки
+        /// </summary>
+        protected virtual PrinterFont Font
+        {
+            get { return PrinterFont.NORMAL; }
+        }
+
         protected override void FetchData()
         {
             base.FetchData();
@@ -31,7 +39,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
         protected override FrCommandResult SendCommand()
         {
             if (Flags.Bit(1))
-                Context.Printer.PrintFontString(PrinterFont.NORMAL, TextData);
+                Context.Printer.PrintFontString(Font, TextData);
 
             return new FrCommandResult { ResultCode = Error.ERR_00H.Code };
         }
