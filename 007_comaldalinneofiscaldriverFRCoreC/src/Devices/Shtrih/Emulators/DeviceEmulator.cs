@@ -154,7 +154,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Emulators
                 return;
             }
 
-            if (length == 0 || data.Aggregate((byte)length, (x, y) => (byte)(x ^ y)) != checkSum)
+            if (length == 0 || new CommonMessage(data).CheckSum != checkSum)
             {
                 port.Write(new[] { NAK }, 0, 1);
                 return;
