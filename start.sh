@@ -20,6 +20,7 @@ host=$(setting HostCOMPortName)
 rm -f "$host" "$run/pos"
 socat pty,raw,echo=0,link="$host" pty,raw,echo=0,link="$run/pos" &
 pids+=($!)
+rm -f "$run"/printer-*.pid
 device=$(stubs/DeviceSimulators/start-printer.sh "$(setting DevicePrinterDriverType)" "$run" "$(setting DeviceCOMPortName)")
 # the USB printer TG2480H reaches its simulator through the LibUsbDotNet stand-in
 export LIBUSB_DEVICE_0DD4_01A8=$device LIBUSB_DEVICE_0DD4_01A8_IN=$device

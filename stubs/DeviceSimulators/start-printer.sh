@@ -12,7 +12,7 @@ exe=$(ls "$here"/bin/*/DeviceSimulators.exe | head -n 1)
 mkdir -p "$run"
 [ -f "$here/../ptyshim/ptyshim.so" ] || "$here/../ptyshim/build.sh"
 rm -f "$port" "$run/printer-device"
-socat pty,raw,echo=0,link="$port" pty,raw,echo=0,link="$run/printer-device" &
+socat pty,raw,echo=0,link="$port" pty,raw,echo=0,link="$run/printer-device" > /dev/null 2>&1 &
 echo $! > "$run/printer-socat.pid"
 while [ ! -e "$run/printer-device" ] || [ ! -e "$port" ]; do sleep 0.1; done
 LD_PRELOAD="$here/../ptyshim/ptyshim.so" mono "$exe" "$type" "$run/printer-device" "$run/printer-$type.txt" > "$run/printer-simulator.log" 2>&1 &
