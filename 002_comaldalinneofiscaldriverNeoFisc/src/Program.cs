@@ -113,7 +113,11 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver
                     ContinuousDocumentNumberParts = new[] { ContinuousDocumentNumberPart.DOCUMENT_NUMBER },
                     // the OFD request times, ms
                     AllowedRegisterOperationTimeout = 10000, AllowedXReportTimeout = 10000, AllowedCloseWorkSessionTimeout = 10000, SettingsSynchronizationTimeout = 600,
-                    BillContentMinWidth = 32, BillContentMaxWidth = 48
+                    BillContentMinWidth = 32, BillContentMaxWidth = 48,
+                    DefaultMeasureUnitCode = appSettings["FiscalizationConfiguration.DefaultMeasureUnitCode"],
+                    ShouldParseTextBlock = Convert.ToBoolean(appSettings["FiscalizationConfiguration.ShouldParseTextBlock"]),
+                    PrintExciseStamp = Convert.ToBoolean(appSettings["FiscalizationConfiguration.PrintExciseStamp"]),
+                    PrintCustomerInfo = Convert.ToBoolean(appSettings["FiscalizationConfiguration.PrintCustomerInfo"])
                 },
                 stateChanged,
                 new SettingsConfiguration { Applyers = new IRemoteSettingApplyer[] { new OFDUrlSettingApplyer(), new AllowedOfflinePeriodSettingApplyer() } },

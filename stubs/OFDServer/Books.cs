@@ -20,6 +20,7 @@ namespace OFDServer
         public DateTimeOffset DateTime;
         public decimal Amount;
         public decimal Change;
+        public string CustomerEmail;      // ExtensionOptions
         public Dictionary<string, decimal> Payments = new Dictionary<string, decimal>();
         public List<Tuple<string, decimal>> Modifiers = new List<Tuple<string, decimal>>();
         public List<Item> Items = new List<Item>();
@@ -30,6 +31,8 @@ namespace OFDServer
         public string Name;
         public decimal Quantity;           // the request's thousandths as units
         public string ExciseStamp;         // the request's Base64 (UTF-8) decoded
+        public string Barcode;
+        public string MeasureUnitCode;
         public string Section;
         public decimal Sum;
         public List<Tuple<decimal, decimal>> Taxes = new List<Tuple<decimal, decimal>>();   // percent, sum
@@ -94,7 +97,8 @@ namespace OFDServer
                 Type = KINDS[request.Name].Item1,
                 DateTime = request.DateTime("OperationDateTime").GetValueOrDefault(DateTimeOffset.Now),
                 Amount = request.Decimal("Amount"),
-                Change = request.Decimal("ChangeAmount")
+                Change = request.Decimal("ChangeAmount"),
+                CustomerEmail = request.Root.Descendants().FirstOrDefault(x => x.Name.LocalName == "CustomerEmail")?.Value
             };
             result.Index = Array.IndexOf(OPERATIONS, result.Type);
 
@@ -110,6 +114,7 @@ namespace OFDServer
             {
                 var item = new Item { Name = SignedRequest.Text(element, "Name"), Quantity = SignedRequest.Decimal(element, "Quantity") / 1000m,
                     ExciseStamp = string.IsNullOrEmpty(SignedRequest.Text(element, "ExciseStamp")) ? null : Encoding.UTF8.GetString(Convert.FromBase64String(SignedRequest.Text(element, "ExciseStamp"))),
+                    Barcode = SignedRequest.Text(element, "Barcode"), MeasureUnitCode = SignedRequest.Text(element, "MeasureUnitCode"),
                     Section = SignedRequest.Text(element, "SectionCode") ?? "", Sum = SignedRequest.Decimal(element, "Sum") };
                 foreach (XElement tax in SignedRequest.List(element, "Taxes"))
                     item.Taxes.Add(Tuple.Create(SignedRequest.Decimal(tax, "Percent") / 1000m, SignedRequest.Decimal(tax, "Sum")));
