@@ -20,7 +20,7 @@ namespace FRCore.Tests.Printers
 {
     /// <summary>
     /// The program set to a serial printer (its PrinterDriverType, money box DEFAULT) with the model's simulator on the
-    /// device port: the POS opens a shift, sells on a receipt, takes an X report, asks for the state and opens the drawer;
+    /// device port: the POS opens a shift, sells on a receipt, takes an X report, opens the drawer and asks for the state;
     /// the simulator's paper shows what was printed, and paper out on the simulator reaches the POS in the state flags.
     /// </summary>
     [Collection("FiscalMemory")]
@@ -80,7 +80,11 @@ namespace FRCore.Tests.Printers
                 Assert.DoesNotContain("Отказ печати", paper);
                 Assert.True(paper.IndexOf("[cut", item) > item && paper.IndexOf("[cut", item) < report && paper.IndexOf("[cut", report) > report, paper);
 
-                byte[] state = fixture.Send(0x11);
+                // state queries print nothing
+                byte[] state = null;
+                for (int i = 0; i < 10; i++)
+                    state = fixture.Send(0x11);
+                Assert.Equal(paper, File.ReadAllText(device.OutputPath));
                 Assert.True((state[13] & 0x80) != 0 && state[16] == 0, BitConverter.ToString(state));
                 device.SetState("paper-out");
                 for (int i = 0; i < 20 && (state[13] & 0x80) != 0; i++, Thread.Sleep(300))

@@ -19,6 +19,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ 
         private const string ERR_R_CLOSED_BON = "-111016";
         private readonly bool shouldProcessPaperNearEndStatusOnKnifeCut;
         private LineInfo lineInfo;
+        private bool printed;
 
         public bool IsReady {
             get { return !ErrorCondition && !IsPrinting; }
@@ -157,6 +158,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ 
         }
 
         public void PrintFontString(PrinterFont font, string text) {
+            printed = true;
             switch (font) {
                 case PrinterFont.NORMAL:
                 case PrinterFont.SHTRIH_1:
@@ -215,6 +217,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ 
         }
 
         public void PrintGraphic(IGraphic graphic) {
+            printed = true;
             using (Bitmap image = ExtractImage(graphic.Normalize(GetGraphicLineWidth()))) {
                 DeviceDriver.LoadGraphic(image);
                 DeviceDriver.PrintGraphic();
@@ -226,10 +229,11 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ 
         }
 
         public void EndPrintingSession() {
-            if (ShouldProcessPaperNearEndStatusOnKnifeCut) {
+            if (ShouldProcessPaperNearEndStatusOnKnifeCut || !printed) {
                 return;
             }
 
+            printed = false;
             ReopenNonFiscalDocument();
         }
 
