@@ -33,6 +33,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver
     using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
     using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Configuration;
     using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers.RemoteSettings;
+    using com.aldalin.neofiscaldriver.FRServiceContracts.Classes;
     using com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Settings;
     using com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms;
     using com.aldalin.neofiscaldriver.NeoFiscalDriver.Properties;
@@ -126,6 +127,10 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver
             service.InitializeService();
 
             serviceHost = new ServiceHost(service);
+            foreach (var endpoint in serviceHost.Description.Endpoints)
+            {
+                KnownTypesSerializerBehavior.ApplyTo(endpoint.Contract);
+            }
             serviceHost.Open();
             Log.Info("Сервис IFRService: {0}", string.Join(", ", serviceHost.Description.Endpoints.Select(x => x.Address.Uri)));
 

@@ -3,9 +3,9 @@
  * mono POSClient.exe wcf <url> <operation> [arguments]
  * e.g. IsInitialized | Initialize TEST-TOKEN | ConfirmInitialization TEST-TOKEN | ReadState 30 |
  * OpenDocument 30 SELL | MakeSell 30 1 100 1 FIRST Bread - - - - - | CloseDocument 30 Cash=100 0 - - - - - - |
- * MakeServiceIncome 30 500 | PrintXReport 30 | PrintZReport 30.
+ * MakeServiceIncome 30 500 | PrintXReport 30 | PrintZReport 30 | SetSetting 30 CutOnEnd Partial.
  * Arguments in the operation's order: numbers with a dot, enums by name, tax groups "FIRST,SECOND",
- * payments "Cash=100,Card=50", "-" for null/empty. Prints the result's data members; exit code 0
+ * payments "Cash=100,Card=50", "-" for null/empty; a setting's value in the type GetSetting returns. Prints the result's data members; exit code 0
  * when the result's Code is 0 (or a bool result is true).
  */
 using System;
@@ -15,6 +15,7 @@ using System.Globalization;
 using System.Linq;
 using System.ServiceModel;
 using com.aldalin.neofiscaldriver.FRServiceContracts.Classes;
+using com.aldalin.neofiscaldriver.FRServiceContracts.Classes.Enums;
 
 namespace POSClient
 {
@@ -24,12 +25,16 @@ namespace POSClient
         {
             var operation = typeof(IFRService).GetMethods().Single(x => x.Name == args[1]);
             var parameters = operation.GetParameters();
-            var values = parameters.Select((x, i) => i + 2 < args.Length ? Parse(x.ParameterType, args[i + 2]) : x.DefaultValue).ToArray();
 
             var binding = new BasicHttpBinding { MaxReceivedMessageSize = 16777216, SendTimeout = TimeSpan.FromMinutes(2) };
             using (var factory = new ChannelFactory<IFRService>(binding, new EndpointAddress(args[0])))
             {
-                var result = operation.Invoke(factory.CreateChannel(), values);
+                KnownTypesSerializerBehavior.ApplyTo(factory.Endpoint.Contract);
+                var channel = factory.CreateChannel();
+                // SetSetting's value goes in the type GetSetting returns for that setting
+                var values = parameters.Select((x, i) => i + 2 >= args.Length ? x.DefaultValue
+                    : Parse(x.ParameterType == typeof(object) ? channel.GetSetting(int.Parse(args[2]), (Setting)Enum.Parse(typeof(Setting), args[3], true)).ResultObject.GetType() : x.ParameterType, args[i + 2])).ToArray();
+                var result = operation.Invoke(channel, values);
                 Console.WriteLine("{0}: {1}", args[1], Describe(result));
                 var code = result == null ? null : result.GetType().GetProperty("Code");
                 var status = result == null ? null : result.GetType().GetField("Status");
@@ -60,7 +65,7 @@ namespace POSClient
             }
             if (type == typeof(bool[]))
                 return text.Select(x => x == '1').ToArray();
-            return Convert.ChangeType(text, type == typeof(object) ? typeof(string) : type, CultureInfo.InvariantCulture);
+            return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
         private static string Describe(object value)
