@@ -167,6 +167,7 @@ namespace FRCore.Tests.Shtrih
                 Assert.Equal(305m, fixture.Ofd.Kkms[0].CashSum);
                 string printed = File.ReadAllText(ServiceFixture.PrinterOutput);
                 Assert.Contains("Хлеб", printed);
+                Assert.Contains("2.000 Штука X 150.00", printed);
                 Assert.DoesNotContain("4870000000001", printed);
                 Assert.Matches(@"СДАЧА\s+=195\.00", printed);
                 Assert.Contains("[ГРАФИКА:", printed);

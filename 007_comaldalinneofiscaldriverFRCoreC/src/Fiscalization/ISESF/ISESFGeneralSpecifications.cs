@@ -1,3 +1,4 @@
+using com.aldalin.brasalor.Commons.Localization;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.ISESF.MeasureUnits;
 namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.ISESF {
 	public static class ISESFGeneralSpecifications {
@@ -6,7 +7,9 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.ISESF {
 			private set;
 		}
 		static ISESFGeneralSpecifications() {
-			MeasureUnitsRegistry = new DefaultISESFMeasureUnitRegistry();
+			var registry = new DefaultISESFMeasureUnitRegistry();
+			MeasureUnitsRegistry = registry;
+			LocalizationResources.Add(registry.Localize);
 		}
 	}
 }

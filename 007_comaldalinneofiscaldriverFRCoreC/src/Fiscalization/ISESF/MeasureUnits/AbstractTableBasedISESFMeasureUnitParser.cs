@@ -15,10 +15,12 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.ISESF.Measure
 		private ISESFMeasureUnit PARSE_ROW(string entryDescription) {
 			const int CODE_INDEX = 1;
 			const int NAME_INDEX = 2;
+			const int KAZAKH_NAME_INDEX = 3;
 			string[] columns = SPLIT_ON_COLUMNS(entryDescription);
 			return new ISESFMeasureUnit {
 				Code = NORMALIZE_STRING(columns[CODE_INDEX]),
-				Name = NORMALIZE_STRING(columns[NAME_INDEX])
+				Name = NORMALIZE_STRING(columns[NAME_INDEX]),
+				KazakhName = NORMALIZE_STRING(columns[KAZAKH_NAME_INDEX])
 			};
 		}
 		private static String[] SPLIT_ON_COLUMNS(string entryDescription) {

@@ -4,5 +4,6 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.ISESF.Measure
     {
         public string Code { get; set; }
         public string Name { get; set; }
+        public string KazakhName { get; set; }
     }
 }
