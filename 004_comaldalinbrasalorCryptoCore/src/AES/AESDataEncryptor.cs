@@ -28,7 +28,7 @@ namespace com.aldalin.brasalor.CryptoCore.AES
         public byte[] Encrypt(byte[] dataToEncrypt, params byte[][] sourceKeyMaterial)
         {
             var keyMaterial = AggregateKeyMaterial(sourceKeyMaterial);
-            var seed = GenerateRandomData(keyMaterial.Length);
+            var seed = GenerateRandomData(Math.Max(keyMaterial.Length, 8));
 
             using (var pdb = new Rfc2898DeriveBytes(keyMaterial, seed, KeyIterations))
             {
@@ -57,7 +57,7 @@ namespace com.aldalin.brasalor.CryptoCore.AES
         public byte[] Decrypt(byte[] dataToDecrypt, params byte[][] sourceKeyMaterial)
         {
             var keyMaterial = AggregateKeyMaterial(sourceKeyMaterial);
-            var seed = dataToDecrypt.Take(keyMaterial.Length).ToArray();
+            var seed = dataToDecrypt.Take(Math.Max(keyMaterial.Length, 8)).ToArray();
 
             using (var pdb = new Rfc2898DeriveBytes(keyMaterial, seed, KeyIterations))
             {
