@@ -20,7 +20,7 @@ namespace com.aldalin.brasalor.CryptoCore.Checking
             if (File.Exists(crlFilepath))
             {
                 var crl = new X509CrlParser().ReadCrl(File.ReadAllBytes(crlFilepath));
-                var validCrl = DateTime.Now.IsBetween(crl.ThisUpdate.ToLocalTime(), crl.NextUpdate.Value.ToLocalTime());
+                var validCrl = crl.NextUpdate != null && DateTime.Now.IsBetween(crl.ThisUpdate.ToLocalTime(), crl.NextUpdate.Value.ToLocalTime());
                 if (validCrl)
                 {
                     return crlFilepath;
