@@ -28,8 +28,12 @@ namespace com.aldalin.brasalor.CryptoCore.Checking
 
             foreach (var distributionPoint in distributionPoints)
             {
-                var crl = CrlFileRepository.ContainsKey(distributionPoint) ? CrlFileRepository[distributionPoint] : null;
-                if (crl.IsNull() || DateTimeExtensions.IsBetween(System.DateTime.Now, crl.ThisUpdate.ToLocalTime(), crl.NextUpdate.Value.ToLocalTime()) == false)
+                X509Crl crl;
+                lock (CrlFileRepository)
+                {
+                    crl = CrlFileRepository.ContainsKey(distributionPoint) ? CrlFileRepository[distributionPoint] : null;
+                }
+                if (crl.IsNull() || crl.NextUpdate == null || DateTimeExtensions.IsBetween(System.DateTime.Now, crl.ThisUpdate.ToLocalTime(), crl.NextUpdate.Value.ToLocalTime()) == false)
                 {
                     if (FileDownloader.CheckUrl(distributionPoint))
                     {
@@ -37,7 +41,10 @@ namespace com.aldalin.brasalor.CryptoCore.Checking
                         if (crlData.IsNotEmpty())
                         {
                             crl = new X509CrlParser().ReadCrl(crlData);
-                            CrlFileRepository[distributionPoint] = crl;
+                            lock (CrlFileRepository)
+                            {
+                                CrlFileRepository[distributionPoint] = crl;
+                            }
                         }
                     }
                 }
