@@ -17,7 +17,7 @@ namespace com.aldalin.brasalor.CryptoCore.Checking.Validators
         public override void Validate(X509Certificate2 certificate, DateTime dateTimeContext)
         {
             base.Validate(certificate, dateTimeContext);
-            var chain = new X509Chain
+            using (var chain = new X509Chain
                              {
                                  ChainPolicy =
                                      {
@@ -27,10 +27,12 @@ namespace com.aldalin.brasalor.CryptoCore.Checking.Validators
                                          VerificationTime = dateTimeContext,
                                          UrlRetrievalTimeout = TimeSpan.FromSeconds(120)
                                      }
-                             };
-            chain.Build(Certificate);
-            ChainElements = chain.ChainElements.ToList();
-            ChainStatuses = chain.ChainElements.IsNotEmpty() ? ChainElements.First().Statuses() : new List<X509ChainStatus>();
+                             })
+            {
+                chain.Build(Certificate);
+                ChainElements = chain.ChainElements.ToList();
+                ChainStatuses = chain.ChainElements.IsNotEmpty() ? ChainElements.First().Statuses() : new List<X509ChainStatus>();
+            }
         }
 
         public override ItemCheckingResult CheckIssuerValid()
