@@ -81,6 +81,7 @@ namespace com.aldalin.brasalor.CryptoCore.Helpers.Extensions
             try
             {
                 var cert = new X509Certificate2(source);
+                cert.Reset();
                 return true;
             }
             catch (Exception)
