@@ -62,8 +62,9 @@ namespace com.aldalin.brasalor.CryptoCore.Helpers
                 request.Method = "HEAD";
 
                 var response = (HttpWebResponse)request.GetResponse();
+                var isOk = (response.StatusCode == HttpStatusCode.OK);
                 response.Close();
-                return (response.StatusCode == HttpStatusCode.OK);
+                return isOk;
             }
             catch
             {
