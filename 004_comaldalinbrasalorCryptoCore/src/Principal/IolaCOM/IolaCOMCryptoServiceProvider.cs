@@ -145,8 +145,8 @@ namespace com.aldalin.brasalor.CryptoCore.Principal.IolaCOM
 				var outDoc = string.Empty;
 				var keysBuffer = string.Empty;
 
-				return iolaInstance.ExportDoc(
-					password,
+				return password == Parameters.DefaultPIN && iolaInstance.ExportDoc(
+					Parameters.DefaultKeyUID,
 					3,
 					16,
 					ref outDoc,
