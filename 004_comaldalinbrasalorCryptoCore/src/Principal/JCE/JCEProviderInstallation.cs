@@ -15,7 +15,7 @@ namespace com.aldalin.brasalor.CryptoCore.Principal.JCE
             {
                 string versionInstalled = GetJVMVersionInstalled();
                 
-                return new Version(versionInstalled) >= new Version(minVersion);
+                return versionInstalled.IsNotEmpty() && new Version(versionInstalled) >= new Version(minVersion);
             }
             return false;
         }
