@@ -325,12 +325,14 @@ namespace com.aldalin.brasalor.CryptoCore.Principal
             if (certificateContext == IntPtr.Zero)
                 throw new Win32Exception("Произошла ошибка при получении контекста открытого ключа");
 
-            IntPtr providerContext = GetProviderContext(providerName, providerType, null, null, CryptAcquireContextFlags.CRYPT_VERIFYCONTEXT, useMachineKeyStore);
+            IntPtr providerContext = IntPtr.Zero;
 
             IntPtr keyContext = IntPtr.Zero;
 
             try
             {
+                providerContext = GetProviderContext(providerName, providerType, null, null, CryptAcquireContextFlags.CRYPT_VERIFYCONTEXT, useMachineKeyStore);
+
                 var certContext = (CERT_CONTEXT)Marshal.PtrToStructure(certificateContext, typeof(CERT_CONTEXT));
 
                 var certInfo = (CERT_INFO)Marshal.PtrToStructure(certContext.pCertInfo, typeof(CERT_INFO));
@@ -488,7 +490,10 @@ namespace com.aldalin.brasalor.CryptoCore.Principal
                     keyContainerPassword += "\0";
 
                 if (!CryptoApi.CryptSetProvParam(providerContext, (int)ProviderParameters.PP_SIGNATURE_PIN, Encoding.ASCII.GetBytes(keyContainerPassword), 0))
+                {
+                    ReleaseProviderContext(providerContext);
                     throw new Win32Exception("Произошла ошибка установки параметров криптопровайдера");
+                }
             }
 
             return providerContext;
@@ -535,7 +540,7 @@ namespace com.aldalin.brasalor.CryptoCore.Principal
             try
             {
                 var data = new byte[1000];
-                int datalen = 1024;
+                int datalen = 1000;
 
                 int startValue = 1;
 
