@@ -100,6 +100,8 @@ namespace com.aldalin.brasalor.CryptoCore.Principal.OpenSSL
 		/// </summary>
 		public override X509Certificate2 ExportDefaultCertificate()
 		{
+			if (this.Certificate == null)
+				return null;
 			var export = this.Certificate.Export(contentType: X509ContentType.Cert);
 			return export.IsNotEmpty() ? new X509Certificate2(rawData: export) : null;
 		}
@@ -109,7 +111,20 @@ namespace com.aldalin.brasalor.CryptoCore.Principal.OpenSSL
 		/// </summary>
 		public override Boolean CheckPassword(String password)
 		{
-			return this.ExportDefaultCertificate() != null;
+			var containerFile = new CertificatePathHelper().GetCertificatePath(this.Parameters);
+			if (containerFile.IsEmpty())
+				return false;
+			try
+			{
+				using (new X509Certificate2(rawData: File.ReadAllBytes(path: containerFile), password: password, keyStorageFlags: X509KeyStorageFlags.MachineKeySet))
+				{
+					return true;
+				}
+			}
+			catch (CryptographicException)
+			{
+				return false;
+			}
 		}
 	}
 }
