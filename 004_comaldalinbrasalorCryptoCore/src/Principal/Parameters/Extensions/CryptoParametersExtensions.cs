@@ -44,7 +44,7 @@ namespace com.aldalin.brasalor.CryptoCore.Principal.Parameters.Extensions
 			if(source.JvmOptions.IsEmpty())
 				return null;
 
-			return source.JvmOptions.Split(ArrayItemSeparators, StringSplitOptions.RemoveEmptyEntries);
+			return source.JvmOptions.Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
 		}
 
 		public static Boolean UseMachineKeyStore(this CryptoParameters parameters)
