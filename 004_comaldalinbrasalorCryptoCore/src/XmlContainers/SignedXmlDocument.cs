@@ -63,6 +63,9 @@ namespace com.aldalin.brasalor.CryptoCore.XmlContainers
         /// <returns>Массив байт сертификата</returns>
         public byte[] CertificateAsBytes()
         {
+            if (xmlDocument == null)
+                return null;
+
             var lst = xmlDocument.GetElementsByTagName("X509Certificate", "http://www.w3.org/2000/09/xmldsig#");
 
             return lst.IsEmpty() ? null : Convert.FromBase64String(lst[0].InnerText);
