@@ -357,10 +357,11 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.ATOL77
 					foreach (var item in guardParts)
 						graphics.FillRectangle(item.Bits.First() ? Brushes.Black : Brushes.White, item.Index * item.Width, 0, item.Width, baseLineY);
 					var digitParts = ean13.Parts.OfType<DigitPart>();
+					using (var font = new Font(actualBarcodeFontName, actualBarcodeFontSize, FontStyle.Regular, GraphicsUnit.Pixel))
 					foreach (var item in digitParts)
 					{
 						var line = item.Lines.First();
-						graphics.DrawString(item.Digit.ToString(), new Font(actualBarcodeFontName, actualBarcodeFontSize, FontStyle.Regular, GraphicsUnit.Pixel), Brushes.Black, new PointF(line.Index * line.Width + 1, 0), StringFormat.GenericTypographic);
+						graphics.DrawString(item.Digit.ToString(), font, Brushes.Black, new PointF(line.Index * line.Width + 1, 0), StringFormat.GenericTypographic);
 					}
 				}
 				var pixels = bitmap.ToMonochromePixels(140).ToList();
