@@ -288,7 +288,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.AURAFR
 			// Обрезаем отступы вначале и вконце графики
             ushort xOffset = (ushort)(leftEmptyBytes * 8);
             bytes = bytes
-				.Select(x => x.Skip(leftEmptyBytes).Take(x.Length - rightEmptyBytes).ToArray())
+				.Select(x => x.Skip(leftEmptyBytes).Take(x.Length - leftEmptyBytes - rightEmptyBytes).ToArray())
 				.ToArray();
 
 			// Сохраняем ее в памяти принтера								  
@@ -375,7 +375,10 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.AURAFR
                     foreach (var digit in digits)
                     {
                         var line = digit.Lines.First();
-                        bitmap.DrawString(digit.Digit.ToString(), new System.Drawing.Font(actualBarcodeFontName, actualBarcodeFontSize, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel), System.Drawing.Brushes.Black, new System.Drawing.PointF(line.Index * line.Width + 1, 0), System.Drawing.StringFormat.GenericTypographic);
+                        using (var font = new System.Drawing.Font(actualBarcodeFontName, actualBarcodeFontSize, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel))
+                        {
+                            bitmap.DrawString(digit.Digit.ToString(), font, System.Drawing.Brushes.Black, new System.Drawing.PointF(line.Index * line.Width + 1, 0), System.Drawing.StringFormat.GenericTypographic);
+                        }
                     }
                 }
 
