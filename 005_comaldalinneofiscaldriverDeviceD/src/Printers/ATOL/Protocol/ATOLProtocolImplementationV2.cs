@@ -17,6 +17,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.Protoc
 	{
 		private readonly ProtocolConfiguration configuration;
 		private readonly DataCache<SerialPort> serialPortCache;
+		private bool serialPortCreated;
 
 		#region 4.2. Управляющие коды
 
@@ -74,7 +75,12 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.Protoc
 
 		private SerialPort SerialPort
 		{
-			get { return serialPortCache.Value; }
+			get
+			{
+				var serialPort = serialPortCache.Value;
+				serialPortCreated = true;
+				return serialPort;
+			}
 		}
 
 		#region debug
@@ -435,7 +441,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.Protoc
 
 		public void Dispose()
 		{
-			SerialPort.Dispose();
+			if (serialPortCreated) SerialPort.Dispose();
 		}
 	}
 }
