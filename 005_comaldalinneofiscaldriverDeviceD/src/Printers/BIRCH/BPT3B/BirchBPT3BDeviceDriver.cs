@@ -212,7 +212,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIRCH.BPT3B
                 : new BirchBPT3BRealTimePrinterStatus
                 {
                     DrawerSignalHigh = status[2],
-                    OnlineStatus = status[3],
+                    OnlineStatus = !status[3],
                 };
         }
 
