@@ -14,6 +14,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIRCH.BPT3B
 
         protected DataCache<SerialPort> SerialPortCache { get; set; }
 
+        private bool serialPortCreated;
+
         protected SerialPort SerialPort
         {
             get
@@ -27,7 +29,12 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIRCH.BPT3B
         public BirchBPT3BProtocolImplementation(ProtocolConfiguration configuration)
         {
             this.Configuration = configuration;
-            this.SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
+            this.SerialPortCache = new DataCache<SerialPort>(() =>
+            {
+                var serialPort = InializeSerialPort();
+                serialPortCreated = true;
+                return serialPort;
+            });
         }
 
 
@@ -88,7 +95,10 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIRCH.BPT3B
 
         public virtual void Dispose()
         {
-            SerialPort.Dispose();
+            if (serialPortCreated)
+            {
+                SerialPort.Dispose();
+            }
         }
     }
 }
