@@ -12,6 +12,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIXOLON
     {
         protected ProtocolConfiguration Configuration { get; set; }
         protected DataCache<SerialPort> SerialPortCache { get; set; }
+        private SerialPort createdSerialPort;
 
         protected SerialPort SerialPort
         {
@@ -24,7 +25,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIXOLON
         public BixolonSRP350IIIProtocolImplementation(ProtocolConfiguration configuration)
         {
             Configuration = configuration;
-            SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
+            SerialPortCache = new DataCache<SerialPort>(() => createdSerialPort = InializeSerialPort());
         }
 
         protected virtual SerialPort InializeSerialPort()
@@ -75,7 +76,10 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIXOLON
 
         public virtual void Dispose()
         {
-            SerialPort.Dispose();
+            if (createdSerialPort != null)
+            {
+                createdSerialPort.Dispose();
+            }
         }
     }
 }
