@@ -267,7 +267,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CITIZEN.CTS
             return new CitizenCTS310IIRealTimePrinterStatus()
             {
                 DrawerSignalHigh = status[2],
-                OnlineStatus = status[3],
+                OnlineStatus = !status[3],
                 WaitingOnlineRecovery = status[5],
                 FeedSwitchPressed = status[6]
             };
