@@ -13,12 +13,18 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CITIZEN.CTS
         protected ProtocolConfiguration Configuration { get; set; }
         protected DataCache<SerialPort> SerialPortCache { get; set; }
         protected SerialPort SerialPort { get { return SerialPortCache.Value; } }
+        private bool serialPortCreated;
 
         public CitizenCTS310IIProtocolImplementation(ProtocolConfiguration configuration)
         {
             Configuration = configuration;
 
-            SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
+            SerialPortCache = new DataCache<SerialPort>(() =>
+            {
+                var port = InializeSerialPort();
+                serialPortCreated = true;
+                return port;
+            });
         }
 
         protected virtual SerialPort InializeSerialPort()
@@ -77,7 +83,10 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CITIZEN.CTS
 
         public virtual void Dispose()
         {
-            SerialPort.Dispose();
+            if (serialPortCreated)
+            {
+                SerialPort.Dispose();
+            }
         }
     }
 }
