@@ -4,7 +4,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CITIZEN.CTS
     {
         FullCut = 0x00,
         PartialCut = 0x01,
-        FeedAndFullCut = 0x40,
+        FeedAndFullCut = 0x41,
         FeedAndPartialCut = 0x42
     }
 }
