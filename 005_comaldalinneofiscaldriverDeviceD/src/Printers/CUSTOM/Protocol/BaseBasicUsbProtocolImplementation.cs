@@ -61,6 +61,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.Prot
           throw new DriverException(string.Format("При попытке чтения данных произошла ошибка: [{0}] ({1}): {2}",
               err, UsbDevice.LastErrorNumber, UsbDevice.LastErrorString));
         }
+        Array.Resize(ref data, readCount);
         return data;
       });
     }
