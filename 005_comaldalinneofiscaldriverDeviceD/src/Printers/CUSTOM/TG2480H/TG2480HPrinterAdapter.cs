@@ -142,8 +142,12 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.TG24
     }
 
     public void FeedNDotRows(byte rowsCount) {
-      rowsCount = (byte)(rowsCount * 2);
-      DeviceDriver.PrintAndFeedPaper(rowsCount);
+      var totalRows = rowsCount * 2;
+      do {
+        var chunk = (byte)Math.Min(totalRows, byte.MaxValue);
+        DeviceDriver.PrintAndFeedPaper(chunk);
+        totalRows -= chunk;
+      } while (totalRows > 0);
     }
 
     public virtual void PerformKnifeCut(PrinterCutMode cutMode) {
