@@ -43,7 +43,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CUSTOM.TG24
         }
 
 		public void SetResetItalicMode(bool select) {
-			ProtocolImplementation.SendData(new byte[] { 27, 45, (byte)(select ? 49 : 48) });
+			ProtocolImplementation.SendData(new byte[] { 27, 52, (byte)(select ? 49 : 48) });
 		}
         public void SelectEmphasizedMode(bool select)
         {
