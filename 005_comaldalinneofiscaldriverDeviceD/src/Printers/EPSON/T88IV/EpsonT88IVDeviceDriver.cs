@@ -169,7 +169,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
             return new EpsonT88IVRealTimePrinterStatus
             {
                 DrawerSignalHigh = responseBits[2],
-                OnlineStatus = responseBits[3],
+                OnlineStatus = !responseBits[3],
                 WaitingOnlineRecovery = responseBits[5],
                 FeedSwitchPressed = responseBits[6]
             };
@@ -220,7 +220,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
 
             AssertBitMask(
                     responseBits,
-                    false, true, false, false, true, null, null, false);
+                    false, true, null, null, true, null, null, false);
 
             return new EpsonT88IVRealTimePaperStatus
             {
