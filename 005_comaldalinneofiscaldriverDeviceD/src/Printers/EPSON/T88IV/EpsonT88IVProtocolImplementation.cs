@@ -14,9 +14,11 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
 
         protected DataCache<SerialPort> SerialPortCache { get; set; }
 
+        private SerialPort _openedSerialPort;
+
         protected SerialPort SerialPort
         {
-            get { return SerialPortCache.Value; }
+            get { return _openedSerialPort = SerialPortCache.Value; }
         }
 
         public EpsonT88IVProtocolImplementation(ProtocolConfiguration configuration)
@@ -75,7 +77,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
 
         public virtual void Dispose()
         {
-            SerialPort.Dispose();
+            if (_openedSerialPort != null)
+                _openedSerialPort.Dispose();
         }
     }
 }
