@@ -98,7 +98,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ 
                 .Append(DeviceDriver.IdentificationInformation())
                 .ToString());
 
-            AssertionHelper.AssertFalse(CurrentPrinterStatus.FiscalDocumentOpened)
+            AssertionHelper.AssertFalse(CurrentPrinterStatus != null && CurrentPrinterStatus.FiscalDocumentOpened)
                       .Return("FPG-1000 ФKZ. Открыт фискальный чек его необходимо закрыть");
 
             var internalSettings = new FPG1000FKZInternalSettings();
@@ -115,7 +115,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ 
                                                               };
             DeviceDriver.WriteSetting(deviceSettings.AutoPaperCutting);
 
-            if (!CurrentPrinterStatus.NonFiscalDocumentOpened) {
+            if (CurrentPrinterStatus != null && !CurrentPrinterStatus.NonFiscalDocumentOpened) {
                 DeviceDriver.OpenNonFiscalDocument();
                 PerformSafeKnifeCut(PrinterCutMode.FullCut);
             }
@@ -240,7 +240,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ 
         private void ReopenNonFiscalDocument(string text = "") {
             Log.Debug("FPG-1000 ФKZ. Выполняется попытка переоткрытия служебного чека. Текст: [{0}]", text.IfEmpty("NULL"));
 
-            if (CurrentPrinterStatus.NonFiscalDocumentOpened) {
+            if (CurrentPrinterStatus != null && CurrentPrinterStatus.NonFiscalDocumentOpened) {
                 DeviceDriver.CloseNonFiscalDocument();
             }
 
