@@ -30,6 +30,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ
             get { return SerialPortCache.Value; }
         }
         protected Encoding DefaultEncoding { get; private set; }
+        private SerialPort createdSerialPort;
 
         public FPG1000FKZProtocolImplementation(ProtocolConfiguration configuration)
         {
@@ -46,6 +47,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ
             serialPort.ReadTimeout = Configuration.CommandTimeout;
             serialPort.WriteTimeout = Configuration.CommandTimeout;
             serialPort.Open();
+            createdSerialPort = serialPort;
             return serialPort;
         }
 
@@ -269,9 +271,9 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ
 
         public void Dispose()
         {
-            if (SerialPort != null)
+            if (createdSerialPort != null)
             {
-                SerialPort.Dispose();
+                createdSerialPort.Dispose();
             }
         }
     }
