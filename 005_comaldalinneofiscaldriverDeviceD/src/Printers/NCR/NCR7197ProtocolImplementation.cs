@@ -18,10 +18,12 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR
 		protected DataCache<SerialPort> SerialPortCache { get; set; }
 		protected SerialPort SerialPort { get { return SerialPortCache.Value; } }
 
+		private SerialPort _createdSerialPort;
+
 		public NCR7197ProtocolImplementation(ProtocolConfiguration configuration)
 		{
 			Configuration = configuration;
-			SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
+			SerialPortCache = new DataCache<SerialPort>(() => _createdSerialPort = InializeSerialPort());
 		}
 
 		protected virtual SerialPort InializeSerialPort()
@@ -71,7 +73,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR
 
 		public virtual void Dispose()
 		{
-			SerialPort.Dispose();
+			if (_createdSerialPort != null)
+				_createdSerialPort.Dispose();
 		}
 	}
 }
