@@ -200,7 +200,6 @@ namespace DeviceSimulators
                     break;
                 case '.':
                     byte mode = Port.ReadByte();
-                    Port.ReadByte();
                     Picture("bit image", PrintLog.FromColumns(Port.ReadBytes(ReadUInt16()), mode >= 32 ? 3 : 1));
                     break;
                 case 'Z':
@@ -221,7 +220,9 @@ namespace DeviceSimulators
                     break;
                 case '2':
                 case 'S':
+                    break;
                 case '\x10':
+                    line.Clear(); // ESC DLE: clear the print buffer
                     break;
                 default:
                     Port.ReadByte(); // ' ', '3', 'G', 'M', 'R', 'U', 'V', 't', '{', 0x14, 0x16 ...: one parameter

@@ -58,7 +58,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
         public void ClearPrinter()
         {
             //[Source: 58/80-mm Printer / SERVICE MANUAL / D.4 COMMAND DETAIL LIST]
-            ProtocolImplementation.SendCommand(DLE);
+            ProtocolImplementation.SendCommand(ESC, DLE);
         }
 
         /// <summary>
@@ -353,7 +353,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
             var nH = (byte)(length / 256);
 
             //[Source: 58/80-mm Printer / SERVICE MANUAL / D.4 COMMAND DETAIL LIST]
-            ProtocolImplementation.SendCommand(new byte[] { ESC, Period, mode, (byte)length, nL, nH }.Concat(graphicData).ToArray());
+            ProtocolImplementation.SendCommand(new byte[] { ESC, Period, mode, nL, nH }.Concat(graphicData).ToArray());
         }
 
         /// <summary>
@@ -425,7 +425,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
             var status = new PIRITRealTimePrinterStatus
                              {
                                  DrawerSignalHigh = response[2],
-                                 OnlineStatus = response[3],
+                                 OnlineStatus = !response[3],
                                  WaitingOnlineRecovery = response[5],
                              };
             return status;
