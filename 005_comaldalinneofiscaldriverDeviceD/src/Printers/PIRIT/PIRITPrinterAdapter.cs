@@ -19,6 +19,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
         private PIRITFont actualFont;
         private ushort _actualPixelsPerRow;
         private ushort _printableAreaWidth;
+        private PIRITPrinterAdapterConfiguration _configuration;
 
         protected PIRITDeviceDriverWrapper DeviceDriver { get; set; }
         protected DataCache<PIRITRealTimeFullStatus> CurrentPrinterFullStatusCache { get; set; }
@@ -123,6 +124,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
         public PIRITPrinterAdapter(PIRITPrinterAdapterConfiguration configuration)
         {
             DeviceDriver = configuration.DeviceDriver;
+            _configuration = configuration;
             CurrentPrinterFullStatusCache = new DataCache<PIRITRealTimeFullStatus>(500D, InitializePrinterFullStatusCache);
             InitializeState_Internal(configuration);
         }
@@ -353,7 +355,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
                 DeviceDriver.Print();
             }
 
-            DeviceDriver.SetLineSpacing(48);
+            DeviceDriver.SetLineSpacing(_configuration.LineSpacing);
             DeviceDriver.SelectJustification(PIRITJustification.LeftAligned);
         }
 
