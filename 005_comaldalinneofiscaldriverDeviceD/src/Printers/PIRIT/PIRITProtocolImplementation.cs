@@ -13,11 +13,12 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
         protected ProtocolConfiguration Configuration { get; set; }
         protected DataCache<SerialPort> SerialPortCache { get; set; }
         protected SerialPort SerialPort { get { return SerialPortCache.Value; } }
+        private SerialPort openedSerialPort;
 
         public PIRITProtocolImplementation(ProtocolConfiguration configuration)
         {
             this.Configuration = configuration;
-            this.SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
+            this.SerialPortCache = new DataCache<SerialPort>(() => openedSerialPort = InializeSerialPort());
         }
 
         protected virtual SerialPort InializeSerialPort()
@@ -65,7 +66,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
 
         public virtual void Dispose()
         {
-            SerialPort.Dispose();
+            if (openedSerialPort != null) { openedSerialPort.Dispose(); }
         }
     }
 }
