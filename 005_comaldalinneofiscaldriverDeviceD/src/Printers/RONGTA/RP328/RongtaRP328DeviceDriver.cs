@@ -108,6 +108,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.RONGTA.RP32
 
         public void InitializePrinter() {
             SendCommand(0x1B, (byte)'@');
+
+            CurrentCodeTable = RongtaRP328CharacterCodeTable.Default;
         }
 
         public T RealTimeStatusTransmission<T>()
