@@ -140,7 +140,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP18
         public void MakeBeep(byte beepsCount = 1, byte beepDuration = 1)
         {
             var t = beepsCount == 0 ? (byte)1 : beepsCount > 9 ? (byte)9 : beepsCount;
-            var m = beepDuration == 0 ? (byte)1 : beepDuration > 9 ? (byte)9 : beepDuration;
+            var m = beepDuration == 0 ? (byte)1 : beepDuration > 10 ? (byte)10 : beepDuration;
             ProtocolImplementation.SendCommand(new byte[] { 0x1B, 0x42, t, m });
         }
 
