@@ -284,7 +284,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP18
                 DeviceDriver.PrintAndLineFeed();
             }
 
-            DeviceDriver.SetLineSpacing(48);
+            DeviceDriver.SetLineSpacing(30);
             DeviceDriver.SelectJustification(SenorGTP180Justification.LeftAligned);
         }
 
