@@ -14,6 +14,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP18
 
         protected DataCache<SerialPort> SerialPortCache { get; set; }
 
+        private SerialPort _createdSerialPort;
+
         protected SerialPort SerialPort
         {
             get { return SerialPortCache.Value; }
@@ -22,7 +24,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP18
         public SenorGTP180ProtocolImplementation(ProtocolConfiguration configuration)
         {
             Configuration = configuration;
-            SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
+            SerialPortCache = new DataCache<SerialPort>(() => _createdSerialPort = InializeSerialPort());
         }
 
         protected virtual SerialPort InializeSerialPort()
@@ -74,7 +76,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP18
 
         public virtual void Dispose()
         {
-            SerialPort.Dispose();
+            if (_createdSerialPort != null) { _createdSerialPort.Dispose(); }
         }
     }
 }
