@@ -96,10 +96,11 @@ namespace FRCore.Tests.Printers
         /// <summary>
         /// DEFAULT: a money-box setting the POS writes reaches the Shtrih printer's table (0x1E), and copying the tables
         /// from the device (0x1F for every field) brings its values into the program's tables, also over a field only
-        /// the program had changed
+        /// the program had changed; a graphic the POS loads (0xC0) and prints (0xC1) is printed over just the lines loaded
+        /// into the printer
         /// </summary>
         [Fact]
-        public void DefaultPrinterTakesMoneyBoxSettingsAndTablesAreCopiedFromIt()
+        public void DefaultPrinterTakesMoneyBoxSettingsPrintsGraphicsAndTablesAreCopiedFromIt()
         {
             using (var device = new SimulatedDevice("DEFAULT"))
             using (var fixture = new ServiceFixture(deviceProtocol: device.Configuration, deviceDrivers: new DeviceDriversConfiguration
@@ -107,6 +108,15 @@ namespace FRCore.Tests.Printers
                     Printer = PrinterDriverType.DEFAULT, MoneyBox = MoneyBoxDriverType.DEFAULT, PrinterSettings = new Dictionary<string, string>()
                 }))
             {
+                Ok(fixture.Send(0xC0, new byte[] { 1 }.Concat(Enumerable.Repeat((byte)0xAA, 40)).ToArray()));
+                Ok(fixture.Send(0xC0, new byte[] { 2 }.Concat(Enumerable.Repeat((byte)0x55, 40)).ToArray()));
+                Ok(fixture.Send(0xC1, 1, 2));
+                Ok(fixture.Send(0x17, new byte[] { 2 }.Concat(Text("После графики")).ToArray()));
+                string paper = "";
+                for (int i = 0; i < 50 && !paper.Contains("После графики"); i++, Thread.Sleep(100))
+                    paper = File.ReadAllText(device.OutputPath);
+                Assert.Contains("[graphic lines 1-2 ", paper);
+
                 // table 1 row 1 field 10: money-box impulse; table 6 row 1 field 1: tax rate A (program only)
                 Ok(fixture.Send(0x1E, 1, 1, 0, 10, 50));
                 Ok(fixture.Send(0x1E, 6, 1, 0, 1, 0x20, 0x03));

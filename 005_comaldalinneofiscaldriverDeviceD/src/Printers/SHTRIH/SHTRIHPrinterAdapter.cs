@@ -257,16 +257,14 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH
             foreach (var graphicToLoad in graphicsToLoad)
             {
                 // Загружаем рисунок в ККМ.
-                var line = 1;
                 var current = GraphicMinIndex;
                 foreach (var bytearray in graphicToLoad)
                 {
                     DeviceDriver.LoadGraphicExtended(current++, bytearray);
-                    line++;
                 }
 
                 // Печатаем загруженный рисунок.
-                DeviceDriver.PrintGraphicExtended(1, (short)line);
+                DeviceDriver.PrintGraphicExtended(GraphicMinIndex, (short)(current - 1));
             }
         }
 
