@@ -172,6 +172,11 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SHTRIH
                                 garbageRead = true;
                             }
                         }
+                        if (j >= Configuration.JMaxValue)
+                        {
+                            break;
+                        }
+                        j++;
                         continue;
                     }
 
