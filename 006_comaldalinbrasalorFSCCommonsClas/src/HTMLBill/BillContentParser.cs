@@ -29,7 +29,7 @@ namespace com.aldalin.brasalor.FSCCommons.Classes.HTMLBill {
                 strBuf += billContentRows[ s ];
 
                 //Проверяем что чек не был разделен на строки чека
-                if (IsPlaceholderNotClosed( strBuf ))
+                if (IsPlaceholderNotClosed( strBuf ) && s < billContentRows.Length - 1)
                     continue;
 
                 string rowMetaData = GetRowMetadata( billMetaDataRows, s );
