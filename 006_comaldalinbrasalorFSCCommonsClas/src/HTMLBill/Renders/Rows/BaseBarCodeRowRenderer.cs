@@ -42,7 +42,12 @@ namespace com.aldalin.brasalor.FSCCommons.Classes.HTMLBill.Renders.Rows
                 // rows skip encoding entirely.
                 if (barType == BarcodeFormat.UNKNOWN) return BarCodeEmptyHTML(language);
 
-                return text.IsNotEmpty() ? ImageHtml.FillWith(GenerateBarCode(text, barType).BitmapToBase64String()) : BarCodeEmptyHTML(language);
+                if (text.IsNotEmpty())
+                {
+                    using (Image barCodeImage = GenerateBarCode(text, barType))
+                        return ImageHtml.FillWith(barCodeImage.BitmapToBase64String());
+                }
+                return BarCodeEmptyHTML(language);
             }
             catch (Exception ex)
             {
