@@ -35,7 +35,14 @@ namespace com.aldalin.brasalor.FSCCommons.Classes.HTMLBill.Renders.Rows
         {
             try
             {
-                return qrCode.IsNotEmpty() ? ImageHtml.FillWith(GenerateQrCode(qrCode).BitmapToBase64String()) : QRCodeEmptyHTML(language);
+                if (qrCode.IsNotEmpty())
+                {
+                    using (Image image = GenerateQrCode(qrCode))
+                    {
+                        return ImageHtml.FillWith(image.BitmapToBase64String());
+                    }
+                }
+                return QRCodeEmptyHTML(language);
             }
             catch (IndexOutOfRangeException ex)
             {
