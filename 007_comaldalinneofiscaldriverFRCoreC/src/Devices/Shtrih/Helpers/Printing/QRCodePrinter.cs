@@ -124,6 +124,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Prin
                 var graphicImage = new Graphic();
 
                 int xOffset = (area - qrCode.Width) / 2 - 1;
+                if (xOffset < 0)
+                    xOffset = 0;
                 int graphicPixelColumnCountToUse = area;
 
                 if (qrCode.Width > area)
@@ -148,6 +150,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Helpers.Prin
 
                     graphicImage.Load(bits.ToBytes());
                 }
+
+                qrCode.Dispose();
              
                 printer.PrintGraphic(graphicImage);
                 printer.FeedNDotRows(5);
