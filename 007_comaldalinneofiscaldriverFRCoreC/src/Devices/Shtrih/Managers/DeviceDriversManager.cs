@@ -300,7 +300,12 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
 
             var printerName = deviceDriversConfiguration.PrinterSettings.ValueOrDefault("PrinterName").IfEmpty(null);
             var billWidth = deviceDriversConfiguration.PrinterSettings.ValueOrDefault("BillWidth").SafelyParseInt() ?? 0;
-            var fontName = deviceDriversConfiguration.PrinterSettings.ValueOrDefault("FontName").IfEmpty(new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 8).Name);
+            string defaultFontName;
+            using (var defaultFont = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 8))
+                {
+                defaultFontName = defaultFont.Name;
+                }
+            var fontName = deviceDriversConfiguration.PrinterSettings.ValueOrDefault("FontName").IfEmpty(defaultFontName);
             var fontSize = deviceDriversConfiguration.PrinterSettings.ValueOrDefault("FontSize").SafelyParseFloatExtended() ?? 8;
             var barcodeFontName = deviceDriversConfiguration.PrinterSettings.ValueOrDefault("BarcodeFontName").IfEmpty(fontName);
             var barcodeFontSize = deviceDriversConfiguration.PrinterSettings.ValueOrDefault("BarcodeFontSize").SafelyParseFloatExtended() ?? fontSize;
