@@ -218,7 +218,9 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Managers
 
             TableRow row = table.Rows.Single(x => x.Number == sender.Row.Number);
 
-            TableField field = row.Fields.Single(x => x.Number == sender.Number);
+            TableField field = sender.Code == null
+                ? row.Fields.Single(x => x.Number == sender.Number)
+                : row.Fields.Single(x => x.Code == sender.Code);
             field.Value = value;
 
             SaveTo(StorageFile, TablesData);
