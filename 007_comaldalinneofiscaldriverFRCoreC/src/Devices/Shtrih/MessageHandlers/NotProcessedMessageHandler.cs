@@ -64,7 +64,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.MessageHandl
             DocumentCopyPrinter.Print(request, Context.FiscalMemory.Ticket.Result);
             
             return new CommonMessage(ParametersWriter.WriteByte(Command.CLOSE_CHECK).WriteByte(Error.ERR_00H.Code)
-                .WriteByte(0x30)
+                .WriteByte((byte)30)
                 .WriteUInteger((ulong) (request.ChangeAmount*100), 5).ToArray());
         }
 
