@@ -146,8 +146,15 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
 
             if (message is CloseTicketMessageHandler)
             {
-                foreach (var handler in printStringMessageHandlerBuffer)
-                    currentTicketParser.Fire(currentCommandPrint, handler);
+                try
+                {
+                    foreach (var handler in printStringMessageHandlerBuffer)
+                        currentTicketParser.Fire(currentCommandPrint, handler);
+                }
+                finally
+                {
+                    printStringMessageHandlerBuffer.Clear();
+                }
 
                 currentTicketParser.Fire(currentCommandClose, (CloseTicketMessageHandler)message);
                 ConfigureTicketParser();
