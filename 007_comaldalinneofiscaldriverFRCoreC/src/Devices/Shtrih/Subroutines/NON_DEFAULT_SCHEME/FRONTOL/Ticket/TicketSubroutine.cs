@@ -272,6 +272,11 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
                 this.currentTicketParser.Fire(this.currentCommandOpen, (OpenTicketMessageHandler)message);
             }
 
+            if (this.currentTicketParser == null && (message is CloseTicketMessageHandler || message is CancelTicketMessageHandler || message is BasePrintStringMessageHandler))
+            {
+                throw new InvalidTransitionException("Чек не был открыт");
+            }
+
             if (message is CloseTicketMessageHandler)
             {
                 this.currentTicketParser.Fire(this.currentCommandClose, (CloseTicketMessageHandler)message);
