@@ -188,6 +188,8 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
 
                         return;
                     case State.CLEAN_REQUEST_AND_SWITCH_TO_READY:
+                        currentTradeData = null;
+
                         Context.FiscalMemory.Ticket.Cancel(new CancelMessageData
                         {
                             OperationType = currentOperationType,
@@ -256,11 +258,11 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
         {
             var fiscalTicket = Context.FiscalMemory.Ticket.MessageStorage;
             var orderedRecords = new List<AbstractTicketMessageData>();
-            var parsedModifiersData = fiscalTicket.OfType<ModifierMessageData>().Select(data => new ParsedMessageData<ModifierMessageData>(data, regexPosition)).ToList();
+            var parsedModifiersData = fiscalTicket.OfType<ModifierMessageData>().Select(data => new ParsedMessageData<ModifierMessageData>(data, regexPosition)).Where(x => x.Position.IsNotEmpty()).ToList();
 
             foreach (var messageData in fiscalTicket)
             {
-                if (messageData is ModifierMessageData) continue;
+                if (messageData is ModifierMessageData && parsedModifiersData.Any(x => x.Data == messageData)) continue;
 
                 orderedRecords.Add(messageData);
 
