@@ -50,8 +50,8 @@ namespace FRCore.Tests.Shtrih
         public void PrintedReceiptIsParsedIntoItsItem(string scheme, string settings, string lines)
         {
             var culture = Thread.CurrentThread.CurrentCulture;
-            // the POS's own locale: QUANERIA reads "50,00 Х 2,000" by the current culture
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
+            // a locale whose decimal separator is a dot: QUANERIA still reads "50,00 Х 2,000" with a decimal comma
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             try
             {
                 using (var f = Start(scheme, settings))

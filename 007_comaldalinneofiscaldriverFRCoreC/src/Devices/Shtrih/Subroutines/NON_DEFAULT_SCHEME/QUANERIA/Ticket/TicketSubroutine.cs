@@ -1,3 +1,4 @@
+using com.aldalin.brasalor.Commons.Helpers.CommonObjects;
 using com.aldalin.brasalor.Commons.Helpers.Objects;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Attributes;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Contexts;
@@ -117,9 +118,10 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
                         });
                         break;
                     case State.PERPARE_ITEM_NAME:
-                        // Appends with a leading space. From null this gives " NAME", and two
-                        // lines give " A B".
-                        currentItemName += " " + ((BasePrintStringMessageHandler) lastMessage).TextData;
+                        // Joins lines with a space. From null this gives "NAME", and two
+                        // lines give "A B".
+                        var textData = ((BasePrintStringMessageHandler) lastMessage).TextData;
+                        currentItemName = string.IsNullOrEmpty(currentItemName) ? textData : currentItemName + " " + textData;
                         break;
                     case State.PERPARE_PRICE_QUANTITY:
                         currentPriceQuantity = ((BasePrintStringMessageHandler) lastMessage).TextData;
@@ -144,13 +146,13 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
                         decimal quantity = trade.Quantity;
 
                         // A printed price/quantity line takes precedence over the values in the
-                        // trade command. decimal.Parse uses the current culture, so comma parsing
-                        // depends on it.
+                        // trade command. The comma is read as the decimal separator whatever the
+                        // current culture.
                         if (currentPriceQuantity.IsNotEmpty())
                         {
                             var priceQuantityMatch = Regex.Match(currentPriceQuantity, PRICE_QUANTITY_PATTERN);
-                            price = decimal.Parse(priceQuantityMatch.Groups["price"].Value);
-                            quantity = decimal.Parse(priceQuantityMatch.Groups["quantity"].Value);
+                            price = priceQuantityMatch.Groups["price"].Value.ParseDecimalExtended();
+                            quantity = priceQuantityMatch.Groups["quantity"].Value.ParseDecimalExtended();
                         }
 
                         if (currentItemName.IsNotEmpty())
