@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using com.aldalin.brasalor.Commons.Logging;
 using com.aldalin.brasalor.Commons.Serialization.JSON;
 using com.aldalin.brasalor.Commons.Validation;
@@ -255,6 +256,22 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers
                             {
                                 return HandleOnlineResponse(online.EndInvoke(asyncronousResult));
                             }
+
+                            ThreadPool.RegisterWaitForSingleObject(asyncronousResult.AsyncWaitHandle, (state, timedOut) =>
+                            {
+                                try
+                                {
+                                    online.EndInvoke(asyncronousResult);
+                                }
+                                catch (Exception e)
+                                {
+                                    Log.Debug("Запрос в режиме ONLINE завершился после истечения времени ожидания: {0}", e);
+                                }
+                                finally
+                                {
+                                    asyncronousResult.AsyncWaitHandle.Close();
+                                }
+                            }, null, Timeout.Infinite, true);
                         }
                     }
 
