@@ -113,7 +113,6 @@ namespace FRCore.Tests.Fiscalization
         [Fact]
         public void OFDSettingsAreAppliedAndAnOfflinePeriodRunOutBlocksTheKKM()
         {
-            typeof(SendContextDataSynchronizationManager).GetField("shouldSend", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
             using (var fixture = new ServiceFixture(allowedTimeout: TIMEOUT))
             {
                 fixture.Ofd.Options.OFDUrl = "http://127.0.0.1/consumer-2";

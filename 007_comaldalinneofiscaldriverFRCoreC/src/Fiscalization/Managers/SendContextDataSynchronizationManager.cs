@@ -30,7 +30,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Managers
 
 		private static readonly object SyncRoot = new object();
 
-		private static bool shouldSend = true;
+		private bool shouldSend = true;
 
 		public SendContextDataSynchronizationManager(DeviceContext context, KKMManager kkmManager)
 		{
