@@ -5,7 +5,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Fiscalization.Service.Reque
 {
     [Serializable]
     [XmlInclude(typeof(DiscountItem))]
-    [XmlInclude(typeof(DiscountItem))]
+    [XmlInclude(typeof(MarkupItem))]
     public  abstract class BaseModifierItem
         : BaseItem
     {}
