@@ -12,6 +12,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
     public abstract class AbstractProtocolImplementation : ASCII, IDisposable
     {
         protected IDataCache<SerialPort> SerialPortCache { get; set; }
+        private SerialPort createdSerialPort;
 
         protected virtual SerialPort SerialPort
         {
@@ -25,7 +26,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
 
         protected AbstractProtocolImplementation()
         {
-            SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
+            SerialPortCache = new DataCache<SerialPort>(() => createdSerialPort = InializeSerialPort());
         }
 
         protected abstract SerialPort InializeSerialPort();
@@ -76,7 +77,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
 
         public virtual void Dispose()
         {
-            if(SerialPort != null) { SerialPort.Dispose(); }
+            if(createdSerialPort != null) { createdSerialPort.Dispose(); }
         }
     }
 }
