@@ -144,7 +144,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIXOLON {
             AssertBitMask(responseArray, false, true, null, null, true, false, false, false);
             return new BixolonSRP350IIIRealTimePrinterStatus {
                     DrawerSignalHigh = responseArray[2],
-                    OnlineStatus = responseArray[3]
+                    OnlineStatus = !responseArray[3]
             };
         }
 
