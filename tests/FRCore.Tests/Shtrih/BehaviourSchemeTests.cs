@@ -116,13 +116,15 @@ namespace FRCore.Tests.Shtrih
         }
 
         // HELIOS opens the receipt by its first sale (an open command is refused) and takes the quantity and price of
-        // the sale from the line the POS prints after it.
+        // the sale from the line the POS prints after it; a sale of a cancelled receipt stays out of the next one.
         [Fact]
         public void HeliosTakesQuantityAndPriceFromThePrintedLine()
         {
             using (var f = Start("HELIOS", @"RegEx.QuantityPrice=[^(?<quantity>\d+) x (?<price>\d+\.\d+)$]"))
             {
                 Assert.Equal(new byte[] { 0x8D, Error.ERR_37H.Code }, f.Send(0x8D, 0));
+                Assert.Equal(OK, f.Send(0x80, Sale(1000, 3000, "Молоко"))[1]);
+                Assert.Equal(OK, f.Send(0x88)[1]);
                 Assert.Equal(OK, f.Send(0x80, Sale(1000, 10000, "Хлеб белый"))[1]);
                 Assert.Equal(OK, f.Send(0x17, Cat(new byte[] { 2 }, Text("2 x 50.00")))[1]);
                 Assert.Equal(OK, f.Send(0x85, Payment(10000))[1]);
