@@ -130,26 +130,28 @@ namespace com.aldalin.brasalor.CryptoCore.Principal
 
         public virtual CertificateValidationResult VerifyCertificate(X509Certificate2 certificate, DateTime dateTimeContext)
         {
-            X509Chain chain = new X509Chain();
-            chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
-            chain.ChainPolicy.VerificationFlags = X509VerificationFlags.IgnoreNotTimeValid;
-            chain.ChainPolicy.VerificationTime = dateTimeContext;
-
-            if (!chain.Build(certificate))
+            using (X509Chain chain = new X509Chain())
             {
-                return new CertificateValidationResult(60);
+                chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                chain.ChainPolicy.VerificationFlags = X509VerificationFlags.IgnoreNotTimeValid;
+                chain.ChainPolicy.VerificationTime = dateTimeContext;
+
+                if (!chain.Build(certificate))
+                {
+                    return new CertificateValidationResult(60);
+                }
+
+                var chainElementsWithBad = chain.ChainElements.ToList();
+
+                var chainStatus = chainElementsWithBad.First().Statuses();
+
+                if (chainStatus.Contains(X509ChainStatusFlags.NotSignatureValid))
+                {
+                    return new CertificateValidationResult(21);
+                }
+
+                return new CertificateValidationResult();
             }
-
-            var chainElementsWithBad = chain.ChainElements.ToList();
-
-            var chainStatus = chainElementsWithBad.First().Statuses();
-
-            if (chainStatus.Contains(X509ChainStatusFlags.NotSignatureValid))
-            {
-                return new CertificateValidationResult(21);
-            }
-
-            return new CertificateValidationResult();
         }
 
         public virtual Boolean CheckPassword(String password)
