@@ -1,5 +1,5 @@
 /*
- * The settings dialog (job P2) through the real form, as the tray menu opens it: it shows the stored
+ * The settings dialog through the real form, as the tray menu opens it: it shows the stored
  * values, saves edited ones to the configuration file, refuses bad input with the form's message
  * and leaves the file alone on cancel. The dialog's message boxes are closed from a timer that
  * runs inside their modal loop.
