@@ -9,7 +9,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build NeoFiscalDriver.sln -nologo -v q
 sh stubs/ptyshim/build.sh
-bin=002_comaldalinneofiscaldriverNeoFisc/bin/Debug
+bin=com.aldalin.neofiscaldriver.NeoFiscalDriver/bin/Debug
 setting() { sed -n "s/.*key=\"$1\" value=\"\([^\"]*\)\".*/\1/p" "$bin/NeoFiscalDriver.exe.config"; }
 run=$PWD/run; mkdir -p "$run"
 pids=()
