@@ -5,6 +5,9 @@ namespace com.aldalin.brasalor.Commons.DataCache
     public interface IDataCache<out T>
     {
         T Value { get; }
+
+        /// <summary>Whether the initializer has made a value yet (a value that failed to be made does not count).</summary>
+        bool HasValue { get; }
     }
 
     /// <summary>
@@ -33,6 +36,11 @@ namespace com.aldalin.brasalor.Commons.DataCache
         public DataCache(double intervalMilliseconds, Func<T> valueInitializer) : this(valueInitializer)
         {
             interval = TimeSpan.FromMilliseconds(intervalMilliseconds);
+        }
+
+        public bool HasValue
+        {
+            get { return hasValue; }
         }
 
         public T Value

@@ -12,7 +12,6 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIXOLON
     {
         protected ProtocolConfiguration Configuration { get; set; }
         protected DataCache<SerialPort> SerialPortCache { get; set; }
-        private SerialPort createdSerialPort;
 
         protected SerialPort SerialPort
         {
@@ -25,7 +24,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIXOLON
         public BixolonSRP350IIIProtocolImplementation(ProtocolConfiguration configuration)
         {
             Configuration = configuration;
-            SerialPortCache = new DataCache<SerialPort>(() => createdSerialPort = InializeSerialPort());
+            SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
         }
 
         protected virtual SerialPort InializeSerialPort()
@@ -76,9 +75,9 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIXOLON
 
         public virtual void Dispose()
         {
-            if (createdSerialPort != null)
+            if (SerialPortCache.HasValue)
             {
-                createdSerialPort.Dispose();
+                SerialPort.Dispose();
             }
         }
     }

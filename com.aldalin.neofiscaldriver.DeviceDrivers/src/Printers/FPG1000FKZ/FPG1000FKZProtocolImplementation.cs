@@ -30,7 +30,6 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ
             get { return SerialPortCache.Value; }
         }
         protected Encoding DefaultEncoding { get; private set; }
-        private SerialPort createdSerialPort;
 
         public FPG1000FKZProtocolImplementation(ProtocolConfiguration configuration)
         {
@@ -47,7 +46,6 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ
             serialPort.ReadTimeout = Configuration.CommandTimeout;
             serialPort.WriteTimeout = Configuration.CommandTimeout;
             serialPort.Open();
-            createdSerialPort = serialPort;
             return serialPort;
         }
 
@@ -271,9 +269,9 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.FPG1000FKZ
 
         public void Dispose()
         {
-            if (createdSerialPort != null)
+            if (SerialPortCache.HasValue)
             {
-                createdSerialPort.Dispose();
+                SerialPort.Dispose();
             }
         }
     }

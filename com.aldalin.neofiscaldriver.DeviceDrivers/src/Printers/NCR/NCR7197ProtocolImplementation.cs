@@ -18,12 +18,10 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR
 		protected DataCache<SerialPort> SerialPortCache { get; set; }
 		protected SerialPort SerialPort { get { return SerialPortCache.Value; } }
 
-		private SerialPort _createdSerialPort;
-
 		public NCR7197ProtocolImplementation(ProtocolConfiguration configuration)
 		{
 			Configuration = configuration;
-			SerialPortCache = new DataCache<SerialPort>(() => _createdSerialPort = InializeSerialPort());
+			SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
 		}
 
 		protected virtual SerialPort InializeSerialPort()
@@ -73,8 +71,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.NCR
 
 		public virtual void Dispose()
 		{
-			if (_createdSerialPort != null)
-				_createdSerialPort.Dispose();
+			if (SerialPortCache.HasValue)
+				SerialPort.Dispose();
 		}
 	}
 }

@@ -13,12 +13,11 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
         protected ProtocolConfiguration Configuration { get; set; }
         protected DataCache<SerialPort> SerialPortCache { get; set; }
         protected SerialPort SerialPort { get { return SerialPortCache.Value; } }
-        private SerialPort openedSerialPort;
 
         public PIRITProtocolImplementation(ProtocolConfiguration configuration)
         {
             this.Configuration = configuration;
-            this.SerialPortCache = new DataCache<SerialPort>(() => openedSerialPort = InializeSerialPort());
+            this.SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
         }
 
         protected virtual SerialPort InializeSerialPort()
@@ -66,7 +65,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
 
         public virtual void Dispose()
         {
-            if (openedSerialPort != null) { openedSerialPort.Dispose(); }
+            if (SerialPortCache.HasValue) { SerialPort.Dispose(); }
         }
     }
 }

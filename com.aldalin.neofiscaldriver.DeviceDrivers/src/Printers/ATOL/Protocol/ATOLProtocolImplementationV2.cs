@@ -17,7 +17,6 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.Protoc
 	{
 		private readonly ProtocolConfiguration configuration;
 		private readonly DataCache<SerialPort> serialPortCache;
-		private bool serialPortCreated;
 
 		#region 4.2. Управляющие коды
 
@@ -75,12 +74,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.Protoc
 
 		private SerialPort SerialPort
 		{
-			get
-			{
-				var serialPort = serialPortCache.Value;
-				serialPortCreated = true;
-				return serialPort;
-			}
+			get { return serialPortCache.Value; }
 		}
 
 		#region debug
@@ -441,7 +435,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.ATOL.Protoc
 
 		public void Dispose()
 		{
-			if (serialPortCreated) SerialPort.Dispose();
+			if (serialPortCache.HasValue) SerialPort.Dispose();
 		}
 	}
 }

@@ -14,8 +14,6 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIRCH.BPT3B
 
         protected DataCache<SerialPort> SerialPortCache { get; set; }
 
-        private bool serialPortCreated;
-
         protected SerialPort SerialPort
         {
             get
@@ -29,12 +27,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIRCH.BPT3B
         public BirchBPT3BProtocolImplementation(ProtocolConfiguration configuration)
         {
             this.Configuration = configuration;
-            this.SerialPortCache = new DataCache<SerialPort>(() =>
-            {
-                var serialPort = InializeSerialPort();
-                serialPortCreated = true;
-                return serialPort;
-            });
+            this.SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
         }
 
 
@@ -95,7 +88,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.BIRCH.BPT3B
 
         public virtual void Dispose()
         {
-            if (serialPortCreated)
+            if (SerialPortCache.HasValue)
             {
                 SerialPort.Dispose();
             }

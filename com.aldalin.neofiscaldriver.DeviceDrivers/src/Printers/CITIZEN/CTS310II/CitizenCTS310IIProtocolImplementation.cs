@@ -13,18 +13,12 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CITIZEN.CTS
         protected ProtocolConfiguration Configuration { get; set; }
         protected DataCache<SerialPort> SerialPortCache { get; set; }
         protected SerialPort SerialPort { get { return SerialPortCache.Value; } }
-        private bool serialPortCreated;
 
         public CitizenCTS310IIProtocolImplementation(ProtocolConfiguration configuration)
         {
             Configuration = configuration;
 
-            SerialPortCache = new DataCache<SerialPort>(() =>
-            {
-                var port = InializeSerialPort();
-                serialPortCreated = true;
-                return port;
-            });
+            SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
         }
 
         protected virtual SerialPort InializeSerialPort()
@@ -83,7 +77,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.CITIZEN.CTS
 
         public virtual void Dispose()
         {
-            if (serialPortCreated)
+            if (SerialPortCache.HasValue)
             {
                 SerialPort.Dispose();
             }

@@ -14,11 +14,9 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
 
         protected DataCache<SerialPort> SerialPortCache { get; set; }
 
-        private SerialPort _openedSerialPort;
-
         protected SerialPort SerialPort
         {
-            get { return _openedSerialPort = SerialPortCache.Value; }
+            get { return SerialPortCache.Value; }
         }
 
         public EpsonT88IVProtocolImplementation(ProtocolConfiguration configuration)
@@ -77,8 +75,8 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
 
         public virtual void Dispose()
         {
-            if (_openedSerialPort != null)
-                _openedSerialPort.Dispose();
+            if (SerialPortCache.HasValue)
+                SerialPort.Dispose();
         }
     }
 }

@@ -14,8 +14,6 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP18
 
         protected DataCache<SerialPort> SerialPortCache { get; set; }
 
-        private SerialPort _createdSerialPort;
-
         protected SerialPort SerialPort
         {
             get { return SerialPortCache.Value; }
@@ -24,7 +22,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP18
         public SenorGTP180ProtocolImplementation(ProtocolConfiguration configuration)
         {
             Configuration = configuration;
-            SerialPortCache = new DataCache<SerialPort>(() => _createdSerialPort = InializeSerialPort());
+            SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
         }
 
         protected virtual SerialPort InializeSerialPort()
@@ -76,7 +74,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP18
 
         public virtual void Dispose()
         {
-            if (_createdSerialPort != null) { _createdSerialPort.Dispose(); }
+            if (SerialPortCache.HasValue) { SerialPort.Dispose(); }
         }
     }
 }

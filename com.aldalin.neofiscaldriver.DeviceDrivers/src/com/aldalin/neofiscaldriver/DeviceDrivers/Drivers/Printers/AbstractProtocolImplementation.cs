@@ -12,7 +12,6 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
     public abstract class AbstractProtocolImplementation : ASCII, IDisposable
     {
         protected IDataCache<SerialPort> SerialPortCache { get; set; }
-        private SerialPort createdSerialPort;
 
         protected virtual SerialPort SerialPort
         {
@@ -26,7 +25,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
 
         protected AbstractProtocolImplementation()
         {
-            SerialPortCache = new DataCache<SerialPort>(() => createdSerialPort = InializeSerialPort());
+            SerialPortCache = new DataCache<SerialPort>(InializeSerialPort);
         }
 
         protected abstract SerialPort InializeSerialPort();
@@ -77,7 +76,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers
 
         public virtual void Dispose()
         {
-            if(createdSerialPort != null) { createdSerialPort.Dispose(); }
+            if(SerialPortCache.HasValue) { SerialPort.Dispose(); }
         }
     }
 }
