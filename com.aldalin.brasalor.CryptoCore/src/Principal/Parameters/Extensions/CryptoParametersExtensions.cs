@@ -37,14 +37,14 @@ namespace com.aldalin.brasalor.CryptoCore.Principal.Parameters.Extensions
 			return StorageType.STORE_INTERNAL_CONTAINER;
 		}
 
-		public static readonly String[] ArrayItemSeparators = new[] { "/", @"\", "|"};
+		public static readonly String[] ArrayItemSeparators = new[] { "|" };
 
 		public static String[] GetJVMOptions(this CryptoParameters source)
 		{
 			if(source.JvmOptions.IsEmpty())
 				return null;
 
-			return source.JvmOptions.Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
+			return source.JvmOptions.Split(ArrayItemSeparators, StringSplitOptions.RemoveEmptyEntries);
 		}
 
 		public static Boolean UseMachineKeyStore(this CryptoParameters parameters)
