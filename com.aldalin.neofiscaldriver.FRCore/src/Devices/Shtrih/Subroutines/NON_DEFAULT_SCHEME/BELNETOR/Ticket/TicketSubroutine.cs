@@ -158,7 +158,6 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Subroutines.
 
                 currentTicketParser.Fire(currentCommandClose, (CloseTicketMessageHandler)message);
                 ConfigureTicketParser();
-                printStringMessageHandlerBuffer.Clear();
             }
 
             if (message is CancelTicketMessageHandler)
