@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using com.aldalin.brasalor.CryptoCore.Checking;
+using com.aldalin.brasalor.CryptoCore.Helpers;
 using com.aldalin.brasalor.CryptoCore.Principal;
 using com.aldalin.brasalor.CryptoCore.Providers;
 using Org.BouncyCastle.Asn1.X509;
@@ -85,6 +86,17 @@ namespace CryptoCore.Tests
                 Assert.Equal("OK", wronglyUsedCheck.CheckRevocationValid().Status);
                 stop.Cancel();
             }
+        }
+
+        [Fact]
+        public void ExecutionLog_FullCrlChainStepIsNotTakenForTheChainBuild()
+        {
+            var parser = new ValidateDocExecutionLogParser();
+
+            parser.Parse("Build certificates chain - OK\r\nBuild certificates chain for full CRL - FAILED");
+
+            Assert.Equal("OK", parser.GetIssuerValid().Status);
+            Assert.Equal(51, parser.GetRevocationValid().MessageCode);
         }
     }
 }

@@ -15,18 +15,18 @@ namespace com.aldalin.brasalor.CryptoCore.Helpers
 		private readonly Dictionary<string, string> chainEngineStatuses = new Dictionary<string, string>();
 		/// <summary>
 		/// Order matters: each log line is assigned to the first step in this array whose text it
-		/// contains.
+		/// contains, so a step comes before any step whose text begins its own.
 		/// </summary>
 		private static readonly string[] ExecusionSteps =
 			{
 				CheckCertificateAndTime, 
 				PreapareCheckingCertificate, 
 				CheckCertificateStructure,
+				BuildCertificatesChainForFullCrl,
 				BuildCertificatesChain,
 				CheckExpiringInCertificateChain,
 				VerifySignaturesInCertificateChain,
 				ReadFullCrl,
-				BuildCertificatesChainForFullCrl,
 				RootCertificateForFullCrlAndCheckingCertificateMustBeOne,
 				CheckFullCrlSignatures,
 				CheckCertificatesChainInFullCrl,
