@@ -52,10 +52,17 @@ namespace CryptoCore.Tests
         public void ChainValidator_GivesCodesForRevokedExpiredAndWronglyUsedCertificates()
         {
             var caKey = TestPki.NewRsaKey();
-            var ca = TestPki.NewCertificate("Checking CA", caKey, keyUsage: KeyUsage.KeyCertSign | KeyUsage.CrlSign);
+            var caName = "Checking CA " + Guid.NewGuid().ToString("N");
+            var ca = TestPki.NewCertificate(caName, caKey, keyUsage: KeyUsage.KeyCertSign | KeyUsage.CrlSign);
             var key = TestPki.NewRsaKey();
             byte[] crl = null;
+            // the chain finds the CA among the intermediate certificates: its key checks the lists
+            var store = new X509Store(StoreName.CertificateAuthority, StoreLocation.CurrentUser);
+            var caCertificate = new X509Certificate2(ca.GetEncoded());
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(caCertificate);
             using (var stop = new CancellationTokenSource())
+            try
             {
                 var url = ServeCrl(() => crl, stop.Token);
                 var revoked = TestPki.NewCertificate("Revoked", key, caKey, ca, crlUrl: url);
@@ -84,7 +91,18 @@ namespace CryptoCore.Tests
                 var wronglyUsedCheck = validate(wronglyUsed);
                 Assert.Equal(31, wronglyUsedCheck.CheckAuthorityValid().MessageCode);
                 Assert.Equal("OK", wronglyUsedCheck.CheckRevocationValid().Status);
+
+                // a list under the CA's name that its key did not sign tells nothing of the certificate
+                var otherKey = TestPki.NewRsaKey();
+                var otherCrl = TestPki.NewCrl(otherKey, TestPki.NewCertificate(caName, otherKey, keyUsage: KeyUsage.KeyCertSign | KeyUsage.CrlSign));
+                var unlisted = TestPki.NewCertificate("Unlisted", key, caKey, ca, crlUrl: ServeCrl(() => otherCrl, stop.Token));
+                Assert.Equal(X509ChainStatusFlags.RevocationStatusUnknown, new RevocationHelper(new X509Certificate2(unlisted.GetEncoded())).CheckCertificateRevocation());
                 stop.Cancel();
+            }
+            finally
+            {
+                store.Remove(caCertificate);
+                store.Close();
             }
         }
 
