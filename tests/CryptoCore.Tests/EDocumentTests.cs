@@ -74,6 +74,8 @@ namespace CryptoCore.Tests
             Assert.Equal(751, Assert.Throws<ValidationException>(() => validator.Validate(signed).OnCorrectness()).Code);
             signed.SignatureCertificate = null;
             Assert.Equal(223, Assert.Throws<ValidationException>(() => validator.Validate(signed).OnCorrectness()).Code);
+            signed.SignatureValue = null;
+            Assert.Equal(940, Assert.Throws<ValidationException>(() => validator.Validate(signed).OnCorrectness()).Code);
         }
     }
 

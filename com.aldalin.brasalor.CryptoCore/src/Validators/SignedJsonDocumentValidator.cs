@@ -1,6 +1,6 @@
 /*
  * Checks a signed JSON document in a fixed order: whether it is a JSON object, whether it has
- * signing-time context, original content and a signer certificate, and finally its signature. Each
+ * signing-time context, a signature value and a signer certificate, and finally its signature. Each
  * failure is reported through the inherited Return with a numeric code. Validate only stores the
  * document and returns this, so it must be called before OnCorrectness. OnCorrectness reads that
  * stored document and would hit a null reference if Validate had not run.
@@ -42,7 +42,7 @@ namespace com.aldalin.brasalor.CryptoCore.Validators
 			if (SignedDocument.GetSignatureDateTimeContext().NotFound())
 				Return(222, "В переданном Json не обнаружена информация о дате и времени подписания");
 
-			if (SignedDocument.GetOriginalDocument().NotFound())
+			if (SignedDocument.GetSignedDocument().NotFound())
 				Return(940, "Значение подписи переданного JSON не указано");
 
 			if (SignedDocument.ExtractSignatureCertificate().NotFound())
