@@ -3,6 +3,7 @@ using System.Text;
 using System.Xml;
 using com.aldalin.brasalor.Commons.Validation.Exceptions;
 using com.aldalin.brasalor.CryptoCore.Core;
+using com.aldalin.brasalor.CryptoCore.EDocument;
 using com.aldalin.brasalor.CryptoCore.EDocument.Checker;
 using com.aldalin.brasalor.CryptoCore.Principal.Parameters;
 using com.aldalin.brasalor.CryptoCore.Providers;
@@ -76,6 +77,13 @@ namespace CryptoCore.Tests
             Assert.Equal(223, Assert.Throws<ValidationException>(() => validator.Validate(signed).OnCorrectness()).Code);
             signed.SignatureValue = null;
             Assert.Equal(940, Assert.Throws<ValidationException>(() => validator.Validate(signed).OnCorrectness()).Code);
+        }
+
+        [Fact]
+        public void EDocumentName_IsReadBackAsSet_AlsoALatinOneThatReadsAsBase64()
+        {
+            Assert.Equal("Test", new EDocumentPrototype { Name = "Test" }.Name);
+            Assert.Equal("Отчёт.pdf", new EDocumentPrototype { Name = "Отчёт.pdf" }.Name);
         }
     }
 

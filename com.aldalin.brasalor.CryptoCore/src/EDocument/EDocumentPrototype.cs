@@ -36,8 +36,12 @@ namespace com.aldalin.brasalor.CryptoCore.EDocument
 				try
 				{
 					// Reading tries Base64 decoding as UTF-16 and falls back to the stored text,
-					// so a plain "Report.pdf" is returned unchanged.
-					return Encoding.Unicode.GetString(Convert.FromBase64String(SerializedName));
+					// so a plain "Report.pdf" is returned unchanged. A Latin-only name such as "Test"
+					// may also read as Base64: the decoded text is taken only if the setter would
+					// have stored it so.
+					var name = Encoding.Unicode.GetString(Convert.FromBase64String(SerializedName));
+					return name.Any(c => char.IsLetter(c) && !Regex.IsMatch(new string(c, 1), "^[a-zA-Z]+$"))
+						&& Convert.ToBase64String(Encoding.Unicode.GetBytes(name)) == SerializedName ? name : SerializedName;
 				}
                 catch
 				{
