@@ -126,7 +126,7 @@ namespace DeviceSimulators
             {
                 case 1: return 0x12 | (DrawerOpen ? 0 : 0x04) | (PaperOut || CoverOpen ? 0x08 : 0); // drawer closed, offline
                 case 2: return 0x12 | (CoverOpen ? 0x04 : 0) | (PaperOut ? 0x20 : 0);                // cover, stopped by paper end
-                case 4: return 0x12 | (PaperOut ? 0x60 : 0);                                         // paper end sensors
+                case 4: return 0x12 | (PaperNearEnd ? 0x0C : 0) | (PaperOut ? 0x60 : 0);             // paper near-end, end sensors
                 default: return 0x12;
             }
         }

@@ -1,9 +1,9 @@
 /*
  * Base of every device simulator: the port it answers on, the paper it prints to and the cash
  * drawer it kicks. A kicked drawer reads as open for a few seconds, then as closed again (the
- * cashier pushed it back). The words "paper-out" and "cover-open" in the file <output-file>.state
- * make the device report that condition in its status answers (a person emptying the roll or
- * lifting the cover); without the file the device is ready.
+ * cashier pushed it back). The words "paper-out", "paper-near-end" and "cover-open" in the file
+ * <output-file>.state make the device report that condition in its status answers (a person
+ * emptying the roll or lifting the cover); without the file the device is ready.
  */
 using System;
 using System.IO;
@@ -36,6 +36,11 @@ namespace DeviceSimulators
         protected bool PaperOut
         {
             get { return Condition("paper-out"); }
+        }
+
+        protected bool PaperNearEnd
+        {
+            get { return Condition("paper-near-end"); }
         }
 
         protected bool CoverOpen

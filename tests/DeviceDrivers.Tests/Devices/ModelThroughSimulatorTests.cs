@@ -187,5 +187,21 @@ namespace DeviceDrivers.Tests.Devices
                 Assert.False(printer.IsReady);
             }
         }
+
+        /// <summary> A roll running low (DLE EOT 4, bits 2 and 3) is told apart from one run out (bits 5 and 6). </summary>
+        [Theory]
+        [InlineData("EPSONT88IV"), InlineData("SENORGTP180"), InlineData("PIRIT"), InlineData("RONGTARP328")]
+        public void ReportsPaperNearEnd(string modelName)
+        {
+            using (var device = new SimulatedDevice(modelName))
+            using (var model = Create(modelName, device.Configuration))
+            {
+                Assert.False(model.Printer.PaperNearEnd);
+                device.SetState("paper-near-end");
+                Until(() => model.Printer.PaperNearEnd);
+                Assert.True(model.Printer.PaperNearEnd);
+                Assert.False(model.Printer.PaperOut);
+            }
+        }
     }
 }

@@ -479,6 +479,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
             if(response == null) return null;
             var status = new PIRITRealTimePaperStatus
                              {
+                                 PaperLow = response[2] || response[3],
                                  PaperOut = response[5] || response[6],
                              };
             return status;

@@ -116,7 +116,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT
 
         public bool PaperNearEnd
         {
-            get { return CurrentPaperStatus != null && CurrentPaperStatus.PaperOut; }
+            get { return CurrentPaperStatus != null && CurrentPaperStatus.PaperLow; }
         }
 
         #region ctor

@@ -224,6 +224,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
 
             return new EpsonT88IVRealTimePaperStatus
             {
+                PaperLow = responseBits[2] || responseBits[3],
                 PaperOut = responseBits[5] || responseBits[6]
             };
         }

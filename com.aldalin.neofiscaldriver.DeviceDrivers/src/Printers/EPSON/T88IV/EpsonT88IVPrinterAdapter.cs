@@ -122,7 +122,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
 
         public bool PaperNearEnd
         {
-            get { return CurrentPaperStatus != null && CurrentPaperStatus.PaperOut; }
+            get { return CurrentPaperStatus != null && CurrentPaperStatus.PaperLow; }
         }
 
         #endregion

@@ -88,7 +88,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.RONGTA.RP32
         /// </summary>
         public bool CashDrawerOpen => CurrentPrinterStatus != null && !CurrentPrinterStatus.DrawerSignalHigh;
 
-        public bool PaperNearEnd => CurrentPaperStatus != null && CurrentPaperStatus.PaperOut;
+        public bool PaperNearEnd => CurrentPaperStatus != null && CurrentPaperStatus.PaperLow;
 
         #endregion
 

@@ -565,6 +565,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP18
 
             return new SenorGTP180RealTimePaperStatus
             {
+                PaperLow = bitArray[2] || bitArray[3],
                 PaperOut = bitArray[5] || bitArray[6]
             };
         }

@@ -83,7 +83,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP18
         public bool CashDrawerOpen { get { return CurrentPrinterStatus != null && !CurrentPrinterStatus.DrawerSignalHigh; } }
 
         /// <summary>На рулоне бумаги осталось мало</summary>
-        public bool PaperNearEnd { get { return CurrentPaperStatus != null && CurrentPaperStatus.PaperOut; } }
+        public bool PaperNearEnd { get { return CurrentPaperStatus != null && CurrentPaperStatus.PaperLow; } }
 
         public SenorGTP180PrinterAdapter(SenorGTP180ProtocolImplementation protocolImplementation)
         {

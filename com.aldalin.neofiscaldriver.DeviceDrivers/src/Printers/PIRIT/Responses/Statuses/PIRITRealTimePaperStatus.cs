@@ -2,6 +2,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.PIRIT.Respo
 {
     public class PIRITRealTimePaperStatus
     {
+        public bool PaperLow { get; set; }
         public bool PaperOut { get; set; }
     }
 }

@@ -2,6 +2,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.EPSON.T88IV
 {
     public class EpsonT88IVRealTimePaperStatus
     {
+        public bool PaperLow { get; set; }
         public bool PaperOut { get; set; }
     }
 }

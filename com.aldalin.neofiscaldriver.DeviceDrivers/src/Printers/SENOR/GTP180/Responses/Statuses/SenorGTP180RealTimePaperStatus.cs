@@ -2,6 +2,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.SENOR.GTP18
 {
     public class SenorGTP180RealTimePaperStatus
     {
+        public bool PaperLow { get; set; }
         public bool PaperOut { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 /*
- * Builds a paper status from the eight bits of a real-time status byte. Both paper bits are merged
- * into the single PaperOut flag.
+ * Builds a paper status from the eight bits of a real-time status byte. Both near-end bits are
+ * merged into the PaperLow flag, both paper-end bits into the PaperOut flag.
  */
 using System.Collections;
 
@@ -9,6 +9,7 @@ namespace com.aldalin.neofiscaldriver.DeviceDrivers.Drivers.Printers.RONGTA.RP32
         protected override RongtaRP328RealTimePaperStatus Interpritate(BitArray source) {
             AssertBitMask(source, false, true, null, null, true, null, null, false);
             var result = new RongtaRP328RealTimePaperStatus {
+                PaperLow = source[2] | source[3],
                 PaperOut = source[5] | source[6]
             };
             return (result);
