@@ -12,16 +12,12 @@ namespace com.aldalin.brasalor.CryptoCore.Checking
     {
         private static readonly IDictionary<string, X509Crl> CrlFileRepository = new Dictionary<string, X509Crl>();
         private Org.BouncyCastle.X509.X509Certificate RevocationCheckCertificate { get; set; }
-        private Org.BouncyCastle.X509.X509Certificate IssuerCertificate { get; set; }
+        private X509Certificate2 Certificate { get; set; }
 
         public RevocationHelper(X509Certificate2 certificate)
         {
             RevocationCheckCertificate = Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(certificate);
-            using (var chain = new X509Chain { ChainPolicy = { RevocationMode = X509RevocationMode.NoCheck, VerificationFlags = X509VerificationFlags.AllFlags } })
-            {
-                chain.Build(certificate);
-                IssuerCertificate = chain.ChainElements.Count > 1 ? Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(chain.ChainElements[1].Certificate) : null;
-            }
+            Certificate = certificate;
         }
 
         public X509ChainStatusFlags CheckCertificateRevocation()
@@ -66,21 +62,25 @@ namespace com.aldalin.brasalor.CryptoCore.Checking
             return X509ChainStatusFlags.RevocationStatusUnknown;
         }
 
-        /// <summary>A list is read only if the certificate's issuer issued and signed it.</summary>
+        /// <summary>A list is read only if the certificate's issuer, as its chain finds it, issued and signed it.</summary>
         private bool IsSignedByIssuer(X509Crl crl)
         {
-            if (IssuerCertificate.IsNull() || crl.IssuerDN.Equivalent(RevocationCheckCertificate.IssuerDN) == false)
+            using (var chain = new X509Chain { ChainPolicy = { RevocationMode = X509RevocationMode.NoCheck, VerificationFlags = X509VerificationFlags.AllFlags } })
             {
-                return false;
-            }
-            try
-            {
-                crl.Verify(IssuerCertificate.GetPublicKey());
-                return true;
-            }
-            catch (System.Exception)
-            {
-                return false;
+                chain.Build(Certificate);
+                if (chain.ChainElements.Count < 2 || crl.IssuerDN.Equivalent(RevocationCheckCertificate.IssuerDN) == false)
+                {
+                    return false;
+                }
+                try
+                {
+                    crl.Verify(Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(chain.ChainElements[1].Certificate).GetPublicKey());
+                    return true;
+                }
+                catch (System.Exception)
+                {
+                    return false;
+                }
             }
         }
     }
