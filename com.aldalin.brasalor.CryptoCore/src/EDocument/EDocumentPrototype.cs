@@ -40,8 +40,7 @@ namespace com.aldalin.brasalor.CryptoCore.EDocument
 					// may also read as Base64: the decoded text is taken only if the setter would
 					// have stored it so.
 					var name = Encoding.Unicode.GetString(Convert.FromBase64String(SerializedName));
-					return name.Any(c => char.IsLetter(c) && !Regex.IsMatch(new string(c, 1), "^[a-zA-Z]+$"))
-						&& Convert.ToBase64String(Encoding.Unicode.GetBytes(name)) == SerializedName ? name : SerializedName;
+					return SerializeName(name) == SerializedName ? name : SerializedName;
 				}
                 catch
 				{
@@ -54,10 +53,15 @@ namespace com.aldalin.brasalor.CryptoCore.EDocument
 				// A name is encoded only if it contains a letter outside A–Z/a–z, such as
 				// Cyrillic. Otherwise it is stored as given, and the empty name set in the
 				// constructor stays empty.
-				SerializedName = value.Any(c => char.IsLetter(c) && !Regex.IsMatch(new string(c, 1), "^[a-zA-Z]+$"))
-                                     ? Convert.ToBase64String(Encoding.Unicode.GetBytes(value))
-                                     : value;
+				SerializedName = SerializeName(value);
 			}
+		}
+
+		private static string SerializeName(string value)
+		{
+			return value.Any(c => char.IsLetter(c) && !Regex.IsMatch(new string(c, 1), "^[a-zA-Z]+$"))
+				? Convert.ToBase64String(Encoding.Unicode.GetBytes(value))
+				: value;
 		}
 
 		[XmlElement("Description")]
